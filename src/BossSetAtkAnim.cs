@@ -1,0 +1,15 @@
+using FSM;
+using UnityEngine;
+
+public class BossSetAtkAnim : CustomAction
+{
+    public bool enable = false;
+
+    public override void BeginState()
+    {
+        base.BeginState();
+
+        if( UnitControlManager.Instance != null && UnitControlManager.Instance.CurrentBoss != null )
+		    UnitControlManager.Instance.CurrentBoss.SetBossMainAtkAnim( enable );
+    }
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+
+using FSM;
+ 
+public class EnemyDestroy : CustomAction
+{
+    public HashCodePair enemyKey;
+	
+	public override void BeginState ()
+	{
+		base.BeginState ();
+
+        MovableObject enemyMover = (MovableObject)(parentState.parentGroup.GetObjectValue(enemyKey.hashKey));
+
+        if (enemyMover == null)
+        {
+            return;
+        }
+
+        Enemy enemy = enemyMover.GetComponent<Enemy>();
+        enemy.CallDisAppear();
+	}
+}

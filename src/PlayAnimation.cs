@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class PlayAnimation : MonoBehaviour
+{
+    void Start()
+    {
+        Handheld.PlayFullScreenMovie("piantou.mp4", Color.white, FullScreenMovieControlMode.Hidden);
+
+    }
+	
+}

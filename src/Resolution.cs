@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class Resolution : MonoBehaviour {
+	
+	public Camera mainCamera;
+	
+	void Start(){
+		mainCamera.aspect = 1.78f;
+	}
+}

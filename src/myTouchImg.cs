@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class myTouchImg : MonoBehaviour {
+
+    public GameObject yindaoshou;
+
+    public void ShowYindaoshou()
+    {
+
+        
+        yindaoshou.SetActive(true);
+        
+    }
+}
