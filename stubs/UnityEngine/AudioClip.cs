@@ -1,0 +1,5 @@
+// Stand-in for UnityEngine.AudioClip: a named sound asset (no samples).
+namespace UnityEngine
+{
+	public class AudioClip : Object { }
+}

@@ -1,0 +1,5 @@
+// Stand-in for UnityEngine.Font.
+namespace UnityEngine
+{
+	public class Font : Object { }
+}

@@ -1,0 +1,5 @@
+// Stand-in for UnityEngine.FullScreenMovieControlMode.
+namespace UnityEngine
+{
+	public enum FullScreenMovieControlMode { Full = 0, Minimal = 1, CancelOnInput = 2, Hidden = 3 }
+}

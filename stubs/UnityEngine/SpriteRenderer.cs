@@ -1,0 +1,5 @@
+// Stand-in for UnityEngine.SpriteRenderer.
+namespace UnityEngine
+{
+	public class SpriteRenderer : Renderer { }
+}
