@@ -1,7 +1,7 @@
 using FSM;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.DataTable;
+using static UnityEngine.DataTable;
 
 [RequireComponent(typeof(FSM.StateMachine))]
 public class BaseUnit : MonoBehaviour

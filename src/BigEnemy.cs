@@ -433,7 +433,7 @@ public class BigEnemy : BaseUnit
         {
             this.boosterEffect = hfEffectManagerInstance.PlayEffect(boosterName, false,
                 this.boosterSlot[i],
-                this.boosterSlot[i].position);
+                this.boosterSlot[i].position, Vector3.zero, Vector3.one);
         }
 	}
 
@@ -623,7 +623,7 @@ public class BigEnemy : BaseUnit
                 this.stateMachine.SetBoolValue("Die".GetHashCode(), true);
             }
 
-            hfEffectManagerInstance.PlayEffect("Explosion", true, null, this.transform.position);
+            hfEffectManagerInstance.PlayEffect("Explosion", true, null, this.transform.position, Vector3.zero, Vector3.one);
 
             startDieAnim = true;
         }

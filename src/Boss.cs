@@ -2,8 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.DataTable;
-using CALRONOR;
+using static UnityEngine.DataTable;
 using FSM;
 
 public class Boss : BaseUnit

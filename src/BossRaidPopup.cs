@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.DataTable;
+using static UnityEngine.DataTable;
 
 public class BossRaidPopup : BasePopup 
 {

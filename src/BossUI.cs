@@ -7,7 +7,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using uUI;
 
 public class BossUI : MonoBehaviour
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
-using Helper;
-using UnityEngine.DataTable;
+using static UnityEngine.DataTable;
 using System.Collections.Generic;
 
 public class BuffState{

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;
-using UnityEngine.DataTable;
+using static UnityEngine.DataTable;
 
 public class BuyFullLevelUpState : TSkillState<eSKILL>
 {

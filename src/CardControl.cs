@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.DataTable;
+using static UnityEngine.DataTable;
 
 public class CardControl : MonoBehaviour {
     [Header("中心点位置")]

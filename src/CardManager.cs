@@ -12,7 +12,6 @@ using System.Collections;
 using System.Collections.Generic;
 using GlobalData;
 using LitJson;
-using NetEvent;
 using UnityEngine;
 
 public class CardManager : MonoBehaviour
@@ -214,7 +213,7 @@ public class CardManager : MonoBehaviour
             {
 
                 cards[i].setShowInfo(CardsInfo[CardInfoIndex]);
-                cards[i].StartCoroutine(cards[i].showCardInfo(0f));
+                cards[i].StartCoroutine(cards[i].showCardInfo(0f, cards[i].flipMax, 1f));
             }
             else
             {
@@ -224,7 +223,7 @@ public class CardManager : MonoBehaviour
                     number++;
                 }
                 cards[i].setShowInfo(CardsInfo[number++]);
-                cards[i].StartCoroutine(cards[i].showCardInfo(1f));
+                cards[i].StartCoroutine(cards[i].showCardInfo(1f, cards[i].flipMax, 1f));
             }
         }
 
@@ -301,7 +300,7 @@ public class CardManager : MonoBehaviour
                 for (int i = 0; i < cards.Length; i++)
                 {
                     cards[i].setShowInfo(CardsInfo[CardInfoIndex++]);
-                    cards[i].StartCoroutine(cards[i].showCardInfo(1f));
+                    cards[i].StartCoroutine(cards[i].showCardInfo(1f, cards[i].flipMax, 1f));
                 }
             }
 

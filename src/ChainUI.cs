@@ -9,7 +9,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using uUI;
 
 public class ChainUI : MonoBehaviour
 {

@@ -1,8 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using UnityEngine.DataTable;
-using Lordatec;
+using static UnityEngine.DataTable;
 
 public class Character : BaseUnit
 {
@@ -620,7 +619,7 @@ public class Character : BaseUnit
             return;
 
         fCheckStunTime += GameTimer.smoothDeltaTime;
-        if (fCheckStunTime > UnitState.arg[0])
+        if (fCheckStunTime > (float)UnitState.arg[0])
         {
             InputManager.Instance.IsHold = false;
             UnitControlManager.Instance.TagAble = true;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using UnityEngine.DataTable;
 
 public class CharacterEquipButton : MonoBehaviour {
 
@@ -64,7 +63,7 @@ public class CharacterEquipButton : MonoBehaviour {
 	public void Render(int index)
 	{
 		DataManager dataManager = DataManager.Instance;
-		UnityEngine.DataTable.TABLE table = dataManager.dataTable;
+		UnityEngine.DataTable table = dataManager.dataTable;
 		int equipCharIdx = (int)dataManager.GetAccountData.mainCharacterIndex.Value;
 		int equipCharIdx2 = (int)dataManager.GetAccountData.subCharacterIndex.Value;
 		int characterIdx = table.st_character[index].Index;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using UnityEngine.DataTable;
+using static UnityEngine.DataTable;
 
 public class EagleEyesState : TSkillState<eSKILL>
 {

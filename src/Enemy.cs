@@ -682,7 +682,7 @@ public class Enemy : BaseUnit
 				explosionEffectName = "Explosion04";
 			}
 			
-			hfEffectManagerInstance.PlayEffect(explosionEffectName, true, null, this.transform.position);
+			hfEffectManagerInstance.PlayEffect(explosionEffectName, true, null, this.transform.position, Vector3.zero, Vector3.one);
 			gameSound.PlayAudio("Die_Monster", false, eSoundType.FX);
 		}
 		else if(unitType == eUnitType.ENEMY_PART)
@@ -805,7 +805,7 @@ public class Enemy : BaseUnit
 	void Stun()
 	{
 		checkTime += GameTimer.smoothDeltaTime;
-		if(checkTime > UnitState.arg[0])
+		if(checkTime > (float)UnitState.arg[0])
 		{
 			if(unitType == eUnitType.ENEMY  ||  unitType == eUnitType.ENEMY_PART)
 			{

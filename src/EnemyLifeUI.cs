@@ -3,7 +3,6 @@
  * the object is shown, LateUpdate writes the value as a fraction of that max into the gauge.
  */
 using UnityEngine;
-using uUI;
 
 public class EnemyLifeUI : MonoBehaviour
 {

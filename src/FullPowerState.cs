@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using UnityEngine.DataTable;
 
 public class FullPowerState : TSkillState<eSKILL>
 {

@@ -83,7 +83,7 @@ public class GallenexMgr : MonoBehaviour
 		else
 		{
 			Action ok = new Action(PopupManager.Instance.OnQuitGame);
-			PopupManager.Instance.OpenPopup(EnumPopupType.Default, 0, ok, null, new object[]
+			PopupManager.Instance.OpenPopup("Default", 0, ok, null, new object[]
 			{
 				"ST_POP_ENDGAME_TITLE",
 				"ST_POP_ENDGAME_NOTE"

@@ -5,7 +5,6 @@
  * content by the highest cleared stage.
  */
 using UnityEngine;
-using uUI;
 
 public class GamePropertyStoreUI : MonoBehaviour
 {

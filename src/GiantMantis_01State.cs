@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Xml.Serialization;
-using UnityEngine.DataTable;
+using static UnityEngine.DataTable;
 
 public class GiantMantis_01State : TSkillState<eSKILL>
 {

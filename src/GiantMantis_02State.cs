@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Xml.Serialization;
-using UnityEngine.DataTable;
+using static UnityEngine.DataTable;
 
 public class GiantMantis_02State : TSkillState<eSKILL>
 {

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using UnityEngine.DataTable;
+using static UnityEngine.DataTable;
 
 public class GuiltyDragonSkill : TSkillState<eSKILL>
 {
@@ -130,7 +130,7 @@ public class GuiltyDragonSkill : TSkillState<eSKILL>
 
 			Vector3 pos = UnitControlManager.Instance.MainCharacter.mainWeaponSlot.position;
 			pos.y += 100f;
-			HFEffectManager.Instance.PlayEffect(effectName, true, null, pos, Vector3.zero);
+			HFEffectManager.Instance.PlayEffect(effectName, true, null, pos, Vector3.zero, Vector3.one);
 		}
 
 		//블링크스킬의 경우 효과만 보여주고 끄자
@@ -156,7 +156,7 @@ public class GuiltyDragonSkill : TSkillState<eSKILL>
 				pos.y += Random.Range(-35, 110);
 				pos.z -= 30f;
 				gameSound.PlayAudio("Hit",false,eSoundType.FX);
-				HFEffectManager.Instance.PlayEffect("SkillExplosion", true, null, pos, Vector3.zero);
+				HFEffectManager.Instance.PlayEffect("SkillExplosion", true, null, pos, Vector3.zero, Vector3.one);
 				++hitEffectCount;
 				hitEffectTime = 0f;
 			}
@@ -177,7 +177,7 @@ public class GuiltyDragonSkill : TSkillState<eSKILL>
 			return;
 
 		Vector3 pos = new Vector3(240f, 400f, 430f);
-		HFEffectManager.Instance.PlayEffect(effect2Name, true, null, pos, Vector3.zero);
+		HFEffectManager.Instance.PlayEffect(effect2Name, true, null, pos, Vector3.zero, Vector3.one);
 		showEffect = true;
 	}
 	
@@ -197,7 +197,7 @@ public class GuiltyDragonSkill : TSkillState<eSKILL>
 	{
 		Vector3 effectPos = pos;
 		effectPos.z -= 50f;
-		HFEffectManager.Instance.PlayEffect("SkillExplosion", true, null, effectPos, Vector3.zero);
+		HFEffectManager.Instance.PlayEffect("SkillExplosion", true, null, effectPos, Vector3.zero, Vector3.one);
 		gameSound.PlayOneShotAudio("Hit",eSoundType.FX);
 	}
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Xml.Serialization;
-using UnityEngine.DataTable;
+using static UnityEngine.DataTable;
 
 public class HE280R_RollingState : TSkillState<eSKILL>
 {

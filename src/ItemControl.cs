@@ -518,7 +518,7 @@ public class ItemControl : BasePopup
 		base.OnCancel();
 		if (MainMenuScene.Instance != null)
 		{
-			MainMenuScene.Instance.stageStepManager.StepToggleIndex();
+			MainMenuScene.Instance.stageStepManager.StepToggleIndex(-1);
 		}
 		totalMoney = 0;
 		buyMoney[0] = buyMoney[1] = (buyMoney[2] = 0);

@@ -1,5 +1,5 @@
 using UnityEngine;
-using UnityEngine.DataTable;
+using static UnityEngine.DataTable;
 using System.Collections.Generic;
 
 public class LionVoiceState : TSkillState<eSKILL>

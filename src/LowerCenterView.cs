@@ -9,7 +9,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using UnityEngine.UI;
 
 public class LowerCenterView : MonoBehaviour
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 
-public enum eMapType
+public enum eMapDirection
 {
     MAP_LEFT,
     MAP_RIGHT,
@@ -13,7 +13,7 @@ public enum eMapType
 [Serializable]
 public class MapInfo
 {
-    public eMapType mapType;
+    public eMapDirection mapType;
 	//while moving , this alpha as mim
 	public float minMapAlpha;
     // to denote the power

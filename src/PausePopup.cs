@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using productor.WPFX;
 
 public class PausePopup : BasePopup
 {

@@ -1,5 +1,5 @@
 using UnityEngine;
-using UnityEngine.DataTable;
+using static UnityEngine.DataTable;
 
 using System;
 using System.Collections.Generic;
@@ -558,7 +558,7 @@ public class Projectile : BaseUnit {
 		}
 		enemyHitEffectPos.z -= 100F;
 
-		if(property != eProperty.NONE && targetUnit.property != eProperty.NONE && property != targetUnit.property)
+		if(property != eUnitProperty.NONE && targetUnit.property != eUnitProperty.NONE && property != targetUnit.property)
 		{
 			hfEffectManagerInstance.PlayEffect("FX_PropertyHit", true, null, enemyHitEffectPos, Vector3.zero, propertyHitScale);
 
@@ -1235,13 +1235,13 @@ public class Projectile : BaseUnit {
 			if(targetUnit.gameObject.layer == (int)eLAYER.ENEMY || targetUnit.gameObject.layer == (int)eLAYER.ENEMY_PART)
 			{
 				
-				if(property != eProperty.NONE && targetUnit.property != eProperty.NONE && property == targetUnit.property) {
+				if(property != eUnitProperty.NONE && targetUnit.property != eUnitProperty.NONE && property == targetUnit.property) {
 					if(unitControlManagerInstance.MainCharacter != null)
 					{
 						damage = damage * unitControlManagerInstance.MainCharacter.CharacterInfo.PropertyDamage;
 					}
 				}
-				else if(property != eProperty.NONE && targetUnit.property != eProperty.NONE && property != targetUnit.property) {
+				else if(property != eUnitProperty.NONE && targetUnit.property != eUnitProperty.NONE && property != targetUnit.property) {
 					if(unitControlManagerInstance.MainCharacter != null)
 					{
 						if(!dataManagerInstance.GetGlobalGameData.IsBossRaid) {

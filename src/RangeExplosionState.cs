@@ -1,5 +1,5 @@
 using UnityEngine;
-using UnityEngine.DataTable;
+using static UnityEngine.DataTable;
 
 public class RangeExplosionState : TSkillState<eSKILL>
 {
@@ -36,7 +36,7 @@ public class RangeExplosionState : TSkillState<eSKILL>
         var damage = (int)(maxLife * damageRate);
         for (int i = 0; i < UnitControlManager.Instance.EnemyList.Count; ++i)
         {
-            var enemy = UnitControlManager.Instance.EnemyList[i];
+            var enemy = System.Linq.Enumerable.ElementAt(UnitControlManager.Instance.EnemyList, i);
             if(enemy == null || boss == enemy)
             {
                 continue;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using UnityEngine.DataTable;
 
 public class ScoreState : TSkillState<eSKILL>
 {

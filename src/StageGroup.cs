@@ -1,9 +1,8 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using UnityEngine.DataTable;
+using static UnityEngine.DataTable;
 
-using PathologicalGames;
 
 
 public class StageGroup : MonoBehaviour 

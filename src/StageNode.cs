@@ -452,7 +452,7 @@ public class StageNode : MonoBehaviour
             return;
         }
 
-        if (enemy.property == GlobalData.eProperty.ALL)
+        if (enemy.property == eUnitProperty.ALL)
         {
             return;
         }

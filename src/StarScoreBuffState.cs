@@ -1,5 +1,5 @@
 using UnityEngine;
-using UnityEngine.DataTable;
+using static UnityEngine.DataTable;
 
 public class StarScoreBuffState : TSkillState<eSKILL>
 {

@@ -12,6 +12,7 @@ public class StoreCoverPopup : BasePopup
         UPGRADE,
         MAINCHARACTER,
         SUBCHARACTER,
+        STORE,
     }
 
     public delegate void OnHandler(int index);

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Helper;
 
 public class TSkillState<T> where T : System.IComparable, System.IConvertible, System.IFormattable
 {

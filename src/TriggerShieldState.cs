@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.DataTable;
 
 public class TriggerShieldState : TSkillState<eSKILL>
 {

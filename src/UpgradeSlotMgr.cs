@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using UnityEngine.DataTable;
+using static UnityEngine.DataTable;
 
 public class UpgradeSlotMgr : MonoBehaviour {
 	

@@ -1,4 +1,4 @@
-using UnityEngine.DataTable;
+using static UnityEngine.DataTable;
 
 public class UpgradeSystem
 {

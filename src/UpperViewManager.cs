@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using DataDefine;
-using UnityEngine.DataTable;
 
 public class UpperViewManager : MonoBehaviour
 {

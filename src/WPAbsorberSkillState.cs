@@ -126,11 +126,11 @@ public class WPAbsorberSkillState : TSkillState<eSKILL>
 
                     Transform tr = UnitControlManager.Instance.AddWeapon.effectSlot[i].transform;
 
-                    Vector3 v = UnitControlManager.Instance.AddWeapon.effectSlot[i].transform.position;
-                    v.z += 10f;
+                    Vector3 slotPos = UnitControlManager.Instance.AddWeapon.effectSlot[i].transform.position;
+                    slotPos.z += 10f;
 
                     fxProjectile[i].gameObject.transform.parent = tr;
-                    fxProjectile[i].gameObject.transform.position = v;
+                    fxProjectile[i].gameObject.transform.position = slotPos;
 
                     fxProjectile[i].SetFire(true);
                     gameSound.PlayAudio("WP_absorber", false, eSoundType.FX);

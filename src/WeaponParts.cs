@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using Helper;
-using UnityEngine.DataTable;
+using static UnityEngine.DataTable;
 
 public class WeaponParts : BaseUnit {
 	[System.Serializable]
@@ -179,7 +178,7 @@ public class WeaponParts : BaseUnit {
 			if(weaponInfo.shotType == eWeaponShotType.SKIP)
 			{
 				weaponInfo.shotCount = this.characterPartsInfo.WeaponInfo[i].ShotCount[level -1];
-				weaponInfo.skipTime = this.characterPartsInfo.WeaponInfo[i].SkipTime[level -1];
+				weaponInfo.skipTime = (float)this.characterPartsInfo.WeaponInfo[i].SkipTime[level -1];
 			}
 			else if(weaponInfo.shotType == eWeaponShotType.CONTINUE)
 			{
@@ -217,7 +216,7 @@ public class WeaponParts : BaseUnit {
 			if(weaponInfo.shotType == eWeaponShotType.SKIP)
 			{
 				weaponInfo.shotCount = this.characterPartsInfo.WeaponInfo[i].ShotCount[level -1];
-				weaponInfo.skipTime = this.characterPartsInfo.WeaponInfo[i].SkipTime[level -1];
+				weaponInfo.skipTime = (float)this.characterPartsInfo.WeaponInfo[i].SkipTime[level -1];
 			}
 			else if(weaponInfo.shotType == eWeaponShotType.CONTINUE)
 			{
@@ -341,7 +340,7 @@ public class WeaponParts : BaseUnit {
 			if(mainWeaponinfo.shotType == eWeaponShotType.SKIP)
 			{
 				mainWeaponinfo.shotCount = this.characterPartsInfo.WeaponInfo[i].ShotCount[GetGameInfo.level -1];
-				mainWeaponinfo.skipTime = this.characterPartsInfo.WeaponInfo[i].SkipTime[GetGameInfo.level -1];
+				mainWeaponinfo.skipTime = (float)this.characterPartsInfo.WeaponInfo[i].SkipTime[GetGameInfo.level -1];
 				Debug.Log("mainWeaponinfo.skipTime    "+this.characterPartsInfo.WeaponInfo[i].SkipTime[GetGameInfo.level -1]);
 			}
 			else if(mainWeaponinfo.shotType == eWeaponShotType.CONTINUE)
@@ -383,7 +382,7 @@ public class WeaponParts : BaseUnit {
 			if(weapon[i].WeaponInfo.shotType == eWeaponShotType.SKIP)
 			{
 				weapon[i].WeaponInfo.shotCount = characterPartsInfo.WeaponInfo[i].ShotCount[level - 1];
-				weapon[i].WeaponInfo.skipTime = characterPartsInfo.WeaponInfo[i].SkipTime[level - 1];
+				weapon[i].WeaponInfo.skipTime = (float)characterPartsInfo.WeaponInfo[i].SkipTime[level - 1];
 			}
 			else if(weapon[i].WeaponInfo.shotType == eWeaponShotType.CONTINUE)
 			{

@@ -16,7 +16,8 @@ namespace FSM
         public enum BehaviourType
         {
             SINGLE,
-            MULTY
+            MULTY,
+            ChoiceOnlyOne = SINGLE  // only the first child whose condition passes begins
         }
         
         /// <summary>
@@ -162,7 +163,7 @@ namespace FSM
         {
             if (currentTime > 0)
             {
-                if (parentGroup.timeMode == TimeMode.RELATIVE)
+                if (parentGroup.timeMode == StateGroup.TimeMode.RELATIVE)
                     currentTime -= GameTimer.smoothDeltaTime;                    
                 else
                 {

@@ -20,6 +20,7 @@ namespace FSM
 		{
 			LocalTime,
 			GroupTime,
+			RELATIVE = LocalTime,	// counted from the parent state's begin
 		}
 
 		public TimeMode timeMode;

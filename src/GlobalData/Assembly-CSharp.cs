@@ -212,6 +212,8 @@ public class DataManager : MonoBehaviour {
 		return 0;
 	}
 	
+	public string GetString(eStringTable key, int fontSize = 0) { return GetString(key.ToString(), fontSize); }
+
 	public string GetString(string key, int fontSize = 0)
 	{
 		if(stringTable == null)
@@ -400,7 +402,7 @@ public class DataManager : MonoBehaviour {
 
 
 
-	public int GetShopItemPrice(int index, eMoneyType moneyType, int level)
+	public int GetShopItemPrice(int index, eMoneyType moneyType, int level = 1)
 	{
 		if (dataTable == null)
 		{
@@ -622,7 +624,7 @@ public class DataManager : MonoBehaviour {
 		return price;
 	}
 
-	public void StarGiftBab(int Number, bool m_CloseBox, Action BuyFunc = null, Action closeFunc = null)
+	public void StarGiftBab(int Number, bool m_CloseBox = false, Action BuyFunc = null, Action closeFunc = null)
 	{
 		DataManager thisDataMane = DataManager.Instance;
 		DataTable thisDatatable = DataManager.Instance.dataTable;
@@ -976,7 +978,7 @@ public class GameSound : MonoBehaviour
 		SoundManager.Instance.PlayOneShotAudio(audioClip, soundType, SoundState(soundType));
 	}
 
-	public int PlayAudio(string name, bool bLoop, eSoundType soundType = eSoundType.SFX)
+	public int PlayAudio(string name, bool bLoop = false, eSoundType soundType = eSoundType.SFX)
 	{
 		if (audioClipList == null)
 		{

@@ -131,6 +131,7 @@ public enum eSoundType
 {
     FX = 0,
     BGM,
+    SFX = FX,
 }
 public enum eSoundPlayType
 {
@@ -162,8 +163,9 @@ public enum eUnitType
     DESTROYALL_P,
     NEUTRAL_P,
     ENEMY_SUMMON,
-    SUB_WEAPON
-    
+    SUB_WEAPON,
+    CHARACTER = MAINCHARACTER,  // layer of the main character's body
+    MAP = ITEM_COLLISION        // layer of the character's item-pickup collider, which bodies ignore
 }
 /// <summary>
 /// TOTAL is 3, the count of the real properties above it, so it can size an array indexed by
@@ -174,7 +176,10 @@ public enum eUnitProperty
     NORMAL = 0, //일반
     BLUE,       //파랑
     RED,        //적색
-    TOTAL
+    TOTAL,
+    NONE = NORMAL,  // no colour: index 0, below every colour
+    ALL = NORMAL,   // hit evenly by every colour
+    MAX = TOTAL
 }
 public enum eSkillType
 {
@@ -265,7 +270,54 @@ public enum eSKILL
     HE280R_RIFLE03,
     HE280R_RIFLE04,
     DOOMGUARD_HEAD_CANNON,
-    NO_DAMAGE_SHIELD
+    NO_DAMAGE_SHIELD,
+    UPGRADE     // item skill: raises the held upgrade buff one stage (Item.UseItemSkill)
+}
+/// <summary>
+/// Skill states with a side effect on contact: STUN is the Wild Beetle horn-body charge.
+/// </summary>
+public enum eSkillState
+{
+    STUN = (int)eSKILL.WILDBEETLE_04
+}
+/// <summary>
+/// Unity layer numbers; they match the eUnitType numbers of the same units.
+/// </summary>
+public enum eLAYER
+{
+    ENEMY = 12,
+    ENEMY_PART = 13,
+    BOSS = 15,
+    BULLET = 16,        // PROJECTILE: a projectile that keeps its own layer
+    BIG_ENEMY = 19,
+    PLAYER_BULLET = 21, // CHARACTER_P
+    ENEMY_BULLET = 22,  // ENEMY_P
+}
+/// <summary>
+/// Slots of AccountData itemData.shopItem.
+/// </summary>
+public enum ShopItemType
+{
+    MaxPower = 0,
+    Defence1 = 1,
+}
+/// <summary>
+/// String-table keys, passed to DataManager.GetString by name.
+/// </summary>
+public enum eStringTable
+{
+    ST_SETTING_0000001,
+    ST_SETTING_0000002,
+    ST_SETTING_0000003,
+    ST_SETTING_0000005,
+    ST_SETTING_0000006,
+    ST_PURCHASE_JEWEL_000003,
+    ST_ABOUT_0000001_JS,
+    ST_ABOUT_0000001_DX,
+    ST_ABOUT_0000001_LT,
+    ST_GAMEINSTRUCTION,
+    ST_PIOLOT_UPGRADE_000011,
+    ST_PIOLOT_UPGRADE_000012,
 }
 public enum eUnitState
 {
@@ -334,7 +386,8 @@ namespace GlobalData
         A_GRADE,
         B_GRADE,
         C_GRADE,
-        TOTAL
+        TOTAL,
+        MAX_GRADE = TOTAL
 
     }
 
@@ -464,7 +517,7 @@ namespace FSM
         Collider,
         [FSM.ClassType(typeof(FSM.StateGroupEnableAction))]
         StateGroupEnable,
-        [FSM.ClassType(typeof(FSM.StateGroupEnableToLayerAction))]
+        [FSM.ClassType(typeof(StateGroupEnableToLayerAction))]
         StateGroupEnableToLayer,
         [FSM.ClassType(typeof(FSM.MoveAction))]
         Move,
@@ -522,6 +575,7 @@ namespace UnityEngine
 		联通主包 = 0,
 		三网主包 = 1,
         小米渠道 = 2,
+		None = -1,
 	}
 }
 namespace MaterialMotion

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.DataTable;
+using static UnityEngine.DataTable;
 
 namespace GlobalData
 {
