@@ -12,7 +12,7 @@ public class NetPlugin : MonoBehaviour
     /// <summary>
     /// 测试平台
     /// </summary>
-    const string url = "http://test.example/";  		
+    static string url { get { return Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://test.example/"; } }  		
     /// <summary>
     /// 通用gameid
     /// </summary>
