@@ -1,6 +1,7 @@
 // Stand-in for the engine's Instantiate (internal): deep clone of a GameObject hierarchy into fresh instances
 // (so non-serialized fields keep their initializers), serialized fields copied, and references into the
 // original hierarchy pointed at the clone's counterparts.
+#pragma warning disable SYSLIB0050 // Unity's [Serializable]/[NonSerialized] rules are read from these flags
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -68,7 +69,7 @@ namespace UnityEngine
 			if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
 			if (t.IsArray) return Serializable(t.GetElementType());
 			if (t.IsGenericType) return t.GetGenericTypeDefinition() == typeof(List<>) && Serializable(t.GetGenericArguments()[0]);
-			return t.Assembly != typeof(object).Assembly && !t.IsAbstract && !t.IsInterface && (t.IsSerializable || (t.IsValueType && t.Assembly == Filler.engine));
+			return t.Assembly != typeof(object).Assembly && !t.IsAbstract && !t.IsInterface && ((t.Attributes & TypeAttributes.Serializable) != 0 || (t.IsValueType && t.Assembly == Filler.engine));
 		}
 
 		static object Copy(object v, Dictionary<object, object> map, bool engine, int depth)

@@ -3,6 +3,7 @@
 // [Serializable] classes new (filled), GameObject/Transform a blank child named after the field, a component the
 // first one on the object or its children, else (project types) a live one, else a new blank child carrying it;
 // a ScriptableObject the shipped Resources/<TypeName>.json asset, other assets a blank one.
+#pragma warning disable SYSLIB0050 // Unity's [Serializable]/[NonSerialized] rules are read from these flags
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -18,7 +19,7 @@ namespace UnityEngine
 
 		internal static bool Serialized(FieldInfo f)
 		{
-			return !f.IsStatic && !f.IsInitOnly && !f.IsLiteral && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false))
+			return !f.IsStatic && !f.IsInitOnly && !f.IsLiteral && (f.Attributes & FieldAttributes.NotSerialized) == 0 && (f.IsPublic || f.IsDefined(typeof(SerializeField), false))
 				&& !typeof(Delegate).IsAssignableFrom(f.FieldType);
 		}
 
@@ -69,7 +70,7 @@ namespace UnityEngine
 				asset.name = name;
 				return asset;
 			}
-			if (type.IsClass && !type.IsAbstract && type.IsSerializable && type.Assembly != typeof(object).Assembly && d < MaxDepth && type.GetConstructor(Type.EmptyTypes) != null)
+			if (type.IsClass && !type.IsAbstract && (type.Attributes & TypeAttributes.Serializable) != 0 && type.Assembly != typeof(object).Assembly && d < MaxDepth && type.GetConstructor(Type.EmptyTypes) != null)
 			{
 				object plain = Activator.CreateInstance(type);
 				FillFields(plain, type, go, d + 1);

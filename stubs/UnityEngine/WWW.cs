@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public class WWW : YieldInstruction
+	public class WWW : YieldInstruction, IDisposable
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 		readonly Task task;
@@ -35,6 +35,7 @@ namespace UnityEngine
 		public bool isDone { get { return task.IsCompleted; } }
 		public string text { get { return isDone ? _text : ""; } }
 		public string error { get { return isDone ? _error : null; } }
+		public void Dispose() { }
 		internal override bool keepWaiting { get { return !isDone; } }
 	}
 }
