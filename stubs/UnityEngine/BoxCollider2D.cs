@@ -6,6 +6,5 @@ namespace UnityEngine
 		public Vector2 size { get; set; } = Vector2.one;
 
 		internal override Vector2 HalfSize { get { Vector3 s = transform.lossyScale; return new Vector2(Mathf.Abs(size.x * s.x) * 0.5f, Mathf.Abs(size.y * s.y) * 0.5f); } }
-		internal override bool Overlaps(Collider2D other) { return other is CircleCollider2D ? other.Overlaps(this) : base.Overlaps(other); }
 	}
 }

@@ -53,8 +53,9 @@ namespace UnityEngine
 		// Engine-side types (stand-ins) copy all their state; project types copy their serialized fields only.
 		static void CopyFields(object src, object dst, Type type, Dictionary<object, object> map, int depth)
 		{
-			for (Type t = type; t != null && t != typeof(Component) && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
+			for (Type t = type; t != null && t != typeof(Component) && t != typeof(object); t = t.BaseType)
 			{
+				if (t == typeof(MonoBehaviour)) continue;
 				bool engine = t.Assembly == Filler.engine;
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{

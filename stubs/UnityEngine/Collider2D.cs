@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Collider2D: a 2D trigger shape; Engine checks overlaps each frame and sends OnTrigger*2D.
+// Stand-in for UnityEngine.Collider2D: a 2D trigger shape (world centre and half size); Engine checks overlaps
+// each frame and sends OnTrigger*2D.
 namespace UnityEngine
 {
 	public class Collider2D : Behaviour
@@ -8,11 +9,5 @@ namespace UnityEngine
 		internal Vector2 Center { get { Vector3 s = transform.lossyScale; Vector3 p = transform.position; return new Vector2(p.x + offset.x * s.x, p.y + offset.y * s.y); } }
 		internal virtual Vector2 HalfSize { get { return Vector2.zero; } }
 		public Bounds bounds { get { Vector2 h = HalfSize; return new Bounds(new Vector3(Center.x, Center.y, transform.position.z), new Vector3(h.x * 2f, h.y * 2f, 0f)); } }
-
-		internal virtual bool Overlaps(Collider2D other)
-		{
-			Vector2 a = Center, b = other.Center, ha = HalfSize, hb = other.HalfSize;
-			return Mathf.Abs(a.x - b.x) <= ha.x + hb.x && Mathf.Abs(a.y - b.y) <= ha.y + hb.y;
-		}
 	}
 }

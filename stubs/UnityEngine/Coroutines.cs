@@ -48,13 +48,16 @@ namespace UnityEngine
 				if (y is WaitForSeconds w) co.resumeTime = Time.now + w.seconds;
 				break;
 			}
-			if (co.done) running.Remove(co);
+			if (!co.done) return;
+			running.Remove(co);
+			foreach (Coroutine waiting in running.ToArray())
+				if (waiting.wait == (object)co && !waiting.done) Advance(waiting);
 		}
 
 		static bool Ready(Coroutine co)
 		{
 			if (co.wait is WaitForEndOfFrame) return false;
-			if (co.wait is WaitForSeconds) return Time.now + 1e-5 >= co.resumeTime;
+			if (co.wait is WaitForSeconds) return Time.frameCount >= co.resumeFrame && Time.now + 1e-5 >= co.resumeTime;
 			if (co.wait is Coroutine other) return other.done;
 			if (co.wait is YieldInstruction yi && yi.keepWaiting) return false;
 			return Time.frameCount >= co.resumeFrame;

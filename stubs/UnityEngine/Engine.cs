@@ -175,6 +175,7 @@ namespace UnityEngine
 				if (r is IEnumerator e) Coroutines.Start(mb, e, null);
 			}
 			catch (TargetInvocationException e) { LogException(e.InnerException); }
+			catch (ArgumentException e) { LogException(e); }
 			return true;
 		}
 		internal static void LogException(Exception e) { Debug.LogError("Exception: " + e); }
@@ -227,15 +228,33 @@ namespace UnityEngine
 			foreach (GameObject go in objects)
 				if (go.activeInHierarchy)
 					foreach (Component c in go.components) if (c is Collider2D col && col._enabled) cols.Add(col);
+			int n = cols.Count;
+			Vector2[] center = new Vector2[n], half = new Vector2[n];
+			float[] radius = new float[n];
+			for (int i = 0; i < n; i++)
+			{
+				center[i] = cols[i].Center;
+				half[i] = cols[i].HalfSize;
+				radius[i] = cols[i] is CircleCollider2D circle ? circle.WorldRadius : -1f;
+			}
 			HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
 			List<(Collider2D, Collider2D, bool)> events = new List<(Collider2D, Collider2D, bool)>();
-			for (int i = 0; i < cols.Count; i++)
-				for (int j = i + 1; j < cols.Count; j++)
+			for (int i = 0; i < n; i++)
+				for (int j = i + 1; j < n; j++)
 				{
-					Collider2D a = cols[i], b = cols[j];
-					if (a.transform.IsChildOf(b.transform) || b.transform.IsChildOf(a.transform) || !a.Overlaps(b)) continue;
-					now.Add((a, b));
-					events.Add((a, b, touching.Contains((a, b)) || touching.Contains((b, a))));
+					float dx = Math.Abs(center[i].x - center[j].x), dy = Math.Abs(center[i].y - center[j].y);
+					if (dx > half[i].x + half[j].x || dy > half[i].y + half[j].y) continue;
+					if (radius[i] >= 0f && radius[j] >= 0f) { float rr = radius[i] + radius[j]; if (dx * dx + dy * dy > rr * rr) continue; }
+					else if (radius[i] >= 0f || radius[j] >= 0f)
+					{
+						int c = radius[i] >= 0f ? i : j, b = c == i ? j : i;
+						float ox = Math.Max(dx - half[b].x, 0f), oy = Math.Max(dy - half[b].y, 0f);
+						if (ox * ox + oy * oy > radius[c] * radius[c]) continue;
+					}
+					Collider2D a1 = cols[i], b1 = cols[j];
+					if (a1.transform.IsChildOf(b1.transform) || b1.transform.IsChildOf(a1.transform)) continue;
+					now.Add((a1, b1));
+					events.Add((a1, b1, touching.Contains((a1, b1)) || touching.Contains((b1, a1))));
 				}
 			touching = now;
 			foreach ((Collider2D a, Collider2D b, bool stay) in events)

@@ -65,6 +65,13 @@ namespace UnityEngine
 			if (!Engine.Send(go, methodName, arg)) Debug.LogWarning("SendMessage " + methodName + " has no receiver!");
 		}
 
+		// The app goes to the background (true) or comes back (false): OnApplicationPause on every live active script.
+		public static void SetApplicationPause(bool paused)
+		{
+			foreach (GameObject go in Engine.objects.ToArray())
+				if (go.activeInHierarchy) Engine.Send(go, "OnApplicationPause", paused);
+		}
+
 		public static T Find<T>() where T : class
 		{
 			foreach (GameObject go in Engine.objects)

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.WWW: a real HTTP request through HttpClient; a coroutine that yields it waits until isDone.
+// Stand-in for UnityEngine.WWW: a real HTTP request through HttpClient. Simulated frames take no real time, so the
+// first look at isDone (or the coroutine that yields it) waits for the answer: it is there on the next frame.
 using System;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -11,7 +12,6 @@ namespace UnityEngine
 		readonly Task task;
 		string _text = "", _error;
 
-		public WWW(string url) : this(url, (HttpContent)null) { }
 		public WWW(string url, WWWForm form) : this(url, new FormUrlEncodedContent(form.fields)) { }
 		public WWW(string url, byte[] postData) : this(url, postData == null ? null : new ByteArrayContent(postData)) { }
 		WWW(string url, HttpContent content)
@@ -32,7 +32,7 @@ namespace UnityEngine
 		}
 
 		public string url { get; }
-		public bool isDone { get { return task.IsCompleted; } }
+		public bool isDone { get { task.Wait(); return true; } }
 		public string text { get { return isDone ? _text : ""; } }
 		public string error { get { return isDone ? _error : null; } }
 		public void Dispose() { }
