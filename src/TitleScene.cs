@@ -221,6 +221,9 @@ public class TitleScene : MonoBehaviour {
 		
 		CameraManager.Instance.ShowLoading(true, true);
 
+		if (!DataManager.Instance.GetAccountData.finishTutorialGame)
+			Application.LoadLevel("TutorialGameScene");
+		else
 		// When DateTimeCheck is true, the attendance scene loads before the main menu.
 		if (DataManager.Instance.GetAccountData.DateTimeCheck())
 		{
