@@ -1,0 +1,127 @@
+// The scene table: the root objects each scene of the game holds, as the engine's scene files would have them
+// (the scene files are not in the repository). The engine stand-in builds a scene from here when the game loads it,
+// then wires the still-empty fields as a scene would and runs Awake. The launcher and the tests both use this table.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
+using UnityEngine;
+
+public static class Scenes
+{
+	public static void Register()
+	{
+		EngineHost.RegisterScene("InitScene", BuildInit);
+		EngineHost.RegisterScene("TitleScene", BuildTitle);
+		EngineHost.RegisterScene("AttendanceScene", BuildAttendance);
+		EngineHost.RegisterScene("MainMenu", BuildMainMenu);
+		EngineHost.RegisterScene("PlayAnimation", BuildPlayAnimation);
+		EngineHost.RegisterScene("GameScene", BuildGame);
+		EngineHost.RegisterScene("TutorialGameScene", BuildTutorialGame);
+	}
+
+	static void BuildInit()
+	{
+		Dontdestroy();
+		new GameObject("InitScene").AddComponent<InitScene>();
+	}
+
+	static void BuildTitle()
+	{
+		Sound();
+		TitleScene title = new GameObject("TitleScene").AddComponent<TitleScene>();
+		title.ShowCharacter = Children(title.gameObject, "ShowCharacter", 6);
+		new GameObject("SupportMenu").AddComponent<SupportMenu>();
+	}
+
+	static void BuildAttendance()
+	{
+		Sound();
+		Attendance attendance = new GameObject("Attendance").AddComponent<Attendance>();
+		attendance.dayItemPos = new Vector3[7];
+		attendance.TianShu_Num = Children(attendance.gameObject, "TianShu_Num", 2);
+		attendance.beiguangPos = new Vector3[5];
+		attendance.Box = new tk2dSprite[5];
+		for (int i = 0; i < attendance.Box.Length; i++)
+			attendance.Box[i] = Child(attendance.gameObject, "Box" + i).AddComponent<tk2dSprite>();
+	}
+
+	static void BuildMainMenu()
+	{
+		Sound();
+		new GameObject("MainMenuScene").AddComponent<MainMenuScene>();
+	}
+
+	static void BuildPlayAnimation()
+	{
+		GameObject root = new GameObject("PlayAnimation");
+		root.AddComponent<PlayAnimation>();
+		root.AddComponent<myPlayAnimation>();
+	}
+
+	static void BuildGame()
+	{
+		Sound();
+		new GameObject("GameSceneManager").AddComponent<GameSceneManager>();
+	}
+
+	static void BuildTutorialGame()
+	{
+		Sound();
+		new GameObject("TutorialGameSceneManager").AddComponent<TutorialGameSceneManager>();
+	}
+
+	// The root that InitScene keeps across loads: DataManager with its table assets, the loading screen and the popups.
+	static void Dontdestroy()
+	{
+		GameObject root = new GameObject("Dontdestroy");
+		DataManager dataManager = root.AddComponent<DataManager>();
+		dataManager.dataTable = Resources.Load<DataTable>("DataTable");
+		dataManager.stringTable = Resources.Load<StringTable>("StringTable");
+		Child(root, "CameraManager").AddComponent<CameraManager>();
+		GameObject popups = Child(root, "PopupManager");
+		Child(popups, "BlockBox");
+		popups.AddComponent<PopupManager>().prefabList = PopupPrefabs();
+	}
+
+	// The sound object that popups and scene controllers find by name, and the sound player they share.
+	static void Sound()
+	{
+		new GameObject("GameSound").AddComponent<GameSound>();
+		new GameObject("SoundManager").AddComponent<SoundManager>();
+	}
+
+	// Popup prefabs are views: each key of Resources/PopupList.json gets a placeholder prefab carrying its popup class.
+	static List<PopupManager.KeyPair> PopupPrefabs()
+	{
+		string path = Path.Combine(AppContext.BaseDirectory, "Resources", "PopupList.json");
+		Dictionary<string, string> popupList = JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(path));
+		List<PopupManager.KeyPair> prefabList = new List<PopupManager.KeyPair>();
+		foreach (KeyValuePair<string, string> popup in popupList)
+		{
+			GameObject prefab = (GameObject)Resources.Load("Prefabs/Popup/" + popup.Key);
+			Type popupClass = typeof(BasePopup).Assembly.GetType(popup.Value, true);
+			typeof(GameObject).GetMethod("GetComponent", Type.EmptyTypes).MakeGenericMethod(popupClass).Invoke(prefab, null);
+			PopupManager.KeyPair keyPair = new PopupManager.KeyPair();
+			keyPair.key = popup.Key;
+			keyPair.prefab = prefab;
+			prefabList.Add(keyPair);
+		}
+		return prefabList;
+	}
+
+	static GameObject Child(GameObject parent, string name)
+	{
+		GameObject child = new GameObject(name);
+		child.transform.parent = parent.transform;
+		return child;
+	}
+
+	static GameObject[] Children(GameObject parent, string name, int count)
+	{
+		GameObject[] children = new GameObject[count];
+		for (int i = 0; i < count; i++)
+			children[i] = Child(parent, name + i);
+		return children;
+	}
+}
