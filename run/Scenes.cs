@@ -101,7 +101,7 @@ public static class Scenes
 		{
 			GameObject prefab = (GameObject)Resources.Load("Prefabs/Popup/" + popup.Key);
 			Type popupClass = typeof(BasePopup).Assembly.GetType(popup.Value, true);
-			typeof(GameObject).GetMethod("GetComponent", Type.EmptyTypes).MakeGenericMethod(popupClass).Invoke(prefab, null);
+			prefab.GetComponent(popupClass);
 			PopupManager.KeyPair keyPair = new PopupManager.KeyPair();
 			keyPair.key = popup.Key;
 			keyPair.prefab = prefab;
