@@ -28,6 +28,7 @@ public static class Scenes
 
 	static void BuildTitle()
 	{
+		Dontdestroy();
 		Sound();
 		TitleScene title = new GameObject("TitleScene").AddComponent<TitleScene>();
 		title.ShowCharacter = Children(title.gameObject, "ShowCharacter", 6);
