@@ -38,6 +38,9 @@ public static class Scenes
 	static void BuildAttendance()
 	{
 		Sound();
+		AttendanceItem item = ((GameObject)Resources.Load("Prefabs/MainMenu/AttendanceItem")).GetComponent<AttendanceItem>();
+		item.ItemBg = Parts("Prefabs/MainMenu/AttendanceItem/ItemBg", 3);
+		item.PriceNum = Parts("Prefabs/MainMenu/AttendanceItem/PriceNum", 6);
 		Attendance attendance = new GameObject("Attendance").AddComponent<Attendance>();
 		attendance.dayItemPos = new Vector3[7];
 		attendance.TianShu_Num = Children(attendance.gameObject, "TianShu_Num", 2);
@@ -102,13 +105,38 @@ public static class Scenes
 		{
 			GameObject prefab = (GameObject)Resources.Load("Prefabs/Popup/" + popup.Key);
 			Type popupClass = typeof(BasePopup).Assembly.GetType(popup.Value, true);
-			prefab.GetComponent(popupClass);
+			DefaultPopup defaultPopup = prefab.GetComponent(popupClass) as DefaultPopup;
+			if (defaultPopup != null)
+				DefaultView(defaultPopup);
 			PopupManager.KeyPair keyPair = new PopupManager.KeyPair();
 			keyPair.key = popup.Key;
 			keyPair.prefab = prefab;
 			prefabList.Add(keyPair);
 		}
 		return prefabList;
+	}
+
+	// The default popup's view: a button row and a text row (title, note, ok, cancel) for each button type.
+	static void DefaultView(DefaultPopup popup)
+	{
+		popup.btnObj = Parts("Prefabs/Popup/Default/Button", 3);
+		for (int i = 0; i < popup.btnObj.Length; i++)
+		{
+			DefaultPopup.PopupText text = new DefaultPopup.PopupText();
+			text.textArray = new tk2dTextMesh[4];
+			for (int j = 0; j < text.textArray.Length; j++)
+				text.textArray[j] = ((GameObject)Resources.Load("Prefabs/Popup/Default/Text" + i + j)).GetComponent<tk2dTextMesh>();
+			popup.textList.Add(text);
+		}
+	}
+
+	// Parts of a prefab's view (buttons, backgrounds, digits): blank placeholder objects.
+	static GameObject[] Parts(string path, int count)
+	{
+		GameObject[] parts = new GameObject[count];
+		for (int i = 0; i < count; i++)
+			parts[i] = (GameObject)Resources.Load(path + i);
+		return parts;
 	}
 
 	static GameObject Child(GameObject parent, string name)

@@ -22,7 +22,7 @@ public class StartupTests
 		Assert.False(title.BossBtn.enabled);
 		Assert.False(title.StoreBtn.enabled);
 		Assert.False(title.Counsel.enabled);
-		Assert.DoesNotContain(EngineHost.LogLines, line => line.StartsWith("Exception"));
+		Assert.DoesNotContain(EngineHost.LogLines, line => line.Contains("Exception"));
 	}
 
 	[Fact]
