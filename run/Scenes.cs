@@ -66,13 +66,43 @@ public static class Scenes
 	static void BuildGame()
 	{
 		Sound();
-		new GameObject("GameSceneManager").AddComponent<GameSceneManager>();
+		GameObject root = new GameObject("GameSceneManager");
+		root.AddComponent<GameSceneManager>();
+		Effects(root);
+		Hidden<ResultUI>(root, "ResultUI");
+		Hidden<RespawnUI>(root, "RespawnUI");
+		Hidden<RewardPopupUI>(root, "RewardPopupUI");
 	}
 
 	static void BuildTutorialGame()
 	{
 		Sound();
-		new GameObject("TutorialGameSceneManager").AddComponent<TutorialGameSceneManager>();
+		GameObject root = new GameObject("TutorialGameSceneManager");
+		root.AddComponent<TutorialGameSceneManager>();
+		Effects(root);
+	}
+
+	// The effect player with the two effects the game scenes prepare at start (their particles are art, not here).
+	static void Effects(GameObject root)
+	{
+		HFEffectManager effects = Child(root, "HFEffectManager").AddComponent<HFEffectManager>();
+		effects.hfEffectSystems = new List<HFEffectSystem>();
+		foreach (string name in new string[] { "Hit", "Explosion" })
+		{
+			HFEffectSystem effect = new HFEffectSystem();
+			effect.effectName = name;
+			effect.hfParticleSystems = new List<HFParticleSystem>();
+			effect.hfSpriteSystems = new List<HFSpriteSystem>();
+			effects.hfEffectSystems.Add(effect);
+		}
+	}
+
+	// A panel the scene holds switched off until its controller shows it.
+	static void Hidden<T>(GameObject parent, string name) where T : Component
+	{
+		GameObject panel = Child(parent, name);
+		panel.AddComponent<T>();
+		panel.SetActive(false);
 	}
 
 	// The root that InitScene keeps across loads: DataManager with its table assets, the loading screen and the popups.
