@@ -166,6 +166,7 @@ public enum eUnitType
     SUB_WEAPON,
     CHARACTER = MAINCHARACTER,  // layer of the main character's body
     MAP = ITEM_COLLISION        // layer of the character's item-pickup collider, which bodies ignore
+    
 }
 /// <summary>
 /// TOTAL is 3, the count of the real properties above it, so it can size an array indexed by
