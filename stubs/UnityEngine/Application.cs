@@ -8,7 +8,6 @@ namespace UnityEngine
 		public static void LoadLevel(string name) { Engine.pendingLevel = name; }
 		public static void LoadLevel(int index) { Engine.pendingLevel = Engine.sceneNames[index]; }
 		public static int loadedLevel { get { return Engine.sceneNames.IndexOf(Engine.currentScene); } }
-		public static string loadedLevelName { get { return Engine.currentScene ?? ""; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 		public static int targetFrameRate { get; set; } = -1;
 		public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }

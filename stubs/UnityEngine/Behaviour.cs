@@ -15,6 +15,5 @@ namespace UnityEngine
 				if (this is MonoBehaviour mb && mb.awoken && go.activeInHierarchy) Engine.Call(mb, value ? "OnEnable" : "OnDisable");
 			}
 		}
-		public bool isActiveAndEnabled { get { return _enabled && go.activeInHierarchy; } }
 	}
 }

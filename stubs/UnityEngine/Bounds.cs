@@ -7,8 +7,5 @@ namespace UnityEngine
 
 		public Vector3 center { get; set; }
 		public Vector3 size { get; set; }
-		public Vector3 extents { get { return size * 0.5f; } }
-		public Vector3 min { get { return center - extents; } }
-		public Vector3 max { get { return center + extents; } }
 	}
 }

@@ -3,7 +3,7 @@ namespace UnityEngine
 {
 	public class BoxCollider2D : Collider2D
 	{
-		public Vector2 size { get; set; } = Vector2.one;
+		public Vector2 size { get; set; } = new Vector2(1f, 1f);
 
 		internal override Vector2 HalfSize { get { Vector3 s = transform.lossyScale; return new Vector2(Mathf.Abs(size.x * s.x) * 0.5f, Mathf.Abs(size.y * s.y) * 0.5f); } }
 	}

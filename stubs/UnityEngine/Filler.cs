@@ -53,7 +53,7 @@ namespace UnityEngine
 				if (type.IsAbstract) return null;
 				Component found = Array.Find(go.GetComponentsInChildren<Component>(true), type.IsInstanceOfType);
 				if (found != null) return found;
-				if (type.Assembly != engine && !go.isAsset)
+				if (type.Assembly != engine)
 					foreach (GameObject o in Engine.objects)
 						if (!o.destroyed && Engine.Raw(o, type) is Component live) return live;
 				if (d >= MaxDepth) return null;

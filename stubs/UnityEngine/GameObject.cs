@@ -31,7 +31,6 @@ namespace UnityEngine
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Collider2D collider2D { get { return GetComponent<Collider2D>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 
 		public void SetActive(bool value)
 		{

@@ -23,6 +23,5 @@ namespace UnityEngine
 		public static bool GetMouseButtonUp(int button) { return button == 0 && !mouse0 && lastMouse0; }
 		public static Vector3 mousePosition { get { return mouse; } }
 		public static Touch[] touches { get { return (Touch[])touchList.Clone(); } }
-		public static int touchCount { get { return touchList.Length; } }
 	}
 }

@@ -9,18 +9,14 @@ namespace UnityEngine
 		internal bool awoken, started;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Coroutines.Start(this, routine, null); }
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-		public Coroutine StartCoroutine(string methodName, object value)
+		public Coroutine StartCoroutine(string methodName)
 		{
-			MethodInfo m = Engine.FindMethod(GetType(), methodName, value == null ? -1 : 1);
+			MethodInfo m = Engine.FindMethod(GetType(), methodName, 0);
 			if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-			IEnumerator routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
-			return Coroutines.Start(this, routine, methodName);
+			return Coroutines.Start(this, (IEnumerator)m.Invoke(this, null), methodName);
 		}
 		public void StopCoroutine(string methodName) { Coroutines.Stop(this, methodName); }
 		public void StopAllCoroutines() { Coroutines.Stop(this, null); }
 		public void Invoke(string methodName, float time) { Coroutines.Invoke(this, methodName, time); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 }

@@ -21,10 +21,8 @@ namespace UnityEngine
 			}
 		}
 
-		public static string GetString(string key) { return GetString(key, ""); }
-		public static string GetString(string key, string defaultValue) { return Store.TryGetValue(key, out string v) ? v : defaultValue; }
+		public static string GetString(string key) { return Store.TryGetValue(key, out string v) ? v : ""; }
 		public static void SetString(string key, string value) { Store[key] = value; }
-		public static bool HasKey(string key) { return Store.ContainsKey(key); }
 		public static void Save()
 		{
 			Directory.CreateDirectory(Application.persistentDataPath);

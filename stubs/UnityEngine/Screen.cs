@@ -7,7 +7,7 @@ namespace UnityEngine
 
 		public static int width { get { return w; } }
 		public static int height { get { return h; } }
-		public static Resolution currentResolution { get { return new Resolution { width = w, height = h, refreshRate = 60 }; } }
+		public static Resolution currentResolution { get { return new Resolution { width = w, height = h }; } }
 		public static void SetResolution(int width, int height, bool fullscreen) { w = width; h = height; }
 	}
 }

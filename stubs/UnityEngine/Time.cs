@@ -10,8 +10,6 @@ namespace UnityEngine
 		public static float time { get { return (float)now; } }
 		public static float deltaTime { get { return frameLength * scale; } }
 		public static float smoothDeltaTime { get { return deltaTime; } }
-		public static float unscaledDeltaTime { get { return frameLength; } }
-		public static float realtimeSinceStartup { get { return (float)unscaledNow; } }
 		public static float timeScale { get { return scale; } set { scale = value; } }
 		public static int frameCount { get; internal set; }
 	}
