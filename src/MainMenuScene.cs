@@ -1,9 +1,10 @@
 /*
  * Runs the lobby scene ("MainMenu") as a single instance. Start marks the scene as MAINUI_SCENE,
- * starts the lobby sound, sets up the upper and lower views, the stage map, the pilot slide and the
- * pilot on show, hides the loading screen, hands the main-menu step left by the game scene to
- * StepManager and opens the lobby tutorial when the account stands at one of its steps. Each frame a
- * left or right slide brings the next pilot. OnReayBtnDown leaves for the chosen stage.
+ * starts the lobby sound, sets up the upper view, the stage map and the pilot slide, hides the
+ * loading screen, hands the main-menu step left by the game scene to StepManager, opens the lobby
+ * tutorial when the account stands at one of its steps, then sets up the lower view and the pilot on
+ * show. Each frame a left or right slide brings the next pilot. OnReayBtnDown leaves for the chosen
+ * stage.
  */
 using UnityEngine;
 
@@ -62,12 +63,7 @@ public class MainMenuScene : MonoBehaviour
 		upperViewManager.Init();
 		stageStepManager.Init();
 		pilotManager.Init();
-		lowerViewManager.Init();
-
-		int currentPilot = pilotManager.CurrentPilot;
-		indigator.Render(currentPilot, dataManager.dataTable.st_character.Count, UnitIndigator.INDI.CHARACTER);
-		characterInfoMgr.Init(currentPilot);
-		CharacterRender();
+		indigator.Render(pilotManager.CurrentPilot, dataManager.dataTable.st_character.Count, UnitIndigator.INDI.CHARACTER);
 
 		CameraManager.Instance.ShowLoading(false);
 		stepManager.StepUpdate();
@@ -77,6 +73,11 @@ public class MainMenuScene : MonoBehaviour
 		{
 			OpenPopupState(PopupManager.POPUP_STATE.TUTORIAL);
 		}
+
+		// The preview units come last: the equipped parts and the pilot on show.
+		lowerViewManager.Init();
+		characterInfoMgr.Init(pilotManager.CurrentPilot);
+		CharacterRender();
 	}
 
 	void Update()
