@@ -15,6 +15,7 @@ public class StageManager : MonoBehaviour
 
     private Dictionary<string, GameBackground> backGround = new Dictionary<string, GameBackground>();
     private GameBackground currentBG;
+    public GameBackground CurrentBG { get { return currentBG; } }
 
     public StageGroup[] groupList;
     private int currentGroupIndex;
