@@ -1,4 +1,5 @@
 // Stand-in for UnityEngine.WWW: a real HTTP request through HttpClient; a coroutine that yields it waits until isDone.
+// Frames are not paced, so asking isDone of a pending request lets up to one frame (1/60 s) of real time pass first.
 using System;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -32,7 +33,7 @@ namespace UnityEngine
 		}
 
 		public string url { get; }
-		public bool isDone { get { return task.IsCompleted; } }
+		public bool isDone { get { return task.IsCompleted || task.Wait(TimeSpan.FromSeconds(1 / 60f)); } }
 		public string text { get { return isDone ? _text : ""; } }
 		public string error { get { return isDone ? _error : null; } }
 		public void Dispose() { }
