@@ -664,7 +664,7 @@ public class BigEnemy : BaseUnit
 		if(unitControlManagerInstance!=null)
 			unitControlManagerInstance.SetScore(this.enemyInfo.GainScore[GetGameInfo.level-1]);
 
-		GamePhase phase = stageManagerInstance.CurrentGroup.CurrentNode;
+		StageNode phase = stageManagerInstance.CurrentGroup.CurrentNode;
 		phase.PhaseScore += this.enemyInfo.GainScore[GetGameInfo.level-1];
 
 		if(this.boosterEffect!=null)	hfEffectManagerInstance.StopEffect(this.boosterEffect);
