@@ -10,6 +10,7 @@ public class WidleBeetle_04State : TSkillState<eSKILL>
     private float castingTime;
     private float runTime;
     private float currentTime;
+    private bool charge;
 
     private Vector3 orignPos = Vector3.zero;
     private Vector3 targetPos = Vector3.zero;
@@ -23,6 +24,7 @@ public class WidleBeetle_04State : TSkillState<eSKILL>
     {
         base.BeginState();
 
+        charge = false;
         DataTable.ST_SKILL tbSkill = (DataTable.ST_SKILL)m_arg[0];
         Boss boss = UnitControlManager.Instance.CurrentBoss;
         if (tbSkill == null || boss == null || boss.GetGameInfo.life <= 0)
@@ -78,6 +80,7 @@ public class WidleBeetle_04State : TSkillState<eSKILL>
         }
 
         // first half: charge to the target, second half: back to the start
+        charge = true;
         float half = (runTime - castingTime) * 0.5f;
         float t = (currentTime - castingTime) / half;
         boss.transform.position = t < 1f ? Vector3.Lerp(orignPos, targetPos, t) : Vector3.Lerp(targetPos, orignPos, t - 1f);
@@ -93,7 +96,7 @@ public class WidleBeetle_04State : TSkillState<eSKILL>
             if (boss.skillCollisionCollider != null)
                 boss.skillCollisionCollider.enabled = false;
 
-            if (boss.GetGameInfo.life > 0 && currentTime >= castingTime)
+            if (boss.GetGameInfo.life > 0 && charge)
                 boss.transform.position = orignPos;
 
             boss.UseSkillend();
