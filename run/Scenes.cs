@@ -7,7 +7,7 @@ using System.IO;
 using System.Text.Json;
 using UnityEngine;
 
-public static class Scenes
+public static partial class Scenes
 {
 	public static void Register()
 	{
@@ -72,6 +72,7 @@ public static class Scenes
 		Hidden<ResultUI>(root, "ResultUI");
 		Hidden<RespawnUI>(root, "RespawnUI");
 		Hidden<RewardPopupUI>(root, "RewardPopupUI");
+		GameStage(root);
 	}
 
 	static void BuildTutorialGame()
@@ -80,6 +81,7 @@ public static class Scenes
 		GameObject root = new GameObject("TutorialGameSceneManager");
 		root.AddComponent<TutorialGameSceneManager>();
 		Effects(root);
+		GameStage(root);
 	}
 
 	// The effect player with the two effects the game scenes prepare at start (their particles are art, not here).

@@ -1,0 +1,159 @@
+// The game scenes' ("GameScene", "TutorialGameScene") objects and the prefabs they load: what the scene file holds
+// beside the controller (the AI state groups units take from StateManager) and what the stage, phase and unit
+// prefabs carry (phase names, wave groups with their states and actions, unit slots). Fields left null are wired by
+// the engine as a scene or prefab would.
+using FSM;
+using UnityEngine;
+
+public static partial class Scenes
+{
+	static void GameStage(GameObject root)
+	{
+		AiGroups(root);
+		UnitPrefabs();
+		StagePrefabs();
+	}
+
+	// The scene's state manager: the AI state groups that units ask for by name (aiName).
+	static void AiGroups(GameObject root)
+	{
+		GameObject manager = Child(root, "StateManager");
+		CharacterMove move = Child(manager, "CharacterMove").AddComponent<CharacterMove>();
+		move.moveType = CharacterMove.MoveType.MainMove;
+		move.unitKey.hashKey = "Unit".GetHashCode();
+		move.moveValueKey.hashKey = "MoveValue".GetHashCode();
+		Group(move.gameObject, State(true, move));
+		manager.AddComponent<StateManager>();
+	}
+
+	// Stages 1..8 (st_stage_info) and the boss raid's stage: each a StageGroup with its phases; each phase a
+	// StageNode whose wave group creates an enemy and flies it into the player's fire.
+	static void StagePrefabs()
+	{
+		for (int stage = 1; stage <= 8; stage++)
+		{
+			StageGroup group = Prefab<StageGroup>("prefabs/Stage/Stage" + stage);
+			group.mapType = (eMapType)(stage - 1);
+			group.nodeNameList = new System.Collections.Generic.List<string> { "Stage" + stage + "_1", "Stage" + stage + "_2" };
+			group.dropItemTableIndex = new int[] { 1, 2 };
+			group.enemyIndex = new System.Collections.Generic.List<int> { 1 };
+			Phase(group.nodeNameList[0], 1);
+			Phase(group.nodeNameList[1], 2);
+		}
+	}
+
+	static void Phase(string name, int enemyIndex)
+	{
+		StageNode node = Prefab<StageNode>("Prefabs/StagePhase/" + name);
+		node.excellentTime = 10f;
+		node.niceTime = 20f;
+		node.maxEnemyCount = 1;
+		GameObject wave = Part(node, "Wave").gameObject;
+		CreateEnemyAction create = wave.GetComponent<CreateEnemyAction>();
+		create.enemyIndex = enemyIndex;
+		create.level = 1;
+		create.stateValueKey.hashKey = "Enemy".GetHashCode();
+		MoveAction move = wave.GetComponent<MoveAction>();
+		move.ID = 1;
+		move.moverKey.hashKey = "Enemy".GetHashCode();
+		move.moveType = MoveAction.MoveType.Target_Position;
+		move.moveToPosition = new Vector3(240f, 600f, 0f);
+		move.time = 1f;
+		Group(wave, State(true, create, move));
+		wave.GetComponent<StateGroup>().saveToManager = false;
+	}
+
+	static T Prefab<T>(string path) where T : Component
+	{
+		return ((GameObject)Resources.Load(path)).GetComponent<T>();
+	}
+
+	// A child object of a prefab (a placeholder asset of its own under the prefab's path).
+	static Transform Part(Component owner, string name)
+	{
+		Transform part = ((GameObject)Resources.Load(AssetPath(owner.transform) + "/" + name)).transform;
+		part.parent = owner.transform;
+		return part;
+	}
+
+	static string AssetPath(Transform t)
+	{
+		return t.parent == null ? "Prefabs/" + t.name : AssetPath(t.parent) + "/" + t.name;
+	}
+
+	static BaseState State(bool waitToFinish, params BaseAction[] actions)
+	{
+		BaseState state = new BaseState();
+		state.waitToFinish = waitToFinish;
+		state.actionList.AddRange(actions);
+		return state;
+	}
+
+	// A state group of the given states; the first is its root.
+	static StateGroup Group(GameObject owner, params BaseState[] states)
+	{
+		StateGroup group = owner.GetComponent<StateGroup>() ?? owner.AddComponent<StateGroup>();
+		for (int i = 0; i < states.Length; i++)
+		{
+			states[i].ID = i;
+			states[i].parentGroup = group;
+			group.stateList.Add(states[i]);
+		}
+		group.root.Add(0);
+		return group;
+	}
+
+	// Unit prefabs (Resources "Prefabs/Character/...") as the lobby preview and the game scenes use them: the
+	// booster effect's slot holds the booster object.
+	public static void UnitPrefabs()
+	{
+		for (int i = 1; i <= 6; i++)
+		{
+			Character character = Prefab<Character>("Prefabs/Character/Character" + i);
+			character.boosterSlot = Part(character, "boosterSlot");
+			Part(character.boosterSlot, "Booster");
+			character.mainPosition = new Vector3(240f, 150f, 0f);
+			character.subPosition = new Vector3(180f, 100f, 0f);
+			character.collisionCollider = Collider(character, 10, 20f);
+			character.itemCollisionCollider = Collider(Part(character, "ItemCollider"), 20, 40f);
+			WeaponPrefab("Weapon_Character" + i, 0f, 1000f, 21);
+		}
+		for (int i = 1; i <= 5; i++)
+			WeaponPrefab("Weapon_Parts" + i, 0f, 1000f, 21);
+		for (int i = 1; i <= 3; i++)
+		{
+			Collider(Prefab<Enemy>("Prefabs/Enemy/Enemy" + i), (int)eLAYER.ENEMY, 30f);
+			WeaponPrefab("Weapon_Enemy" + i, 180f, 300f, (int)eLAYER.ENEMY_BULLET);
+		}
+		Collider(Prefab<BigEnemy>("Prefabs/BigEnemy/BigEnemy1"), (int)eLAYER.BIG_ENEMY, 60f);
+		WeaponPrefab("Weapon_BigEnemy1", 180f, 300f, (int)eLAYER.ENEMY_BULLET);
+		foreach (UnityEngine.DataTable.ST_ITEM item in Resources.Load<DataTable>("DataTable").st_item)
+			Collider(Prefab<Item>("Prefabs/Item/" + item.PrefabName), 17, 20f);
+	}
+
+	// The 2D trigger a unit or projectile prefab carries on its own object, on the unit's layer.
+	static CircleCollider2D Collider(Component owner, int layer, float radius)
+	{
+		owner.gameObject.layer = layer;
+		CircleCollider2D collider = owner.gameObject.AddComponent<CircleCollider2D>();
+		collider.radius = radius;
+		return collider;
+	}
+
+	// A weapon with one projectile slot at every level, firing the projectile "Bullet_<weapon>" at the given angle.
+	static void WeaponPrefab(string name, float angle, float speed, int bulletLayer)
+	{
+		Weapon weapon = Prefab<Weapon>("Prefabs/Weapon/" + name);
+		weapon.weaponLaunchType = eWeaponLaunchType.NORMAL;
+		weapon.actSlotCount = new int[] { 1, 1, 1, 1, 1 };
+		Weapon.ProjectileSlotData slot = new Weapon.ProjectileSlotData();
+		slot.slot = Part(weapon, "Slot");
+		slot.angle = angle;
+		slot.projectileMoveSpeed = new float[] { speed, speed, speed, speed, speed };
+		slot.projectileDamageRadius = new float[5];
+		string bullet = "Bullet_" + name;
+		slot.projectilePrefabName = new string[] { bullet, bullet, bullet, bullet, bullet };
+		weapon.projectileSlotData = new Weapon.ProjectileSlotData[] { slot };
+		Collider(Prefab<Projectile>("Prefabs/Projectile/" + bullet), bulletLayer, 8f);
+	}
+}
