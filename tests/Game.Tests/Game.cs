@@ -40,12 +40,16 @@ public static class Game
 		return EngineHost.Find<TitleScene>();
 	}
 
-	// Starts behind the package check: what the title does once the check passes (on the maker's device only) is
-	// its Init: it keeps the DataManager across loads and loads the saved account.
+	// Starts behind the package check, which refuses here (it is never made to pass). InitScene issues the title's
+	// load first thing, so its scene ends before its own Init; the title keeps the DataManager across loads and loads
+	// the saved account only once the check passes (TitleScene.Init). That keeping and loading is done here through
+	// DataManager's own calls; then the test goes on from the scene or handler that the title's button reaches.
 	public static DataManager StartBehindTitle()
 	{
-		TitleScene title = StartToTitle();
-		typeof(TitleScene).GetMethod("Init", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(title, null);
-		return DataManager.Instance;
+		StartToTitle();
+		DataManager dataManager = DataManager.Instance;
+		UnityEngine.Object.DontDestroyOnLoad(dataManager.gameObject);
+		dataManager.LoadToPlayerPrefabs();
+		return dataManager;
 	}
 }
