@@ -53,7 +53,49 @@ public static class Scenes
 	static void BuildMainMenu()
 	{
 		Sound();
-		new GameObject("MainMenuScene").AddComponent<MainMenuScene>();
+		GameObject root = new GameObject("MainMenuScene");
+		root.AddComponent<MainMenuScene>();
+		GameObject pilots = Child(root, "PilotManager");
+		pilots.AddComponent<PilotManager>();
+		for (int i = 1; i <= 6; i++)
+			Pilot(pilots, i);
+		Indigator(Child(root, "UnitIndigator"));
+		GameObject propertyButton = Child(root, "PropertyButton");
+		propertyButton.AddComponent<PropertyButton>();
+		CharacterEquipButton equip = Child(propertyButton, "CharacterEquipButton").AddComponent<CharacterEquipButton>();
+		// The pilot chooser is a popup: until it opens, the button knows only its prefab.
+		equip.ChooseCharacter = PopupManager.Instance.prefabList.Find(item => item.key == "ChooseCharacter").prefab.GetComponent<ChooseCharacter>();
+		Child(root, "CharacterInfoManager").AddComponent<CharacterInfoManager>();
+		GameObject lowerCenter = Child(root, "LowerCenterView");
+		Child(Child(Child(lowerCenter, "GameObject"), "NewUI"), "BigFrame");
+		lowerCenter.AddComponent<LowerCenterView>();
+		Child(root, "UITouchSlide").AddComponent<UITouchSlide>();
+		Child(root, "PackageStoreButton").AddComponent<PackageStoreButton>();
+	}
+
+	// A pilot of the lobby line-up: its figure (head with the eye animation, body, hip) and its lock.
+	static void Pilot(GameObject parent, int index)
+	{
+		GameObject pilot = Child(parent, "Pilot" + index);
+		pilot.AddComponent<PilotInfoData>().pilotIndex = index;
+		GameObject figure = Child(pilot, "Pilot");
+		Child(Child(figure, "Head"), "Eye").AddComponent<tk2dSpriteAnimator>();
+		Child(figure, "Body").AddComponent<tk2dSprite>();
+		Child(figure, "Hip").AddComponent<tk2dSprite>();
+		Child(pilot, "Key");
+	}
+
+	// The page dots under the pilot, parts and store slides: one toggle button that Render copies per page.
+	static void Indigator(GameObject indigator)
+	{
+		UnitIndigator dots = indigator.AddComponent<UnitIndigator>();
+		dots.indigatorList = new List<Transform>();
+		foreach (string place in new string[] { "Character", "Parts", "StoreCover" })
+			dots.indigatorList.Add(Child(indigator, place).transform);
+		GameObject group = Child(indigator, "ToggleGroup");
+		dots.toggleGroup = group.AddComponent<tk2dUIToggleButtonGroup>();
+		dots.button = Child(group, "Button");
+		dots.button.AddComponent<tk2dUIToggleButton>();
 	}
 
 	static void BuildPlayAnimation()
