@@ -158,6 +158,21 @@ public static class Scenes
 		GameObject popups = Child(root, "PopupManager");
 		Child(popups, "BlockBox");
 		popups.AddComponent<PopupManager>().prefabList = PopupPrefabs();
+		SupportView();
+	}
+
+	// The settings popup's view: an on and an off slide for each of its two switches (FX, BGM).
+	static void SupportView()
+	{
+		SupportPopup support = ((GameObject)Resources.Load("Prefabs/Popup/Support")).GetComponent<SupportPopup>();
+		support.slideStateList = new List<SupportPopup.SlideState>();
+		for (int i = 0; i < 2; i++)
+		{
+			SupportPopup.SlideState slide = new SupportPopup.SlideState();
+			slide.on = (GameObject)Resources.Load("Prefabs/Popup/Support/On" + i);
+			slide.off = (GameObject)Resources.Load("Prefabs/Popup/Support/Off" + i);
+			support.slideStateList.Add(slide);
+		}
 	}
 
 	// The sound object that popups and scene controllers find by name, and the sound player they share.
