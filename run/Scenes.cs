@@ -42,6 +42,8 @@ public static class Scenes
 		item.ItemBg = Parts("Prefabs/MainMenu/AttendanceItem/ItemBg", 3);
 		item.PriceNum = Parts("Prefabs/MainMenu/AttendanceItem/PriceNum", 6);
 		Attendance attendance = new GameObject("Attendance").AddComponent<Attendance>();
+		attendance.OnReceive_Button = Child(attendance.gameObject, "OnReceive_Button");
+		attendance.OnReceive_Button.SetActive(false);
 		attendance.dayItemPos = new Vector3[7];
 		attendance.TianShu_Num = Children(attendance.gameObject, "TianShu_Num", 2);
 		attendance.beiguangPos = new Vector3[5];
@@ -159,6 +161,24 @@ public static class Scenes
 		Child(popups, "BlockBox");
 		popups.AddComponent<PopupManager>().prefabList = PopupPrefabs();
 		SupportView();
+		EveryDayAttendView();
+	}
+
+	// The cumulative-attendance viewer's box window: a title, a button and four item icons with their names.
+	static void EveryDayAttendView()
+	{
+		AttendSubPopup box = View<AttendSubPopup>("EveryDayAttend/Box");
+		((GameObject)Resources.Load("Prefabs/Popup/EveryDayAttend")).GetComponent<myEveryDayAttend>().subPopup = box;
+		box.title = View<tk2dTextMesh>("EveryDayAttend/Title");
+		box.btn = View<tk2dTextMesh>("EveryDayAttend/Button");
+		box.itemType = new AttendSubPopup.ItemType();
+		box.itemType.item = new tk2dSprite[4];
+		box.itemType.itemName = new tk2dTextMesh[4];
+		for (int i = 0; i < 4; i++)
+		{
+			box.itemType.item[i] = View<tk2dSprite>("EveryDayAttend/Item" + i);
+			box.itemType.itemName[i] = View<tk2dTextMesh>("EveryDayAttend/ItemName" + i);
+		}
 	}
 
 	// The settings popup's view: an on and an off slide for each of its two switches (FX, BGM).
@@ -173,6 +193,12 @@ public static class Scenes
 			slide.off = (GameObject)Resources.Load("Prefabs/Popup/Support/Off" + i);
 			support.slideStateList.Add(slide);
 		}
+	}
+
+	// A part of a popup prefab's view that carries T.
+	static T View<T>(string path) where T : Component
+	{
+		return ((GameObject)Resources.Load("Prefabs/Popup/" + path)).GetComponent<T>();
 	}
 
 	// The sound object that popups and scene controllers find by name, and the sound player they share.

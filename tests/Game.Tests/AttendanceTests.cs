@@ -1,0 +1,110 @@
+using System;
+using AccountData;
+using UnityEngine;
+using Xunit;
+
+// Jobs 7 and 8: the daily attendance scene and the cumulative-attendance viewer.
+public class AttendanceTests
+{
+	// A saved account whose last attendance was daysAgo days ago, with claimed streak days and cumulative days.
+	static void SaveAttendance(int daysAgo, uint streakDays, uint everyDays)
+	{
+		Game.Install();
+		DataManager dataManager = Game.StartBehindTitle();
+		AccountDataInfo account = dataManager.GetAccountData;
+		account.finishTutorialGame = true;
+		account.dateData.dateTime = DateTime.Today.AddDays(-daysAgo);
+		account.dateData.giftPresentIndex.Value = streakDays;
+		account.dateData.everydayIndex.Value = everyDays;
+		dataManager.SaveToPlayerPrefabs();
+	}
+
+	// The next start: the title's Stage button reaches the attendance scene on the first run of the day.
+	static AccountDataInfo Attend()
+	{
+		Game.Restart();
+		Game.StartBehindTitle();
+		EngineHost.Find<TitleScene>().OnStageBtn();
+		EngineHost.Step();
+		Assert.NotNull(EngineHost.Find<Attendance>());
+		return DataManager.Instance.GetAccountData;
+	}
+
+	static AccountDataInfo Saved()
+	{
+		Game.Restart();
+		return Game.StartBehindTitle().GetAccountData;
+	}
+
+	[Fact]
+	public void TheThirdDayInARowGrantsItsRewardAndTheThreeDayBoxThenGoesToTheLobby()
+	{
+		SaveAttendance(1, 2, 2);
+		AccountDataInfo account = Attend();
+		Assert.Equal(3u, account.dateData.giftPresentIndex.Value);
+		Assert.Equal(3u, account.dateData.everydayIndex.Value);
+		Assert.Equal(2u, account.itemData.shopItem[0].Value);
+		Assert.True(PopupManager.Instance.IsOpenPopup("RewardConfirm"));
+		Attendance attendance = EngineHost.Find<Attendance>();
+		Assert.True(attendance.OnReceive_Button.activeSelf);
+
+		EngineHost.SendMessage("Attendance", "OnReceive", null);
+		Assert.False(attendance.OnReceive_Button.activeSelf);
+		Assert.Equal(55000u, account.jewel.Value);
+		Assert.Equal(1u, account.RatText.Value);
+		Assert.Equal(4u, account.itemData.skillChargeCount.Value);
+		Assert.Equal(1u, account.itemData.respawnCount.Value);
+
+		EngineHost.SendMessage("Attendance", "OnNextLevel", null);
+		EngineHost.Step();
+		Assert.NotNull(EngineHost.Find<MainMenuScene>());
+		account = Saved();
+		Assert.Equal(55000u, account.jewel.Value);
+		Assert.Equal(2u, account.itemData.shopItem[0].Value);
+		Assert.Equal(DateTime.Today, account.dateData.dateTime);
+		Assert.DoesNotContain(EngineHost.LogLines, line => line.Contains("Exception"));
+	}
+
+	[Fact]
+	public void AMissedDayRestartsTheStreakButNotTheCumulativeCount()
+	{
+		SaveAttendance(3, 4, 10);
+		AccountDataInfo account = Attend();
+		Assert.Equal(1u, account.dateData.giftPresentIndex.Value);
+		Assert.Equal(11u, account.dateData.everydayIndex.Value);
+		Assert.Equal(51000u, account.jewel.Value);
+		Assert.False(EngineHost.Find<Attendance>().OnReceive_Button.activeSelf);
+		Assert.Equal(51000u, Saved().jewel.Value);
+	}
+
+	[Theory]
+	[InlineData(8, 61000u, 2u, 14, 0u)]
+	[InlineData(12, 66000u, 3u, 4, 2u)]
+	[InlineData(20, 171000u, 4u, 24, 0u)]
+	[InlineData(30, 76000u, 5u, 4, 2u)]
+	public void EachCumulativeBoxGrantsItsFixedContents(int day, uint jewel, uint ray, int material1, uint respawn)
+	{
+		SaveAttendance(1, 0, (uint)day - 1);
+		Attend();
+		EngineHost.SendMessage("Attendance", "OnReceive", null);
+		AccountDataInfo account = Saved();
+		Assert.Equal(jewel, account.jewel.Value);
+		Assert.Equal(ray, account.RatText.Value);
+		Assert.Equal(material1, account.GetMaterial(1));
+		Assert.Equal(respawn, account.itemData.respawnCount.Value);
+	}
+
+	[Fact]
+	public void TheViewerListsABoxsContentsWithoutGrantingThem()
+	{
+		Game.Install();
+		DataManager dataManager = Game.StartBehindTitle();
+		EngineHost.Find<SupportMenu>().OnEveryDayAttendPopup();
+		myEveryDayAttend viewer = PopupManager.Instance.FindSavePrefab("EveryDayAttend").GetComponent<myEveryDayAttend>();
+		EngineHost.SendMessage(viewer.name, "Button3", null);
+		Assert.True(viewer.subPopup.gameObject.activeSelf);
+		Assert.Equal("ko ST_28DAILYEVENT_0000015", viewer.subPopup.title.text);
+		Assert.Equal("ko ST_28DAILYEVENT_0000018 x 3000", viewer.subPopup.itemType.itemName[0].text);
+		Assert.Equal(50000u, dataManager.GetAccountData.jewel.Value);
+	}
+}
