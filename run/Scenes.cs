@@ -162,6 +162,24 @@ public static class Scenes
 		popups.AddComponent<PopupManager>().prefabList = PopupPrefabs();
 		SupportView();
 		EveryDayAttendView();
+		GiftBagView();
+	}
+
+	// The gift-bag popup's view: price digits, the six pilots, two backgrounds, four parts, the places of the price,
+	// pilots and items, and the item line it copies for each content (with its own digits and places).
+	static void GiftBagView()
+	{
+		myGiftBag bag = View<myGiftBag>("GiftBag");
+		bag.Number1 = Parts("Prefabs/Popup/GiftBag/Digit", 6);
+		bag.Plane = Parts("Prefabs/Popup/GiftBag/Plane", 6);
+		bag.PlanVector3 = new Vector3[6];
+		bag.BG = Parts("Prefabs/Popup/GiftBag/BG", 2);
+		bag.WeaponParts = Parts("Prefabs/Popup/GiftBag/Parts", 4);
+		bag.Item1 = bag.Item2 = bag.Item3 = bag.Item4 = new Vector3[8];
+		GiftBag_Item item = View<GiftBag_Item>("GiftBag/GiftBag_Item");
+		item.Number2 = Parts("Prefabs/Popup/GiftBag/GiftBag_Item/Digit", 6);
+		item.V_X = new float[7];
+		bag.GiftBag_Item = item.gameObject;
 	}
 
 	// The cumulative-attendance viewer's box window: a title, a button and four item icons with their names.
