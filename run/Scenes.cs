@@ -222,8 +222,16 @@ public static class Scenes
 	// The sound object that popups and scene controllers find by name, and the sound player they share.
 	static void Sound()
 	{
-		new GameObject("GameSound").AddComponent<GameSound>();
+		SoundClips(new GameObject("GameSound").AddComponent<GameSound>());
 		new GameObject("SoundManager").AddComponent<SoundManager>();
+	}
+
+	// The clips the sound object lists (the sounds themselves are art, not here): the title's and the lobby's music
+	// and the button sound.
+	static void SoundClips(GameSound sound)
+	{
+		foreach (string name in new string[] { "Main_BGM", "Main_action", "Button_04" })
+			sound.audioClipList.Add(new AudioClip { name = name });
 	}
 
 	// Popup prefabs are views: each key of Resources/PopupList.json gets a placeholder prefab carrying its popup class.
