@@ -199,10 +199,18 @@ public static class Scenes
 		}
 	}
 
-	// The settings popup's view: an on and an off slide for each of its two switches (FX, BGM).
+	// The settings popup's view: its title, the about and help labels, the text window they open, and an on and an
+	// off slide for each of its two switches (FX, BGM).
 	static void SupportView()
 	{
-		SupportPopup support = ((GameObject)Resources.Load("Prefabs/Popup/Support")).GetComponent<SupportPopup>();
+		SupportPopup support = View<SupportPopup>("Support");
+		support.title = View<tk2dTextMesh>("Support/Title");
+		support.about = View<tk2dTextMesh>("Support/About");
+		support.countsel = View<tk2dTextMesh>("Support/Counsel");
+		support.subText = View<tk2dTextMesh>("Support/SubTitle");
+		support.subPopupText = View<tk2dTextMesh>("Support/SubText");
+		support.subPopup = (GameObject)Resources.Load("Prefabs/Popup/Support/SubPopup");
+		support.subPopup.SetActive(false);
 		support.slideStateList = new List<SupportPopup.SlideState>();
 		for (int i = 0; i < 2; i++)
 		{
