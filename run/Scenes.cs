@@ -156,7 +156,7 @@ public static class Scenes
 		DataManager dataManager = root.AddComponent<DataManager>();
 		dataManager.dataTable = Resources.Load<DataTable>("DataTable");
 		dataManager.stringTable = Resources.Load<StringTable>("StringTable");
-		Child(root, "CameraManager").AddComponent<CameraManager>();
+		LoadingView(Child(root, "CameraManager").AddComponent<CameraManager>());
 		GameObject popups = Child(root, "PopupManager");
 		Child(popups, "BlockBox");
 		popups.AddComponent<PopupManager>().prefabList = PopupPrefabs();
@@ -197,6 +197,15 @@ public static class Scenes
 			box.itemType.item[i] = View<tk2dSprite>("EveryDayAttend/Item" + i);
 			box.itemType.itemName[i] = View<tk2dTextMesh>("EveryDayAttend/ItemName" + i);
 		}
+	}
+
+	// The loading screen's view: the screen with its percent and headphone texts, and the bar.
+	static void LoadingView(CameraManager cameraManager)
+	{
+		cameraManager.loading = Child(cameraManager.gameObject, "Loading");
+		cameraManager.loadingPercentText = Child(cameraManager.loading, "Percent").AddComponent<tk2dTextMesh>();
+		cameraManager.headPhoneText = Child(cameraManager.loading, "HeadPhone").AddComponent<tk2dTextMesh>();
+		cameraManager.loadingBar = Child(cameraManager.loading, "Bar");
 	}
 
 	// The settings popup's view: its title, the about and help labels, the text window they open, and an on and an
