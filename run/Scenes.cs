@@ -116,6 +116,19 @@ public static class Scenes
 		Hidden<ResultUI>(root, "ResultUI");
 		Hidden<RespawnUI>(root, "RespawnUI");
 		Hidden<RewardPopupUI>(root, "RewardPopupUI");
+		CardPanel(root.transform.Find("ResultUI").GetComponent<ResultUI>());
+	}
+
+	// The card-flip panel prefab that the results copy when the month card is on: six card places, and the card
+	// it copies for each (its digits, number and icon).
+	static void CardPanel(ResultUI result)
+	{
+		CardManager panel = ((GameObject)Resources.Load("Prefabs/Card/CardManager")).GetComponent<CardManager>();
+		panel.cardPos = new Vector3[6];
+		CardControl card = ((GameObject)Resources.Load("Prefabs/Card/Card")).GetComponent<CardControl>();
+		card.Num = Parts("Prefabs/Card/Card/Digit", 5);
+		panel.CardPrefab = card.gameObject;
+		result.CM = panel.gameObject;
 	}
 
 	static void BuildTutorialGame()
