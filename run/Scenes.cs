@@ -7,7 +7,7 @@ using System.IO;
 using System.Text.Json;
 using UnityEngine;
 
-public static class Scenes
+public static partial class Scenes
 {
 	public static void Register()
 	{
@@ -53,7 +53,7 @@ public static class Scenes
 	static void BuildMainMenu()
 	{
 		Sound();
-		new GameObject("MainMenuScene").AddComponent<MainMenuScene>();
+		Lobby(new GameObject("MainMenuScene").AddComponent<MainMenuScene>());
 	}
 
 	static void BuildPlayAnimation()
