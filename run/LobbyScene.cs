@@ -1,5 +1,6 @@
 // The lobby scene's ("MainMenu") objects: what the scene file holds under MainMenuScene and the objects the lobby
 // finds by name. Fields left null are wired by the engine as a scene would.
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -8,13 +9,14 @@ public static partial class Scenes
 	static void Lobby(MainMenuScene lobby)
 	{
 		GameObject root = lobby.gameObject;
-		lobby.upperViewManager = Child(root, "UpperViewManager").AddComponent<UpperViewManager>();
-		lobby.upperViewManager.gameObject.AddComponent<Animator>();
+		lobby.upperViewManager = UpperView(root);
+		lobby.stageStepManager = StageMap(root);
 		LowerCenterView lowerCenter = Child(root, "LowerCenterView").AddComponent<LowerCenterView>();
 		Child(Child(Child(lowerCenter.gameObject, "GameObject"), "NewUI"), "BigFrame");
 		lobby.pilotManager = Pilots(root);
 		lobby.indigator = Indigator(root);
 		lobby.characterInfoMgr = CharacterInfo(root);
+		LobbyPopups();
 	}
 
 	// The pilot information panel and the equip buttons that the "ChooseCharacter" popup finds by name (its Awake
@@ -41,6 +43,80 @@ public static partial class Scenes
 		indigator.button = Child(indigator.toggleGroup.gameObject, "Button");
 		indigator.button.AddComponent<tk2dUIToggleButton>();
 		return indigator;
+	}
+
+	// The upper view (its animator runs the lobby/stage-map switch) with the jewel and Ray labels the shops refresh
+	// by name and the package store button.
+	static UpperViewManager UpperView(GameObject root)
+	{
+		UpperViewManager upper = Child(root, "UpperViewManager").AddComponent<UpperViewManager>();
+		upper.gameObject.AddComponent<Animator>();
+		upper.property = Child(upper.gameObject, "GamePropertyStoreUI").AddComponent<PropertyStore>();
+		upper.property.myJewel = Child(upper.property.gameObject, "MyJewelText").AddComponent<tk2dTextMesh>();
+		upper.myPropertyStore = Child(upper.gameObject, "myGamePropertyStoreUI").AddComponent<myPropertyStore>();
+		upper.myPropertyStore.myRayText = Child(upper.property.gameObject, "MyRayText").AddComponent<tk2dTextMesh>();
+		upper.packageStoreBtn = Child(upper.gameObject, "PackageStoreButton").AddComponent<PackageStoreButton>();
+		return upper;
+	}
+
+	// The stage map: one place per st_stage_info row up the scroll, where StageStep puts a "SelectStep" button, and
+	// the line effect (hidden until a stage is chosen).
+	static StageStepManager StageMap(GameObject root)
+	{
+		StageStepManager manager = Child(root, "StageStepManager").AddComponent<StageStepManager>();
+		manager.stageStep = Child(manager.gameObject, "StageStep").AddComponent<StageStep>();
+		manager.lineEffect = Child(manager.gameObject, "LineEffect").AddComponent<LineEffect>();
+		manager.lineEffect.gameObject.SetActive(false);
+		manager.stageStep.parent = Child(manager.stageStep.gameObject, "Steps").AddComponent<StageStepTransform>();
+		for (int i = 0; i < 8; i++)
+		{
+			StageStepTransform.TransSteps place = new StageStepTransform.TransSteps();
+			place.index = i;
+			place.position = new Vector3(i % 2 == 0 ? -100f : 100f, 200f * (i + 1), 0f);
+			place.scale = Vector3.one;
+			manager.stageStep.parent.transStepsList.Add(place);
+		}
+		StepControl control = ((GameObject)Resources.Load("Prefabs/MainMenu/SelectStep")).GetComponent<StepControl>();
+		if (control.starAction == null || control.starAction.Length == 0)
+			control.starAction = PrefabParts("Prefabs/MainMenu/SelectStep", "Star", 3);
+		control.GetComponent<tk2dUIToggleButton>();
+		return manager;
+	}
+
+	// The lobby's popup views (prefab contents): the item shop's three items and two stage materials.
+	static void LobbyPopups()
+	{
+		ItemControl itemShop = ((GameObject)Resources.Load("Prefabs/Popup/ItemShop")).GetComponent<ItemControl>();
+		if (itemShop.skill.Length == 0)
+		{
+			itemShop.skill = PrefabParts("Prefabs/Popup/ItemShop", "Skill", 3);
+			itemShop.cursor = PrefabParts("Prefabs/Popup/ItemShop", "Cursor", 3);
+			itemShop.priceObject.AddRange(PrefabParts("Prefabs/Popup/ItemShop", "Price", 3));
+			itemShop.countObject.AddRange(PrefabParts("Prefabs/Popup/ItemShop", "Count", 3));
+			for (int i = 0; i < 3; i++)
+			{
+				itemShop.itemPriceText.Add(itemShop.priceObject[i].GetComponent<tk2dTextMesh>());
+				itemShop.itemCountText.Add(itemShop.countObject[i].GetComponent<tk2dTextMesh>());
+			}
+			itemShop.toggleGroup.AddNewToggleButtons(Array.ConvertAll(PrefabParts("Prefabs/Popup/ItemShop", "Item", 3), item => item.GetComponent<tk2dUIToggleButton>()));
+			foreach (GameObject material in PrefabParts("Prefabs/Popup/ItemShop", "Material", 2))
+			{
+				ItemControl.MaterialItem item = new ItemControl.MaterialItem();
+				item.sprite = material;
+				item.material = material.GetComponent<tk2dSprite>();
+				item.cntText = material.GetComponent<tk2dTextMesh>();
+				itemShop.materialItemList.Add(item);
+			}
+		}
+	}
+
+	// Parts of a prefab's view, held under the prefab asset (so that its copies carry their own).
+	static GameObject[] PrefabParts(string prefab, string name, int count)
+	{
+		GameObject[] parts = Parts(prefab + "/" + name, count);
+		foreach (GameObject part in parts)
+			part.transform.parent = ((GameObject)Resources.Load(prefab)).transform;
+		return parts;
 	}
 
 	// Six pilots on the slide (one per st_character row, in table order): body parts, eyes and the lock key.

@@ -50,6 +50,8 @@ public class MainMenuScene : MonoBehaviour
 		DataManager dataManager = DataManager.Instance;
 		AccountData.AccountDataInfo accountData = dataManager.GetAccountData;
 		dataManager.GetGlobalGameData.currentSceneType = GlobalData.eSceneType.MAINUI_SCENE;
+		// A fresh in-game record for the next stage: the item shop adds the items bought here.
+		dataManager.GetInGameData.Init();
 
 		soundManager.InstanceInit();
 		lobbySound.Init();

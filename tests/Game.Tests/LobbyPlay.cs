@@ -1,0 +1,55 @@
+using System;
+using UnityEngine;
+
+// Into the lobby as a played account reaches it: behind the title's package check, the title's Stage button
+// (tutorial game finished, attended today) loads "MainMenu"; the upper view's opening animation then sends OnStart.
+public static class LobbyPlay
+{
+	public static MainMenuScene Enter(Action<AccountData.AccountDataInfo> played)
+	{
+		AccountData.AccountDataInfo account = Game.StartBehindTitle().GetAccountData;
+		account.finishTutorialGame = true;
+		account.SaveDateTime();
+		account.tutorialComplete.Value = 9;
+		played(account);
+		EngineHost.Find<TitleScene>().OnStageBtn();
+		EngineHost.Step(2);
+		MainMenuScene lobby = MainMenuScene.Instance;
+		Click(lobby.upperViewManager, "OnStart");
+		EngineHost.Step();
+		return lobby;
+	}
+
+	// Stage select, then the animation's events: OnBack (stage map in) and OnSpriteShowControl (lobby sprites off).
+	public static StageStep StageMap()
+	{
+		MainMenuScene lobby = MainMenuScene.Instance;
+		Click(EngineHost.Find<LowerCenterView>(), "OnStageSelectBtnClick");
+		Click(lobby.upperViewManager, "OnBack");
+		Click(lobby.upperViewManager, "OnSpriteShowControl");
+		EngineHost.RunSeconds(2f);
+		return lobby.stageStepManager.stageStep;
+	}
+
+	// A tk2d button sending its click message to the handler's object.
+	public static void Click(Component target, string method)
+	{
+		tk2dUIItem button = new GameObject(method).AddComponent<tk2dUIItem>();
+		button.sendMessageTarget = target.gameObject;
+		button.SendMessageOnClickMethodName = method;
+		button.SimulateClick();
+	}
+
+	// The open popup's component (popups are kept once opened).
+	public static T Popup<T>(string key) where T : Component
+	{
+		return PopupManager.Instance.IsOpenPopup(key) ? PopupManager.Instance.FindSavePrefab(key).GetComponent<T>() : null;
+	}
+
+	// The open "Default" popup's message (its note row for the button type).
+	public static string DefaultNote(int btnType = 2)
+	{
+		DefaultPopup popup = Popup<DefaultPopup>("Default");
+		return popup == null ? null : popup.textList[btnType].textArray[1].text;
+	}
+}

@@ -1,0 +1,98 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Lobby and stage map (jobs 12, 13, 14).
+public class LobbyTests
+{
+	[Theory]
+	[InlineData(0)]
+	[InlineData(2)]
+	public void TheStageMapOpensUpToTheClearedStageAndReturnFromTheLobbySavesAndGoesToTheTitle(int cleared)
+	{
+		Game.Install();
+		MainMenuScene lobby = LobbyPlay.Enter(account => { account.SaveMainCharacterSlot(1); account.clearStageIndex.Value = (uint)cleared; });
+		DataManager dataManager = DataManager.Instance;
+		Assert.Equal(GlobalData.IN_MAINMENU_STEP.INLOBBY, dataManager.GetStepData.inMainMenuStep);
+
+		StageStep map = LobbyPlay.StageMap();
+		Assert.Equal(GlobalData.IN_MAINMENU_STEP.INSTAGE, dataManager.GetStepData.inMainMenuStep);
+		Assert.Equal(8, map.StepControlList.Count);
+		Assert.True(map.StepControlList[cleared].animControl.activeSelf);
+		Assert.True(map.StepControlList[cleared + 1].normalStep.openMark.activeSelf || map.StepControlList[cleared + 1].middleStep.openMark.activeSelf);
+
+		LobbyPlay.Click(EngineHost.Find<LowerCenterView>(), "OnReturnBtnClick");
+		Assert.Equal(GlobalData.IN_MAINMENU_STEP.NONE, dataManager.GetStepData.inMainMenuStep);
+		LobbyPlay.Click(lobby.upperViewManager, "OnStart");
+		EngineHost.Step();
+		dataManager.GetAccountData.SaveJewel(-1000);
+		LobbyPlay.Click(EngineHost.Find<LowerCenterView>(), "OnReturnBtnClick");
+		EngineHost.Step();
+		Assert.NotNull(EngineHost.Find<TitleScene>());
+		Assert.Null(MainMenuScene.Instance);
+
+		Game.Restart();
+		Assert.Equal(49000u, Game.StartBehindTitle().GetAccountData.jewel.Value);
+	}
+
+	[Fact]
+	public void WithNoMainPilotStageSelectShowsTheNoPilotPopupAndStaysInTheLobby()
+	{
+		Game.Install();
+		LobbyPlay.Enter(account => { });
+		LobbyPlay.Click(EngineHost.Find<LowerCenterView>(), "OnStageSelectBtnClick");
+		Assert.Contains("ST_STGAE_VIEW_000002", LobbyPlay.DefaultNote());
+		Assert.Equal(GlobalData.IN_MAINMENU_STEP.INLOBBY, DataManager.Instance.GetStepData.inMainMenuStep);
+	}
+
+	// Stage, then the item shop: item 0 from the prepaid stock, items 1 and 2 with jewels (1500 + 2000); every
+	// stage is above a new pilot's power, so the stage-info warning comes first and its OK starts the game.
+	[Theory]
+	[InlineData(0)]
+	[InlineData(2)]
+	public void AChosenStageAndItsBoughtItemsReachTheGameScene(int stage)
+	{
+		Game.Install();
+		LobbyPlay.Enter(account =>
+		{
+			account.SaveMainCharacterSlot(1);
+			account.clearStageIndex.Value = 2;
+			account.itemData.shopItem[1].Value = 0;
+			account.itemData.shopItem[2].Value = 0;
+		});
+		StageStep map = LobbyPlay.StageMap();
+		map.toggleButton.SelectedIndex = stage;
+		LobbyPlay.Click(MainMenuScene.Instance.stageStepManager, "OnStageStep");
+		LobbyPlay.Click(MainMenuScene.Instance.stageStepManager.lineEffect, "OnLineEffectEnd");
+		ItemControl shop = LobbyPlay.Popup<ItemControl>("ItemShop");
+		for (int i = 0; i < 3; i++)
+		{
+			shop.toggleGroup.SelectedIndex = i;
+			LobbyPlay.Click(shop, "OnSkillButtonDown");
+			LobbyPlay.Click(shop, "OnSkillButtonUp");
+		}
+		Assert.Equal("46500", MainMenuScene.Instance.upperViewManager.property.myJewel.text);
+
+		LobbyPlay.Click(shop, "OnGameStart");
+		LobbyPlay.Click(LobbyPlay.Popup<StageInfoPopup>("StageInfoPopup"), "OnOk");
+		EngineHost.Step();
+		DataManager dataManager = DataManager.Instance;
+		Assert.NotNull(EngineHost.Find<GameSceneManager>());
+		Assert.Equal(stage + 1, dataManager.GetInGameData.stageSelectIndex);
+		Assert.Equal(new[] { 43, 44, 45 }, dataManager.GetInGameData.buyItemList);
+		Assert.Equal(46500u, dataManager.GetAccountData.jewel.Value);
+		Assert.Equal(0u, dataManager.GetAccountData.itemData.shopItem[0].Value);
+	}
+
+	[Fact]
+	public void AStageBeyondTheClearedOneIsNotEntered()
+	{
+		Game.Install();
+		LobbyPlay.Enter(account => account.SaveMainCharacterSlot(1));
+		StageStep map = LobbyPlay.StageMap();
+		map.toggleButton.SelectedIndex = 1;
+		LobbyPlay.Click(MainMenuScene.Instance.stageStepManager, "OnStageStep");
+		Assert.Equal(0, DataManager.Instance.GetInGameData.stageSelectIndex);
+		Assert.False(MainMenuScene.Instance.stageStepManager.lineEffect.gameObject.activeSelf);
+	}
+}
