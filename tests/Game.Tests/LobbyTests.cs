@@ -95,4 +95,44 @@ public class LobbyTests
 		Assert.Equal(0, DataManager.Instance.GetInGameData.stageSelectIndex);
 		Assert.False(MainMenuScene.Instance.stageStepManager.lineEffect.gameObject.activeSelf);
 	}
+
+	// Stage 4 is bought with cash: billing answers unpaid, so it stays locked with the code's failure popup.
+	[Fact]
+	public void APaidStageStaysLockedWhenBillingAnswersUnpaid()
+	{
+		Game.Install();
+		LobbyPlay.Enter(account => { account.SaveMainCharacterSlot(1); account.clearStageIndex.Value = 3; });
+		StepControl paid = LobbyPlay.StageMap().StepControlList[3];
+		Assert.True(paid.locked.activeSelf);
+
+		LobbyPlay.Click(paid, "OnPurchase");
+		LobbyPlay.Click(LobbyPlay.Popup<PuchaseByCashPopup>("PuchaseByCash"), "OnOk");
+		EngineHost.Step(2);
+		Assert.Contains("ST_PURCHASE_JEWEL_000008", LobbyPlay.DefaultNote());
+		Assert.False(DataManager.Instance.GetAccountData.newStageBuyState);
+		EngineHost.RunSeconds(3f);
+		Assert.True(paid.locked.activeSelf);
+	}
+
+	// Paid (only a test switches billing to paid), or a total spend of 3000 (30.00): the lock opens.
+	[Theory]
+	[InlineData(true, 0u)]
+	[InlineData(false, 3000u)]
+	public void APaidStageOpensWhenPaidOrOnceTheTotalSpendReaches3000(bool pay, uint spent)
+	{
+		Game.Install();
+		LobbyPlay.Enter(account => { account.SaveMainCharacterSlot(1); account.clearStageIndex.Value = 3; account.myPurchase.Value = spent; });
+		StepControl paid = LobbyPlay.StageMap().StepControlList[3];
+		if (pay)
+		{
+			AndroidBilling.AnswerPaid = true;
+			LobbyPlay.Click(paid, "OnPurchase");
+			LobbyPlay.Click(LobbyPlay.Popup<PuchaseByCashPopup>("PuchaseByCash"), "OnOk");
+			EngineHost.Step(2);
+			Assert.True(DataManager.Instance.GetAccountData.newStageBuyState);
+			LobbyPlay.Click(LobbyPlay.Popup<PurchaseConfirmPopup>("PurchaseConfirm"), "OnCancel");
+		}
+		EngineHost.RunSeconds(3f);
+		Assert.False(paid.locked.activeSelf);
+	}
 }
