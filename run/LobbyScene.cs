@@ -16,6 +16,7 @@ public static partial class Scenes
 		lobby.pilotManager = Pilots(root);
 		lobby.indigator = Indigator(root);
 		lobby.characterInfoMgr = CharacterInfo(root);
+		lobby.slide = Child(root, "UITouchSlide").AddComponent<UITouchSlide>();
 		LobbyPopups();
 	}
 
