@@ -72,9 +72,9 @@ public static partial class Scenes
 		root.AddComponent<GameSceneManager>();
 		Effects(root);
 		Hidden<ResultUI>(root, "ResultUI");
+		CardPanel(root.transform.Find("ResultUI").GetComponent<ResultUI>());
 		Hidden<RespawnUI>(root, "RespawnUI");
 		Hidden<RewardPopupUI>(root, "RewardPopupUI");
-		CardPanel(root.transform.Find("ResultUI").GetComponent<ResultUI>());
 	}
 
 	// The card-flip panel prefab that the results copy when the month card is on: six card places, and the card

@@ -141,8 +141,12 @@ public class TitleTests
 	public void TheSupportMenuOpensItsPopupsAndExits()
 	{
 		Game.Install();
-		Game.StartBehindTitle();
-		EngineHost.Step();
+		Environment.SetEnvironmentVariable("ANDROID_OPID", "DX");
+		try { Game.StartToTitle(); }
+		finally { Environment.SetEnvironmentVariable("ANDROID_OPID", null); }
+		Assert.True(EngineHost.Find<SupportMenu>().otherGameObj.activeSelf);
+		Game.Restart();
+		Game.StartToTitle();
 		Assert.False(EngineHost.Find<SupportMenu>().otherGameObj.activeSelf);
 		EngineHost.SendMessage("SupportMenu", "OnSupportPopup", null);
 		Assert.True(PopupManager.Instance.IsOpenPopup("Support"));
