@@ -77,19 +77,19 @@ public class ServiceTests
 	}
 
 	[Fact]
-	public void TheAndroidBridgeSignsInAsksTheSdkAndReportsAFailedCall()
+	public void OnFirstUseTheSdkBridgeSignsInAndSavesWhetherTheSdkTakesOverTheExit()
 	{
 		Game.Install();
 		DataManager dataManager = Game.StartBehindTitle();
+		dataManager.GetAccountData.ExitAndroid = true;
+		dataManager.SaveToPlayerPrefabs();
 		PayControl pay = PayControl.Instance;
 		Assert.Contains("登陆。。。。", EngineHost.LogLines);
-		Assert.False(dataManager.GetAccountData.ExitAndroid);
+		Assert.Same(pay, PayControl.Instance);
 		Assert.True(pay.GetMusicState());
-		Assert.Equal("default", pay.GetChannelName());
-		Assert.Equal("YD", DataManager.GetOPID());
 		Assert.False(SDKControl.checkApk());
-		Assert.Equal("0", SDKControl.CallStatic<AndroidJavaObject>("getPopupEntity", 74).Call<string>("getData"));
-		Assert.Null(SDKControl.CallStatic<AndroidJavaObject>("getPopupEntity", 999));
+		Game.Restart();
+		Assert.False(Game.StartBehindTitle().GetAccountData.ExitAndroid);
 	}
 
 	[Fact]

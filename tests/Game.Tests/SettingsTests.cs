@@ -53,6 +53,7 @@ public class SettingsTests
 		MainMenuScene.Instance.lobbySound.PlayOneShotAudio("Button_04", eSoundType.FX);
 		AudioSource button = SoundManager.Instance.oneShotSoundList.Find(player => player.audio.clip.name == "Button_04").audio;
 		Assert.Equal(0f, button.volume);
+		Assert.Equal(-1, MainMenuScene.Instance.lobbySound.PlayAudio("No_Such_Clip", true, eSoundType.BGM));
 	}
 
 	[Fact]
