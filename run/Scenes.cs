@@ -42,6 +42,8 @@ public static partial class Scenes
 		item.ItemBg = Parts("Prefabs/MainMenu/AttendanceItem/ItemBg", 3);
 		item.PriceNum = Parts("Prefabs/MainMenu/AttendanceItem/PriceNum", 6);
 		Attendance attendance = new GameObject("Attendance").AddComponent<Attendance>();
+		attendance.OnReceive_Button = Child(attendance.gameObject, "OnReceive_Button");
+		attendance.OnReceive_Button.SetActive(false);
 		attendance.dayItemPos = new Vector3[7];
 		attendance.TianShu_Num = Children(attendance.gameObject, "TianShu_Num", 2);
 		attendance.beiguangPos = new Vector3[5];
@@ -53,7 +55,7 @@ public static partial class Scenes
 	static void BuildMainMenu()
 	{
 		Sound();
-		new GameObject("MainMenuScene").AddComponent<MainMenuScene>();
+		Lobby(new GameObject("MainMenuScene").AddComponent<MainMenuScene>());
 	}
 
 	static void BuildPlayAnimation()
@@ -70,9 +72,22 @@ public static partial class Scenes
 		root.AddComponent<GameSceneManager>();
 		Effects(root);
 		Hidden<ResultUI>(root, "ResultUI");
+		CardPanel(root.transform.Find("ResultUI").GetComponent<ResultUI>());
 		Hidden<RespawnUI>(root, "RespawnUI");
 		Hidden<RewardPopupUI>(root, "RewardPopupUI");
 		GameStage(root);
+	}
+
+	// The card-flip panel prefab that the results copy when the month card is on: six card places, and the card
+	// it copies for each (its digits, number and icon).
+	static void CardPanel(ResultUI result)
+	{
+		CardManager panel = ((GameObject)Resources.Load("Prefabs/Card/CardManager")).GetComponent<CardManager>();
+		panel.cardPos = new Vector3[6];
+		CardControl card = ((GameObject)Resources.Load("Prefabs/Card/Card")).GetComponent<CardControl>();
+		card.Num = Parts("Prefabs/Card/Card/Digit", 5);
+		panel.CardPrefab = card.gameObject;
+		result.CM = panel.gameObject;
 	}
 
 	static void BuildTutorialGame()
@@ -114,17 +129,99 @@ public static partial class Scenes
 		DataManager dataManager = root.AddComponent<DataManager>();
 		dataManager.dataTable = Resources.Load<DataTable>("DataTable");
 		dataManager.stringTable = Resources.Load<StringTable>("StringTable");
-		Child(root, "CameraManager").AddComponent<CameraManager>();
+		LoadingView(Child(root, "CameraManager").AddComponent<CameraManager>());
 		GameObject popups = Child(root, "PopupManager");
 		Child(popups, "BlockBox");
 		popups.AddComponent<PopupManager>().prefabList = PopupPrefabs();
+		SupportView();
+		EveryDayAttendView();
+		GiftBagView();
+	}
+
+	// The gift-bag popup's view: price digits, the six pilots, two backgrounds, four parts, the places of the price,
+	// pilots and items, and the item line it copies for each content (with its own digits and places).
+	static void GiftBagView()
+	{
+		myGiftBag bag = View<myGiftBag>("GiftBag");
+		bag.Number1 = Parts("Prefabs/Popup/GiftBag/Digit", 6);
+		bag.Plane = Parts("Prefabs/Popup/GiftBag/Plane", 6);
+		bag.PlanVector3 = new Vector3[6];
+		bag.BG = Parts("Prefabs/Popup/GiftBag/BG", 2);
+		bag.WeaponParts = Parts("Prefabs/Popup/GiftBag/Parts", 4);
+		bag.Item1 = bag.Item2 = bag.Item3 = bag.Item4 = new Vector3[8];
+		GiftBag_Item item = View<GiftBag_Item>("GiftBag/GiftBag_Item");
+		item.Number2 = Parts("Prefabs/Popup/GiftBag/GiftBag_Item/Digit", 6);
+		item.V_X = new float[7];
+		bag.GiftBag_Item = item.gameObject;
+	}
+
+	// The cumulative-attendance viewer's box window: a title, a button and four item icons with their names.
+	static void EveryDayAttendView()
+	{
+		AttendSubPopup box = View<AttendSubPopup>("EveryDayAttend/Box");
+		((GameObject)Resources.Load("Prefabs/Popup/EveryDayAttend")).GetComponent<myEveryDayAttend>().subPopup = box;
+		box.title = View<tk2dTextMesh>("EveryDayAttend/Title");
+		box.btn = View<tk2dTextMesh>("EveryDayAttend/Button");
+		box.itemType = new AttendSubPopup.ItemType();
+		box.itemType.item = new tk2dSprite[4];
+		box.itemType.itemName = new tk2dTextMesh[4];
+		for (int i = 0; i < 4; i++)
+		{
+			box.itemType.item[i] = View<tk2dSprite>("EveryDayAttend/Item" + i);
+			box.itemType.itemName[i] = View<tk2dTextMesh>("EveryDayAttend/ItemName" + i);
+		}
+	}
+
+	// The loading screen's view: the screen with its percent and headphone texts, and the bar.
+	static void LoadingView(CameraManager cameraManager)
+	{
+		cameraManager.loading = Child(cameraManager.gameObject, "Loading");
+		cameraManager.loadingPercentText = Child(cameraManager.loading, "Percent").AddComponent<tk2dTextMesh>();
+		cameraManager.headPhoneText = Child(cameraManager.loading, "HeadPhone").AddComponent<tk2dTextMesh>();
+		cameraManager.loadingBar = Child(cameraManager.loading, "Bar");
+	}
+
+	// The settings popup's view: its title, the about and help labels, the text window they open, and an on and an
+	// off slide for each of its two switches (FX, BGM).
+	static void SupportView()
+	{
+		SupportPopup support = View<SupportPopup>("Support");
+		support.title = View<tk2dTextMesh>("Support/Title");
+		support.about = View<tk2dTextMesh>("Support/About");
+		support.countsel = View<tk2dTextMesh>("Support/Counsel");
+		support.subText = View<tk2dTextMesh>("Support/SubTitle");
+		support.subPopupText = View<tk2dTextMesh>("Support/SubText");
+		support.subPopup = (GameObject)Resources.Load("Prefabs/Popup/Support/SubPopup");
+		support.subPopup.SetActive(false);
+		support.slideStateList = new List<SupportPopup.SlideState>();
+		for (int i = 0; i < 2; i++)
+		{
+			SupportPopup.SlideState slide = new SupportPopup.SlideState();
+			slide.on = (GameObject)Resources.Load("Prefabs/Popup/Support/On" + i);
+			slide.off = (GameObject)Resources.Load("Prefabs/Popup/Support/Off" + i);
+			support.slideStateList.Add(slide);
+		}
+	}
+
+	// A part of a popup prefab's view that carries T.
+	static T View<T>(string path) where T : Component
+	{
+		return ((GameObject)Resources.Load("Prefabs/Popup/" + path)).GetComponent<T>();
 	}
 
 	// The sound object that popups and scene controllers find by name, and the sound player they share.
 	static void Sound()
 	{
-		new GameObject("GameSound").AddComponent<GameSound>();
+		SoundClips(new GameObject("GameSound").AddComponent<GameSound>());
 		new GameObject("SoundManager").AddComponent<SoundManager>();
+	}
+
+	// The clips the sound object lists (the sounds themselves are art, not here): the title's and the lobby's music
+	// and the button sound.
+	static void SoundClips(GameSound sound)
+	{
+		foreach (string name in new string[] { "Main_BGM", "Main_action", "Button_04" })
+			sound.audioClipList.Add(new AudioClip { name = name });
 	}
 
 	// Popup prefabs are views: each key of Resources/PopupList.json gets a placeholder prefab carrying its popup class.
