@@ -9,6 +9,7 @@ public static partial class Scenes
 {
 	static void GameStage(GameObject root)
 	{
+		Child(root, "GameTimer").AddComponent<GameTimer>();
 		AiGroups(root);
 		UnitPrefabs();
 		StagePrefabs();
@@ -23,6 +24,13 @@ public static partial class Scenes
 		move.unitKey.hashKey = "Unit".GetHashCode();
 		move.moveValueKey.hashKey = "MoveValue".GetHashCode();
 		Group(move.gameObject, State(true, move));
+		// projectiles fly straight along their own rotation at the speed their weapon gives them
+		MoveAction fly = Child(manager, "ProjectileMove").AddComponent<MoveAction>();
+		fly.moveType = MoveAction.MoveType.Direction;
+		fly.moveSpeedKey.hashKey = "MoveSpeed".GetHashCode();
+		fly.moveDirection = Vector3.up;
+		fly.time = 10f;
+		Group(fly.gameObject, State(true, fly));
 		manager.AddComponent<StateManager>();
 	}
 
@@ -53,13 +61,17 @@ public static partial class Scenes
 		create.enemyIndex = enemyIndex;
 		create.level = 1;
 		create.stateValueKey.hashKey = "Enemy".GetHashCode();
+		EnemyEnableAction show = wave.GetComponent<EnemyEnableAction>();
+		show.ID = 1;
+		show.enemySlot = create.stateValueKey;
+		show.enable = true;
 		MoveAction move = wave.GetComponent<MoveAction>();
-		move.ID = 1;
+		move.ID = 2;
 		move.moverKey.hashKey = "Enemy".GetHashCode();
 		move.moveType = MoveAction.MoveType.Target_Position;
 		move.moveToPosition = new Vector3(240f, 600f, 0f);
 		move.time = 1f;
-		Group(wave, State(true, create, move));
+		Group(wave, State(true, create, show, move));
 		wave.GetComponent<StateGroup>().saveToManager = false;
 	}
 
@@ -154,6 +166,8 @@ public static partial class Scenes
 		string bullet = "Bullet_" + name;
 		slot.projectilePrefabName = new string[] { bullet, bullet, bullet, bullet, bullet };
 		weapon.projectileSlotData = new Weapon.ProjectileSlotData[] { slot };
-		Collider(Prefab<Projectile>("Prefabs/Projectile/" + bullet), bulletLayer, 8f);
+		Projectile projectile = Prefab<Projectile>("Prefabs/Projectile/" + bullet);
+		projectile.aiName = "ProjectileMove";
+		Collider(projectile, bulletLayer, 8f);
 	}
 }
