@@ -10,9 +10,44 @@ public static partial class Scenes
 	static void GameStage(GameObject root)
 	{
 		Child(root, "GameTimer").AddComponent<GameTimer>();
+		Transform result = root.transform.Find("ResultUI");
+		if (result != null)
+			ResultView(result.GetComponent<ResultUI>());
+		PhaseResultUI phaseResult = Child(root, "PhaseResultUI").AddComponent<PhaseResultUI>();
+		phaseResult.gradeTextObj = new Animator[4];
+		for (int i = 0; i < phaseResult.gradeTextObj.Length; i++)
+			phaseResult.gradeTextObj[i] = Child(phaseResult.gameObject, "Grade" + i).AddComponent<Animator>();
 		AiGroups(root);
 		UnitPrefabs();
 		StagePrefabs();
+	}
+
+	// The results panel's rows: stars, exp bar cells, score digits (sprites), two material rewards, the level text.
+	static void ResultView(ResultUI result)
+	{
+		GameObject view = result.gameObject;
+		result.star = Children(view, "Star", 3);
+		result.mystar = Sprites(view, "MyStar", 3);
+		result.exp = Children(view, "Exp", 10);
+		result.reward = Children(view, "Reward", 2);
+		result.materialObj = Children(view, "Material", 2);
+		result.levelText = new tk2dTextMesh[] { Child(view, "LevelText").AddComponent<tk2dTextMesh>() };
+		result.materialText = new tk2dTextMesh[2];
+		result.materialItem = new tk2dSprite[2];
+		for (int i = 0; i < 2; i++)
+		{
+			result.materialText[i] = Child(result.reward[i], "Count").AddComponent<tk2dTextMesh>();
+			result.materialItem[i] = Child(result.reward[i], "Icon").AddComponent<tk2dSprite>();
+		}
+		result.myScoreNumber = Sprites(view, "ScoreDigit", 9);
+	}
+
+	static GameObject[] Sprites(GameObject parent, string name, int count)
+	{
+		GameObject[] sprites = Children(parent, name, count);
+		foreach (GameObject sprite in sprites)
+			sprite.AddComponent<tk2dSprite>();
+		return sprites;
 	}
 
 	// The scene's state manager: the AI state groups that units ask for by name (aiName).

@@ -245,6 +245,6 @@ public class InputManager : MonoBehaviour
             return;
         }
 
-        TouchProcess();
+        if (Input.touches.Length > 0) TouchProcess(); else InputProcess();
     }
 }
