@@ -66,6 +66,13 @@ public static partial class Scenes
 		fly.moveDirection = Vector3.up;
 		fly.time = 10f;
 		Group(fly.gameObject, State(true, fly));
+		// dropped items fall towards the player
+		MoveAction fall = Child(manager, "ItemDrop").AddComponent<MoveAction>();
+		fall.moveType = MoveAction.MoveType.Direction;
+		fall.moveSpeed = 150f;
+		fall.moveDirection = -Vector3.up;
+		fall.time = 10f;
+		Group(fall.gameObject, State(true, fall));
 		manager.AddComponent<StateManager>();
 	}
 
@@ -175,7 +182,11 @@ public static partial class Scenes
 		Collider(Prefab<BigEnemy>("Prefabs/BigEnemy/BigEnemy1"), (int)eLAYER.BIG_ENEMY, 60f);
 		WeaponPrefab("Weapon_BigEnemy1", 180f, 300f, (int)eLAYER.ENEMY_BULLET);
 		foreach (UnityEngine.DataTable.ST_ITEM item in Resources.Load<DataTable>("DataTable").st_item)
-			Collider(Prefab<Item>("Prefabs/Item/" + item.PrefabName), 17, 20f);
+		{
+			Item drop = Prefab<Item>("Prefabs/Item/" + item.PrefabName);
+			drop.aiName = "ItemDrop";
+			Collider(drop, 17, 20f);
+		}
 	}
 
 	// The 2D trigger a unit or projectile prefab carries on its own object, on the unit's layer.
