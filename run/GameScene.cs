@@ -189,10 +189,13 @@ public static partial class Scenes
 		}
 	}
 
-	// The 2D trigger a unit or projectile prefab carries on its own object, on the unit's layer.
+	// The 2D trigger a unit or projectile prefab carries on its own object, on the unit's layer; a unit moves its
+	// own object.
 	static CircleCollider2D Collider(Component owner, int layer, float radius)
 	{
 		owner.gameObject.layer = layer;
+		if (owner is BaseUnit unit)
+			unit.mover = unit.GetComponent<MovableObject>();
 		CircleCollider2D collider = owner.gameObject.AddComponent<CircleCollider2D>();
 		collider.radius = radius;
 		return collider;
