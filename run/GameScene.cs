@@ -13,6 +13,9 @@ public static partial class Scenes
 		Transform result = root.transform.Find("ResultUI");
 		if (result != null)
 			ResultView(result.GetComponent<ResultUI>());
+		// the jewel and Ray shop the item stores find by name
+		Child(root, "GamePropertyStoreUI").AddComponent<GamePropertyStoreUI>();
+		LobbyPopups();
 		PhaseResultUI phaseResult = Child(root, "PhaseResultUI").AddComponent<PhaseResultUI>();
 		phaseResult.gradeTextObj = new Animator[4];
 		for (int i = 0; i < phaseResult.gradeTextObj.Length; i++)

@@ -1,0 +1,65 @@
+using UnityEngine;
+using Xunit;
+
+// Job 27's exits from the results panel and job 32, the item store that Retry and NextStage open in the game scene.
+public class ResultTests
+{
+	static ResultUI Cleared(int stage)
+	{
+		DataManager dataManager = GamePlay.Start(stage);
+		dataManager.GetAccountData.clearStageIndex.Value = (uint)(stage - 1);
+		return GamePlay.ToResult();
+	}
+
+	// Retry (same stage) or NextStage: the item store opens; an item bought with jewels, then the stage-info warning's
+	// OK starts the chosen stage in a fresh game scene.
+	[Theory]
+	[InlineData("Retry", 1, 1)]
+	[InlineData("NextStage", 2, 3)]
+	public void RetryOrNextStageBuysItemsInTheStoreAndReloadsTheGameScene(string button, int stage, int next)
+	{
+		ResultUI result = Cleared(stage);
+		DataManager dataManager = DataManager.Instance;
+		dataManager.GetAccountData.itemData.shopItem[1].Value = 0;
+		uint jewel = dataManager.GetAccountData.jewel.Value;
+		LobbyPlay.Click(result, button);
+		ItemControl store = LobbyPlay.Popup<ItemControl>("ItemShop");
+		Assert.NotNull(store);
+		store.toggleGroup.SelectedIndex = 1;
+		LobbyPlay.Click(store, "OnSkillButtonDown");
+		LobbyPlay.Click(store, "OnSkillButtonUp");
+		LobbyPlay.Click(store, "OnGameStart");
+		LobbyPlay.Click(LobbyPlay.Popup<StageInfoPopup>("StageInfoPopup"), "OnOk");
+		EngineHost.Step(2);
+
+		Assert.NotSame(result, EngineHost.Find<ResultUI>());
+		Assert.NotNull(GameSceneManager.Instance);
+		Assert.Equal(next, dataManager.GetInGameData.stageSelectIndex);
+		Assert.Equal(new[] { 44 }, dataManager.GetInGameData.buyItemList);
+		Assert.True(dataManager.GetAccountData.jewel.Value < jewel);
+		Assert.NotNull(GamePlay.FirstEnemy());
+	}
+
+	// Stage 4 is paid and not bought: NextStage from stage 3 goes back to the lobby's stage select instead.
+	[Fact]
+	public void NextStageToAnUnboughtPaidStageGoesBackToStageSelect()
+	{
+		ResultUI result = Cleared(3);
+		LobbyPlay.Click(result, "NextStage");
+		Assert.Equal(GlobalData.MAINMENU_STEP.GO_STAGESELECT, DataManager.Instance.GetStepData.mainMenuStep);
+		Assert.False(PopupManager.Instance.IsOpenPopup("ItemShop"));
+		EngineHost.Step(2);
+		Assert.NotNull(MainMenuScene.Instance);
+		Assert.Null(GameSceneManager.Instance);
+	}
+
+	[Fact]
+	public void ExitGoesBackToTheLobby()
+	{
+		ResultUI result = Cleared(1);
+		LobbyPlay.Click(result, "Exit");
+		EngineHost.Step(2);
+		Assert.NotNull(MainMenuScene.Instance);
+		Assert.Null(GameSceneManager.Instance);
+	}
+}
