@@ -16,6 +16,7 @@ public static partial class Scenes
 		// the jewel and Ray shop the item stores find by name
 		Child(root, "GamePropertyStoreUI").AddComponent<GamePropertyStoreUI>();
 		LobbyPopups();
+		JewelShopView();
 		PhaseResultUI phaseResult = Child(root, "PhaseResultUI").AddComponent<PhaseResultUI>();
 		phaseResult.gradeTextObj = new Animator[4];
 		for (int i = 0; i < phaseResult.gradeTextObj.Length; i++)
@@ -43,6 +44,22 @@ public static partial class Scenes
 			result.materialItem[i] = Child(result.reward[i], "Icon").AddComponent<tk2dSprite>();
 		}
 		result.myScoreNumber = Sprites(view, "ScoreDigit", 9);
+	}
+
+	// The jewel shop popup's rows, one per st_shop_money row: name, jewel count and cash price.
+	static void JewelShopView()
+	{
+		PropertyStorePopup shop = ((GameObject)Resources.Load("Prefabs/Popup/PropertyShop")).GetComponent<PropertyStorePopup>();
+		if (shop.jewelList.Count > 0)
+			return;
+		foreach (GameObject row in PrefabParts("Prefabs/Popup/PropertyShop", "Row", Resources.Load<DataTable>("DataTable").st_shop_money.Count))
+		{
+			PropertyStorePopup.PropertyState state = new PropertyStorePopup.PropertyState();
+			state.name = Part(row.transform, "Name").gameObject.AddComponent<tk2dTextMesh>();
+			state.jewel = Part(row.transform, "Jewel").gameObject.AddComponent<tk2dTextMesh>();
+			state.cash = Part(row.transform, "Cash").gameObject.AddComponent<tk2dTextMesh>();
+			shop.jewelList.Add(state);
+		}
 	}
 
 	static GameObject[] Sprites(GameObject parent, string name, int count)

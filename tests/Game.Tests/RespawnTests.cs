@@ -1,0 +1,64 @@
+using UnityEngine;
+using Xunit;
+
+// Job 29: the revive offered when the pilot's life runs out, and job 28: pause, resume with its count and quitting.
+public class RespawnTests
+{
+	// The pilot, nearly out of life and not firing, flies into the wave's enemy; the revive panel opens.
+	static RespawnUI Die(DataManager dataManager)
+	{
+		GamePlay.FirstEnemy();
+		GamePlay.Until(() => !InputManager.Instance.IsHold && !GameTimer.Pause, 3f);
+		GamePlay.Key("z");
+		dataManager.GetInGameData.currentLife = 1;
+		EngineHost.SetKey("up", true);
+		RespawnUI respawn = EngineHost.Find<RespawnUI>();
+		GamePlay.Until(() => respawn.gameObject.activeSelf, 4f);
+		EngineHost.SetKey("up", false);
+		return respawn;
+	}
+
+	[Theory]
+	[InlineData(1u, 50000u)]
+	[InlineData(0u, 49000u)]
+	public void TheFreeRespawnIsUsedFirstThenJewelsAndThePilotFliesOn(uint free, uint jewelAfter)
+	{
+		DataManager dataManager = GamePlay.Start(1);
+		AccountData.AccountDataInfo account = dataManager.GetAccountData;
+		account.itemData.respawnCount.Value = free;
+		RespawnUI respawn = Die(dataManager);
+		Assert.True(respawn.gameObject.activeSelf);
+
+		LobbyPlay.Click(respawn, "OnRespawn");
+		Assert.False(respawn.gameObject.activeSelf);
+		Assert.Equal(0u, account.itemData.respawnCount.Value);
+		Assert.Equal(jewelAfter, account.jewel.Value);
+		Assert.Equal(1, GameSceneManager.Instance.CurrentRespawnCount);
+		Assert.Equal(dataManager.GetInGameData.maxLife, dataManager.GetInGameData.currentLife);
+		Assert.True(UnitControlManager.Instance.MainCharacter.gameObject.activeSelf);
+	}
+
+	// No free respawn and too few jewels: the jewel shop opens instead; closing the panel ends the run unsaved.
+	[Fact]
+	public void WithTooFewJewelsTheShopOpensAndClosingIsGameOver()
+	{
+		DataManager dataManager = GamePlay.Start(1);
+		AccountData.AccountDataInfo account = dataManager.GetAccountData;
+		account.itemData.respawnCount.Value = 0;
+		account.jewel.Value = 500;
+		RespawnUI respawn = Die(dataManager);
+
+		LobbyPlay.Click(respawn, "OnRespawn");
+		Assert.Equal(500u, account.jewel.Value);
+		PropertyStorePopup shop = LobbyPlay.Popup<PropertyStorePopup>("PropertyShop");
+		Assert.NotNull(shop);
+		Assert.True(GameSceneManager.Instance.gamePropertyStoreUI.gameObject.activeSelf);
+
+		LobbyPlay.Click(shop, "OnCancel");
+		LobbyPlay.Click(respawn, "OnClose");
+		ResultUI result = GamePlay.ToResult();
+		Assert.True(result.gameObject.activeSelf);
+		Assert.False(GameSceneManager.Instance.isClear);
+		Assert.Equal(0u, account.clearStageIndex.Value);
+	}
+}
