@@ -61,4 +61,31 @@ public class RespawnTests
 		Assert.False(GameSceneManager.Instance.isClear);
 		Assert.Equal(0u, account.clearStageIndex.Value);
 	}
+
+	[Fact]
+	public void PauseFreezesPlayResumeCountsDownAndQuittingEndsTheRun()
+	{
+		DataManager dataManager = GamePlay.Start(1);
+		Enemy enemy = GamePlay.FirstEnemy();
+		GamePlay.Until(() => !InputManager.Instance.IsHold && !GameTimer.Pause, 3f);
+		GamePlay.Key("escape");
+		PausePopup pause = LobbyPlay.Popup<PausePopup>("Pause");
+		Assert.NotNull(pause);
+		Assert.True(GameTimer.Pause);
+		Vector3 position = enemy.transform.position;
+		EngineHost.Step(30);
+		Assert.Equal(position, enemy.transform.position);
+
+		LobbyPlay.Click(pause, "OnCancel");
+		Assert.True(GameTimer.Pause);
+		Assert.True(EngineHost.RunUntil(() => !GameTimer.Pause, 600f));
+		Assert.False(InputManager.Instance.IsHold);
+
+		GamePlay.Key("escape");
+		LobbyPlay.Click(pause, "OnOkNotClose");
+		LobbyPlay.Click(LobbyPlay.Popup<GameExitConfirmPopup>("GameExitConfirm"), "OnOk");
+		Assert.True(GamePlay.ToResult().gameObject.activeSelf);
+		Assert.False(GameSceneManager.Instance.isClear);
+		Assert.Equal(0u, dataManager.GetAccountData.clearStageIndex.Value);
+	}
 }
