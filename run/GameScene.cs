@@ -17,6 +17,10 @@ public static partial class Scenes
 		Child(root, "GamePropertyStoreUI").AddComponent<GamePropertyStoreUI>();
 		LobbyPopups();
 		JewelShopView();
+		// the chain gauge with its skill purchase panel (on the unit hub's UI)
+		GameObject chain = Child(root, "ChainUI");
+		chain.AddComponent<ChainUI>();
+		Child(chain, "SkillPurchase").AddComponent<SkillPurchase>();
 		PhaseResultUI phaseResult = Child(root, "PhaseResultUI").AddComponent<PhaseResultUI>();
 		phaseResult.gradeTextObj = new Animator[4];
 		for (int i = 0; i < phaseResult.gradeTextObj.Length; i++)

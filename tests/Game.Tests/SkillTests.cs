@@ -1,0 +1,59 @@
+using UnityEngine;
+using Xunit;
+
+// Job 30: the chain gauge refilled by buying the pilot's special skill (free charges first, then jewels; short of
+// jewels: the cash payment, which billing refuses), and job 31: swapping the pilot in battle.
+public class SkillTests
+{
+	static ChainUI Playing(DataManager dataManager)
+	{
+		GamePlay.FirstEnemy();
+		GamePlay.Until(() => !InputManager.Instance.IsHold && !GameTimer.Pause, 3f);
+		return UnitControlManager.Instance.chainUI;
+	}
+
+	[Theory]
+	[InlineData(2u, 50000u, 1u)]
+	[InlineData(0u, 49000u, 0u)]
+	public void BuyingTheSkillRefillsTheChainGaugeAndPlayResumesAfterTheCount(uint charges, uint jewelAfter, uint chargesAfter)
+	{
+		DataManager dataManager = GamePlay.Start(1);
+		AccountData.AccountDataInfo account = dataManager.GetAccountData;
+		account.itemData.skillChargeCount.Value = charges;
+		ChainUI chain = Playing(dataManager);
+		chain.BuyMainCharacterSkill();
+		Assert.True(GameTimer.Pause);
+		Assert.True(chain.skillPurchase.gameObject.activeSelf);
+
+		LobbyPlay.Click(chain.skillPurchase, "OnBuy");
+		Assert.False(chain.skillPurchase.gameObject.activeSelf);
+		Assert.Equal(chargesAfter, account.itemData.skillChargeCount.Value);
+		Assert.Equal(jewelAfter, account.jewel.Value);
+		Assert.Equal(3u, account.skillCount.Value);
+		Assert.True(EngineHost.RunUntil(() => !GameTimer.Pause, 600f));
+		Assert.False(InputManager.Instance.IsHold);
+
+		Game.Restart();
+		Assert.Equal(3u, Game.StartBehindTitle().GetAccountData.skillCount.Value);
+	}
+
+	[Fact]
+	public void ASkillBoughtWithoutFundsGoesToBillingWhichRefusesAndNothingChanges()
+	{
+		DataManager dataManager = GamePlay.Start(1);
+		AccountData.AccountDataInfo account = dataManager.GetAccountData;
+		account.itemData.skillChargeCount.Value = 0;
+		account.jewel.Value = 100;
+		account.skillCount.Value = 1;
+		ChainUI chain = Playing(dataManager);
+		chain.BuyMainCharacterSkill();
+		Assert.True(chain.skillPurchase.NoNumber.gameObject.activeSelf);
+		LobbyPlay.Click(chain.skillPurchase, "OnBuy");
+		EngineHost.Step(2);
+		Assert.Equal(100u, account.jewel.Value);
+		Assert.Equal(1u, account.skillCount.Value);
+		Assert.True(chain.skillPurchase.gameObject.activeSelf);
+		LobbyPlay.Click(chain.skillPurchase, "OnClose");
+		Assert.True(EngineHost.RunUntil(() => !GameTimer.Pause, 600f));
+	}
+}
