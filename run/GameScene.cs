@@ -21,6 +21,7 @@ public static partial class Scenes
 		GameObject chain = Child(root, "ChainUI");
 		chain.AddComponent<ChainUI>();
 		Child(chain, "SkillPurchase").AddComponent<SkillPurchase>();
+		TagButton(root);
 		PhaseResultUI phaseResult = Child(root, "PhaseResultUI").AddComponent<PhaseResultUI>();
 		phaseResult.gradeTextObj = new Animator[4];
 		for (int i = 0; i < phaseResult.gradeTextObj.Length; i++)
@@ -48,6 +49,18 @@ public static partial class Scenes
 			result.materialItem[i] = Child(result.reward[i], "Icon").AddComponent<tk2dSprite>();
 		}
 		result.myScoreNumber = Sprites(view, "ScoreDigit", 9);
+	}
+
+	// The pilot tag button: the two pilots' tag sprites (animated) and each side's red and blue alarm marks.
+	static void TagButton(GameObject root)
+	{
+		CharacterChange tag = Child(root, "CharacterChange").AddComponent<CharacterChange>();
+		tag.tagAni1 = Child(tag.gameObject, "TagAni1").AddComponent<tk2dSpriteAnimator>();
+		tag.tagAni1.gameObject.AddComponent<tk2dSprite>();
+		tag.tagAni2 = Child(tag.gameObject, "TagAni2").AddComponent<tk2dSpriteAnimator>();
+		tag.tagAni2.gameObject.AddComponent<tk2dSprite>();
+		tag.alarmGroup01 = Children(tag.gameObject, "Alarm1_", 2);
+		tag.alarmGroup02 = Children(tag.gameObject, "Alarm2_", 2);
 	}
 
 	// The jewel shop popup's rows, one per st_shop_money row: name, jewel count and cash price.

@@ -56,4 +56,36 @@ public class SkillTests
 		LobbyPlay.Click(chain.skillPurchase, "OnClose");
 		Assert.True(EngineHost.RunUntil(() => !GameTimer.Pause, 600f));
 	}
+
+	// The tag button: its click animation's event swaps the pilots (the sub pilot takes the main's place and fire).
+	[Theory]
+	[InlineData(1, 2)]
+	[InlineData(5, 4)]
+	public void TheTagButtonSwapsTheMainAndSubPilot(int main, int sub)
+	{
+		DataManager dataManager = GamePlay.Start(1, main);
+		dataManager.GetAccountData.SaveSubCharacterSlot(sub);
+		EngineHost.LoadScene("GameScene");
+		Playing(dataManager);
+		UnitControlManager units = UnitControlManager.Instance;
+		Vector3 position = units.MainCharacter.transform.position;
+		LobbyPlay.Click(units.charChangeUI, "OnClicked");
+		Assert.True(InputManager.Instance.TouchUI);
+		LobbyPlay.Click(units.charChangeUI, "OnBtnUp");
+		LobbyPlay.Click(units.charChangeUI, "OnAnimActive");
+		Assert.Equal(sub, units.MainCharacter.CharacterInfo.Index);
+		Assert.Equal(eUnitType.MAINCHARACTER, units.MainCharacter.unitType);
+		Assert.Equal(main, units.SubCharacter.CharacterInfo.Index);
+		Assert.Equal(position, units.MainCharacter.transform.position);
+		Assert.DoesNotContain(EngineHost.LogLines, line => line.Contains("Exception"));
+	}
+
+	[Fact]
+	public void WithoutASubPilotTheTagButtonIsHidden()
+	{
+		DataManager dataManager = GamePlay.Start(1);
+		Playing(dataManager);
+		Assert.False(UnitControlManager.Instance.charChangeUI.gameObject.activeSelf);
+		Assert.Null(UnitControlManager.Instance.SubCharacter);
+	}
 }
