@@ -18,6 +18,7 @@ public static partial class Scenes
 		lobby.characterInfoMgr = CharacterInfo(root);
 		lobby.slide = Child(root, "UITouchSlide").AddComponent<UITouchSlide>();
 		LobbyPopups();
+		ShopPopups();
 	}
 
 	// The pilot information panel and the equip buttons that the "ChooseCharacter" popup finds by name (its Awake
@@ -109,6 +110,45 @@ public static partial class Scenes
 				itemShop.materialItemList.Add(item);
 			}
 		}
+	}
+
+	// The jewel and Ray shops' views: a toggle button and name, count and price labels per st_shop_money(_ray) row.
+	static void ShopPopups()
+	{
+		PropertyStorePopup jewelShop = ((GameObject)Resources.Load("Prefabs/Popup/PropertyShop")).GetComponent<PropertyStorePopup>();
+		if (jewelShop.jewelList.Count == 0)
+		{
+			GameObject[] rows = PrefabParts("Prefabs/Popup/PropertyShop", "Jewel", 4);
+			jewelShop.jewelToggle.AddNewToggleButtons(Array.ConvertAll(rows, row => row.GetComponent<tk2dUIToggleButton>()));
+			for (int i = 0; i < rows.Length; i++)
+			{
+				PropertyStorePopup.PropertyState state = new PropertyStorePopup.PropertyState();
+				state.name = Label("Prefabs/Popup/PropertyShop/Jewel" + i, "Name");
+				state.jewel = Label("Prefabs/Popup/PropertyShop/Jewel" + i, "Jewel");
+				state.cash = Label("Prefabs/Popup/PropertyShop/Jewel" + i, "Cash");
+				jewelShop.jewelList.Add(state);
+			}
+		}
+		PropertyShopPopup_Ray rayShop = ((GameObject)Resources.Load("Prefabs/Popup/PropertyShopPopup_Ray")).GetComponent<PropertyShopPopup_Ray>();
+		if (rayShop.RayList.Count == 0)
+		{
+			GameObject[] rows = PrefabParts("Prefabs/Popup/PropertyShopPopup_Ray", "Ray", 3);
+			rayShop.RayToggle.AddNewToggleButtons(Array.ConvertAll(rows, row => row.GetComponent<tk2dUIToggleButton>()));
+			for (int i = 0; i < rows.Length; i++)
+			{
+				PropertyShopPopup_Ray.PropertyState_ray state = new PropertyShopPopup_Ray.PropertyState_ray();
+				state.name_ray = Label("Prefabs/Popup/PropertyShopPopup_Ray/Ray" + i, "Name");
+				state.jewel_ray = Label("Prefabs/Popup/PropertyShopPopup_Ray/Ray" + i, "Ray");
+				state.cash_ray = Label("Prefabs/Popup/PropertyShopPopup_Ray/Ray" + i, "Cash");
+				rayShop.RayList.Add(state);
+			}
+		}
+	}
+
+	// A text label under a part of a prefab's view.
+	static tk2dTextMesh Label(string part, string name)
+	{
+		return PrefabParts(part, name, 1)[0].GetComponent<tk2dTextMesh>();
 	}
 
 	// Parts of a prefab's view, held under the prefab asset (so that its copies carry their own).

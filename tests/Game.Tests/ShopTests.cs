@@ -1,0 +1,97 @@
+using UnityEngine;
+using Xunit;
+
+// The lobby's real-money shops (jobs 21, 22): billing answers unpaid unless a test switches it to paid.
+public class ShopTests
+{
+	// Jewel shop row 0 (20000) and row 3 (120000), Ray shop row 0 (2) and row 2 (8).
+	[Theory]
+	[InlineData(false, 0, 20000)]
+	[InlineData(false, 3, 120000)]
+	[InlineData(true, 0, 2)]
+	[InlineData(true, 2, 8)]
+	public void AShopRowIsCreditedOnlyWhenBillingAnswersPaid(bool ray, int row, int count)
+	{
+		Game.Install();
+		MainMenuScene lobby = LobbyPlay.Enter(account => account.SaveMainCharacterSlot(1));
+		AccountData.AccountDataInfo account = DataManager.Instance.GetAccountData;
+		uint before = ray ? account.RatText.Value : account.jewel.Value;
+		tk2dUIToggleButtonGroup rows;
+		Component shop;
+		if (ray)
+		{
+			LobbyPlay.Click(lobby.upperViewManager.myPropertyStore, "ShowPropertyShopPopup_Ray");
+			shop = LobbyPlay.Popup<PropertyShopPopup_Ray>("PropertyShopPopup_Ray");
+			rows = ((PropertyShopPopup_Ray)shop).RayToggle;
+		}
+		else
+		{
+			LobbyPlay.Click(lobby.upperViewManager.property, "OnAccountJewel");
+			shop = LobbyPlay.Popup<PropertyStorePopup>("PropertyShop");
+			rows = ((PropertyStorePopup)shop).jewelToggle;
+		}
+		string buy = ray ? "Buy_Ray" : "OnJewelBuy";
+		EngineHost.Step();
+
+		rows.SelectedIndex = row;
+		LobbyPlay.Click(shop, buy);
+		EngineHost.Step(2);
+		Assert.Equal(before, ray ? account.RatText.Value : account.jewel.Value);
+		Assert.Equal(-1, rows.SelectedIndex);
+
+		AndroidBilling.AnswerPaid = true;
+		rows.SelectedIndex = row;
+		LobbyPlay.Click(shop, buy);
+		EngineHost.Step(2);
+		uint after = ray ? account.RatText.Value : account.jewel.Value;
+		Assert.Equal(before + (uint)count, after);
+		Assert.Equal(after.ToString(), GameObject.Find(ray ? "MyRayText" : "MyJewelText").GetComponent<tk2dTextMesh>().text);
+		Assert.True(PopupManager.Instance.IsOpenPopup("PurchaseConfirm"));
+	}
+
+	[Fact]
+	public void BuyWithNoRowChosenAsksNoPayment()
+	{
+		Game.Install();
+		LobbyPlay.Enter(account => account.SaveMainCharacterSlot(1));
+		AndroidBilling.AnswerPaid = true;
+		LobbyPlay.Click(MainMenuScene.Instance.upperViewManager.property, "OnAccountJewel");
+		LobbyPlay.Click(LobbyPlay.Popup<PropertyStorePopup>("PropertyShop"), "OnJewelBuy");
+		EngineHost.Step(2);
+		Assert.Equal(50000u, DataManager.Instance.GetAccountData.jewel.Value);
+		Assert.Null(GameObject.Find("AndroidBilling"));
+	}
+
+	// The package store opens from the lobby (frame shown) and from the stage map (frame hidden) and switches between
+	// its Ray and jewel shops; while the map flies back to the lobby (step NONE) its button does nothing.
+	[Fact]
+	public void ThePackageStoreOpensInTheLobbyAndTheStageMapAndSwitchesBetweenTheRayAndJewelShops()
+	{
+		Game.Install();
+		MainMenuScene lobby = LobbyPlay.Enter(account => account.SaveMainCharacterSlot(1));
+		PackageStoreButton button = lobby.upperViewManager.packageStoreBtn;
+		LobbyPlay.Click(button, "OnStoreButtonClick");
+		myPackageStorePopup store = LobbyPlay.Popup<myPackageStorePopup>("myPackageStore");
+		EngineHost.Step();
+		Assert.True(button.mBigFrame.activeSelf);
+		Assert.True(store.PropertyShopPopup_Ray.activeSelf);
+		Assert.False(store.PropertyShopPopup.activeSelf);
+		LobbyPlay.Click(store, "Jue_Button");
+		Assert.False(store.PropertyShopPopup_Ray.activeSelf);
+		Assert.True(store.PropertyShopPopup.activeSelf);
+		LobbyPlay.Click(store, "Ray_Button");
+		Assert.True(store.PropertyShopPopup_Ray.activeSelf);
+		LobbyPlay.Click(store, "myOnCancel");
+		Assert.False(PopupManager.Instance.IsOpenPopup("myPackageStore"));
+
+		LobbyPlay.StageMap();
+		LobbyPlay.Click(button, "OnStoreButtonClick");
+		Assert.True(PopupManager.Instance.IsOpenPopup("myPackageStore"));
+		Assert.False(button.mBigFrame.activeSelf);
+		LobbyPlay.Click(store, "myOnCancel");
+
+		LobbyPlay.Click(EngineHost.Find<LowerCenterView>(), "OnReturnBtnClick");
+		LobbyPlay.Click(button, "OnStoreButtonClick");
+		Assert.False(PopupManager.Instance.IsOpenPopup("myPackageStore"));
+	}
+}
