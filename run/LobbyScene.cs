@@ -19,6 +19,7 @@ public static partial class Scenes
 		lobby.slide = Child(root, "UITouchSlide").AddComponent<UITouchSlide>();
 		LobbyPopups();
 		ShopPopups();
+		TutorialPopup();
 	}
 
 	// The pilot information panel and the equip buttons that the "ChooseCharacter" popup finds by name (its Awake
@@ -109,6 +110,24 @@ public static partial class Scenes
 				item.cntText = material.GetComponent<tk2dTextMesh>();
 				itemShop.materialItemList.Add(item);
 			}
+		}
+	}
+
+	// The lobby tutorial's prefab: one guided tutorial per TUTORIAL_STEP, named after it, whose step object holds its
+	// steps (here one wait while the guide shows).
+	static void TutorialPopup()
+	{
+		GameTutorial tutorial = ((GameObject)Resources.Load("Prefabs/Popup/Tutorial")).GetComponent<GameTutorial>();
+		if (tutorial.tutorialList.Count > 0)
+			return;
+		foreach (string name in Enum.GetNames(typeof(GlobalData.TUTORIAL_STEP)))
+		{
+			GameTutorial.Tutorial guide = new GameTutorial.Tutorial();
+			guide.tutorialName = name;
+			guide.stepObject = PrefabParts("Prefabs/Popup/Tutorial", name, 1)[0];
+			guide.stepObject.GetComponent<WaitTutorialStep>().time = 1f;
+			guide.stepObject.SetActive(false);
+			tutorial.tutorialList.Add(guide);
 		}
 	}
 
