@@ -20,6 +20,7 @@ public static partial class Scenes
 		LobbyPopups();
 		ShopPopups();
 		TutorialPopup();
+		UpgradePopupView();
 	}
 
 	// The pilot information panel and the equip buttons that the "ChooseCharacter" popup finds by name (its Awake
@@ -128,6 +129,25 @@ public static partial class Scenes
 			guide.stepObject.GetComponent<WaitTutorialStep>().time = 1f;
 			guide.stepObject.SetActive(false);
 			tutorial.tutorialList.Add(guide);
+		}
+	}
+
+	// The pilot upgrade popup's view: the fuel, power and property slots, and the four materials (icon, count and
+	// price, in that child order) with the places their icons fly from.
+	static void UpgradePopupView()
+	{
+		const string path = "Prefabs/Popup/Upgrade";
+		UpgradeMgr upgrade = ((GameObject)Resources.Load(path)).GetComponent<UpgradePopup>().upgradeMgr;
+		if (upgrade.slotMgr.upgradeSlot.Length > 0)
+			return;
+		upgrade.slotMgr.upgradeSlot = Array.ConvertAll(PrefabParts(path, "Slot", 3), slot => slot.GetComponent<UpgradeSlot>());
+		upgrade.slotMgr.transMaterial1 = Array.ConvertAll(PrefabParts(path, "MaterialPlace", 4), place => place.transform);
+		upgrade.materialMgr.accountMaterialList = Array.ConvertAll(PrefabParts(path, "Material", 4), material => material.GetComponent<AccountMaterial>());
+		for (int i = 0; i < 4; i++)
+		{
+			PrefabParts(path + "/Material" + i, "Icon", 1);
+			Label(path + "/Material" + i, "Count");
+			Label(path + "/Material" + i, "Price");
 		}
 	}
 

@@ -1,0 +1,85 @@
+using UnityEngine;
+using Xunit;
+
+// Pilot upgrade and upgrade materials (jobs 19, 20), from the lobby's upgrade button.
+public class UpgradeTests
+{
+	static UpgradePopup OpenUpgrade(uint jewel)
+	{
+		Game.Install();
+		MainMenuScene lobby = LobbyPlay.Enter(account =>
+		{
+			account.SaveMainCharacterSlot(1);
+			account.SaveJewel((int)jewel - (int)account.jewel.Value);
+		});
+		LobbyPlay.Click(lobby.upperViewManager.packageStoreBtn, "OnUpgradeButtonClick");
+		return LobbyPlay.Popup<UpgradePopup>("Upgrade");
+	}
+
+	// Fuel (slot 0: material 1 x1, 500 jewels) and power (slot 1: material 2 x1, 500 jewels) of the main pilot.
+	[Theory]
+	[InlineData(0, 1)]
+	[InlineData(1, 2)]
+	public void AnUpgradeRaisesTheStatSpendsItsMaterialAndJewelsAndSaves(int slot, int material)
+	{
+		UpgradePopup upgrade = OpenUpgrade(50000);
+		AccountData.AccountDataInfo account = DataManager.Instance.GetAccountData;
+		LobbyPlay.Click(upgrade.upgradeMgr.slotMgr.upgradeSlot[slot], "OnUpgradeButton");
+		AccountData.AccountDataInfo.ChracterData pilot = account.FindCharacter(1);
+		Assert.Equal(1u, slot == 0 ? pilot.fuel.Value : pilot.power.Value);
+		Assert.Equal(3, account.GetMaterial(material));
+		Assert.Equal(49500u, account.jewel.Value);
+		Assert.Equal("49500", MainMenuScene.Instance.upperViewManager.property.myJewel.text);
+
+		Game.Restart();
+		pilot = Game.StartBehindTitle().GetAccountData.FindCharacter(1);
+		Assert.Equal(1u, slot == 0 ? pilot.fuel.Value : pilot.power.Value);
+	}
+
+	[Fact]
+	public void WithTooFewJewelsTheUpgradeOpensTheJewelShopAndRaisesNothing()
+	{
+		UpgradePopup upgrade = OpenUpgrade(400);
+		LobbyPlay.Click(upgrade.upgradeMgr.slotMgr.upgradeSlot[0], "OnUpgradeButton");
+		Assert.True(PopupManager.Instance.IsOpenPopup("PropertyShop"));
+		Assert.Equal(0u, DataManager.Instance.GetAccountData.FindCharacter(1).fuel.Value);
+		Assert.Equal(400u, DataManager.Instance.GetAccountData.jewel.Value);
+	}
+
+	[Fact]
+	public void BeforeTutorialStep3TheUpgradeButtonOnlyExplains()
+	{
+		Game.Install();
+		MainMenuScene lobby = LobbyPlay.Enter(account => { account.SaveMainCharacterSlot(1); account.tutorialComplete.Value = 2; });
+		LobbyPlay.Click(lobby.upperViewManager.packageStoreBtn, "OnUpgradeButtonClick");
+		Assert.Contains("ST_SHOP_EVENT_000007", LobbyPlay.DefaultNote());
+		Assert.False(PopupManager.Instance.IsOpenPopup("StoreCover"));
+	}
+
+	// Material 1 (1000 jewels) and material 3 (3000): five more of it.
+	[Theory]
+	[InlineData(0, 1000u)]
+	[InlineData(2, 3000u)]
+	public void BuyingAMaterialAddsFiveForItsPrice(int row, uint price)
+	{
+		UpgradePopup upgrade = OpenUpgrade(50000);
+		LobbyPlay.Click(upgrade.upgradeMgr.materialMgr.accountMaterialList[row], "OnBuyButton");
+		LobbyPlay.Click(LobbyPlay.Popup<PuchasePopup>("Purchase"), "OnButton");
+		EngineHost.RunSeconds(1f);
+		AccountData.AccountDataInfo account = DataManager.Instance.GetAccountData;
+		Assert.Equal(9, account.GetMaterial(row + 1));
+		Assert.Equal(50000u - price, account.jewel.Value);
+		Assert.Equal("9", upgrade.upgradeMgr.materialMgr.accountMaterialList[row].Count.text);
+	}
+
+	[Fact]
+	public void WithTooFewJewelsAMaterialIsNotBoughtAndTheJewelShopOpens()
+	{
+		UpgradePopup upgrade = OpenUpgrade(500);
+		LobbyPlay.Click(upgrade.upgradeMgr.materialMgr.accountMaterialList[0], "OnBuyButton");
+		LobbyPlay.Click(LobbyPlay.Popup<PuchasePopup>("Purchase"), "OnButton");
+		Assert.True(PopupManager.Instance.IsOpenPopup("PropertyShop"));
+		Assert.Equal(4, DataManager.Instance.GetAccountData.GetMaterial(1));
+		Assert.Equal(500u, DataManager.Instance.GetAccountData.jewel.Value);
+	}
+}
