@@ -72,8 +72,21 @@ public static partial class Scenes
 		root.AddComponent<GameSceneManager>();
 		Effects(root);
 		Hidden<ResultUI>(root, "ResultUI");
+		CardPanel(root.transform.Find("ResultUI").GetComponent<ResultUI>());
 		Hidden<RespawnUI>(root, "RespawnUI");
 		Hidden<RewardPopupUI>(root, "RewardPopupUI");
+	}
+
+	// The card-flip panel prefab that the results copy when the month card is on: six card places, and the card
+	// it copies for each (its digits, number and icon).
+	static void CardPanel(ResultUI result)
+	{
+		CardManager panel = ((GameObject)Resources.Load("Prefabs/Card/CardManager")).GetComponent<CardManager>();
+		panel.cardPos = new Vector3[6];
+		CardControl card = ((GameObject)Resources.Load("Prefabs/Card/Card")).GetComponent<CardControl>();
+		card.Num = Parts("Prefabs/Card/Card/Digit", 5);
+		panel.CardPrefab = card.gameObject;
+		result.CM = panel.gameObject;
 	}
 
 	static void BuildTutorialGame()
@@ -114,7 +127,7 @@ public static partial class Scenes
 		DataManager dataManager = root.AddComponent<DataManager>();
 		dataManager.dataTable = Resources.Load<DataTable>("DataTable");
 		dataManager.stringTable = Resources.Load<StringTable>("StringTable");
-		Child(root, "CameraManager").AddComponent<CameraManager>();
+		LoadingView(Child(root, "CameraManager").AddComponent<CameraManager>());
 		GameObject popups = Child(root, "PopupManager");
 		Child(popups, "BlockBox");
 		popups.AddComponent<PopupManager>().prefabList = PopupPrefabs();
@@ -157,10 +170,27 @@ public static partial class Scenes
 		}
 	}
 
-	// The settings popup's view: an on and an off slide for each of its two switches (FX, BGM).
+	// The loading screen's view: the screen with its percent and headphone texts, and the bar.
+	static void LoadingView(CameraManager cameraManager)
+	{
+		cameraManager.loading = Child(cameraManager.gameObject, "Loading");
+		cameraManager.loadingPercentText = Child(cameraManager.loading, "Percent").AddComponent<tk2dTextMesh>();
+		cameraManager.headPhoneText = Child(cameraManager.loading, "HeadPhone").AddComponent<tk2dTextMesh>();
+		cameraManager.loadingBar = Child(cameraManager.loading, "Bar");
+	}
+
+	// The settings popup's view: its title, the about and help labels, the text window they open, and an on and an
+	// off slide for each of its two switches (FX, BGM).
 	static void SupportView()
 	{
-		SupportPopup support = ((GameObject)Resources.Load("Prefabs/Popup/Support")).GetComponent<SupportPopup>();
+		SupportPopup support = View<SupportPopup>("Support");
+		support.title = View<tk2dTextMesh>("Support/Title");
+		support.about = View<tk2dTextMesh>("Support/About");
+		support.countsel = View<tk2dTextMesh>("Support/Counsel");
+		support.subText = View<tk2dTextMesh>("Support/SubTitle");
+		support.subPopupText = View<tk2dTextMesh>("Support/SubText");
+		support.subPopup = (GameObject)Resources.Load("Prefabs/Popup/Support/SubPopup");
+		support.subPopup.SetActive(false);
 		support.slideStateList = new List<SupportPopup.SlideState>();
 		for (int i = 0; i < 2; i++)
 		{
