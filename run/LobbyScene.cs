@@ -16,11 +16,15 @@ public static partial class Scenes
 		lobby.pilotManager = Pilots(root);
 		lobby.indigator = Indigator(root);
 		lobby.characterInfoMgr = CharacterInfo(root);
+		lobby.characterInfoMgr.myPilotManager = Children(lobby.characterInfoMgr.gameObject, "Pilot", 6);
 		lobby.slide = Child(root, "UITouchSlide").AddComponent<UITouchSlide>();
+		UnitPrefabs();
+		WeaponPartsPrefabs();
 		LobbyPopups();
 		ShopPopups();
 		TutorialPopup();
 		UpgradePopupView();
+		CharacterInfoPopupView();
 	}
 
 	// The pilot information panel and the equip buttons that the "ChooseCharacter" popup finds by name (its Awake
@@ -30,11 +34,34 @@ public static partial class Scenes
 		CharacterInfoManager info = Child(root, "CharacterInfoManager").AddComponent<CharacterInfoManager>();
 		info.propertyButton = Child(info.gameObject, "PropertyButton").AddComponent<PropertyButton>();
 		info.propertyButton.equipButton = Child(info.propertyButton.gameObject, "CharacterEquipButton").AddComponent<CharacterEquipButton>();
-		GameObject choose = (GameObject)Resources.Load("Prefabs/Popup/ChooseCharacter");
-		if (choose.transform.Find("UITouchSlide") == null)
-			Child(choose, "UITouchSlide").AddComponent<UITouchSlide>();
-		info.propertyButton.equipButton.ChooseCharacter = choose.GetComponent<ChooseCharacter>();
+		info.propertyButton.equipButton.ChooseCharacter = ChooseCharacterView();
 		return info;
+	}
+
+	// The pilot chooser popup's view: its own slide (a touch box), the main/sub pilot marks and a stat panel for each slot.
+	static ChooseCharacter ChooseCharacterView()
+	{
+		const string path = "Prefabs/Popup/ChooseCharacter";
+		GameObject prefab = (GameObject)Resources.Load(path);
+		ChooseCharacter choose = prefab.GetComponent<ChooseCharacter>();
+		if (prefab.transform.Find("UITouchSlide") != null)
+			return choose;
+		// The equip button, its property button and the slide are the lobby's, found by Awake: the prefab holds none.
+		choose.mCharacterEquipButton.transform.parent = null;
+		choose.PropertyButton.transform.parent = null;
+		choose.mUITouchSlide.transform.parent = null;
+		choose.mCharacterEquipButton = null;
+		choose.PropertyButton = null;
+		choose.mUITouchSlide = null;
+		GameObject slide = (GameObject)Resources.Load(path + "/UITouchSlide");
+		slide.transform.parent = prefab.transform;
+		slide.GetComponent<UITouchSlide>();
+		slide.GetComponent<BoxCollider>();
+		choose.CurrentPlane = PrefabParts(path, "MainPlane", 6);
+		choose.CurrentPlane2 = PrefabParts(path, "SubPlane", 6);
+		choose.myUpgradeSlotMgr = Array.ConvertAll(PrefabParts(path, "Stats", 2), stats => stats.GetComponent<myUpgradeSlotMgr>());
+		choose.HavePrice = PrefabParts(path, "Price", 4);
+		return choose;
 	}
 
 	// The page marks under the slide: one toggle button (copied per page) and the places for the pilot and parts slides.
@@ -87,6 +114,36 @@ public static partial class Scenes
 		return manager;
 	}
 
+	// The lobby's state manager (set up before the lobby asks for preview units): the pilots on show idle in their
+	// "CharacterMove" group, which holds no state.
+	static void LobbyAiGroups()
+	{
+		GameObject manager = new GameObject("StateManager");
+		Child(manager, "CharacterMove").AddComponent<FSM.StateGroup>();
+		manager.AddComponent<FSM.StateManager>();
+	}
+
+	// Wingman prefabs (st_weapon_parts PrefabName): a slot per weapon of the row, where its weapon is held; and the
+	// pilots' slot for the weapon of their star wingman.
+	static void WeaponPartsPrefabs()
+	{
+		DataTable table = Resources.Load<DataTable>("DataTable");
+		foreach (UnityEngine.DataTable.ST_WEAPON_PARTS parts in table.st_weapon_parts)
+		{
+			string path = "Prefabs/WeaponParts/" + parts.PrefabName;
+			WeaponParts prefab = ((GameObject)Resources.Load(path)).GetComponent<WeaponParts>();
+			if (prefab.weaponSlot == null || prefab.weaponSlot.Length == 0)
+				prefab.weaponSlot = Array.ConvertAll(PrefabParts(path, "WeaponSlot", parts.WeaponInfo.Count), slot => slot.transform);
+		}
+		foreach (UnityEngine.DataTable.ST_CHARACTER pilot in table.st_character)
+		{
+			string path = "Prefabs/Character/" + pilot.PrefabName;
+			Character prefab = ((GameObject)Resources.Load(path)).GetComponent<Character>();
+			if (prefab.subWeaponSlot == null || prefab.subWeaponSlot.Length == 0)
+				prefab.subWeaponSlot = new Transform[] { PrefabParts(path, "SubWeaponSlot", 1)[0].transform };
+		}
+	}
+
 	// The lobby's popup views (prefab contents): the item shop's three items and two stage materials.
 	static void LobbyPopups()
 	{
@@ -130,6 +187,18 @@ public static partial class Scenes
 			guide.stepObject.SetActive(false);
 			tutorial.tutorialList.Add(guide);
 		}
+	}
+
+	// The pilot information popup's own information panel: a figure per pilot and the equip button's hint animation.
+	static void CharacterInfoPopupView()
+	{
+		const string path = "Prefabs/Popup/CharacterInfo";
+		CharacterInfoManager info = ((GameObject)Resources.Load(path)).GetComponent<CharacterInfoPopup>().infoManager;
+		if (info.myPilotManager.Length > 0)
+			return;
+		info.myPilotManager = PrefabParts(path + "/Info", "Pilot", 6, info.gameObject);
+		CharacterEquipButton equip = info.propertyButton.equipButton;
+		equip.equipAnim = PrefabParts(path + "/Info", "EquipAnim", 1, equip.gameObject)[0].GetComponent<Animator>();
 	}
 
 	// The pilot upgrade popup's view: the fuel, power and property slots, and the four materials (icon, count and
@@ -190,12 +259,12 @@ public static partial class Scenes
 		return PrefabParts(part, name, 1)[0].GetComponent<tk2dTextMesh>();
 	}
 
-	// Parts of a prefab's view, held under the prefab asset (so that its copies carry their own).
-	static GameObject[] PrefabParts(string prefab, string name, int count)
+	// Parts of a prefab's view, held under the prefab asset or one of its parts (so that its copies carry their own).
+	static GameObject[] PrefabParts(string prefab, string name, int count, GameObject parent = null)
 	{
 		GameObject[] parts = Parts(prefab + "/" + name, count);
 		foreach (GameObject part in parts)
-			part.transform.parent = ((GameObject)Resources.Load(prefab)).transform;
+			part.transform.parent = (parent ?? (GameObject)Resources.Load(prefab)).transform;
 		return parts;
 	}
 

@@ -55,6 +55,7 @@ public static partial class Scenes
 	static void BuildMainMenu()
 	{
 		Sound();
+		LobbyAiGroups();
 		Lobby(new GameObject("MainMenuScene").AddComponent<MainMenuScene>());
 	}
 

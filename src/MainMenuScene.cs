@@ -89,6 +89,7 @@ public class MainMenuScene : MonoBehaviour
 		{
 			lobbySound.PlayOneShotAudio("UI_Slide", eSoundType.FX);
 			pilotManager.PilotSlideMove(direction);
+			CharacterRender();
 		}
 
 		slideMove.SlideMoveUpdate();

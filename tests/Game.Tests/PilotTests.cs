@@ -1,0 +1,139 @@
+using UnityEngine;
+using Xunit;
+
+// Pilots in the lobby (jobs 15, 16, 17): the slide, their information, buying and equipping.
+public class PilotTests
+{
+	// A touch slide as UITouchSlide reports it for one frame.
+	static void Slide(UITouchSlide.Direction direction)
+	{
+		MainMenuScene.Instance.slide.SlideDirection = direction;
+		EngineHost.Step();
+	}
+
+	// Left from pilot 1 shows pilot 2; right from pilot 1 wraps round to pilot 6. Its preview, its page mark and the
+	// saved pilot on show follow; touching it opens its information.
+	[Theory]
+	[InlineData(UITouchSlide.Direction.LEFT, 1)]
+	[InlineData(UITouchSlide.Direction.RIGHT, 5)]
+	public void TheSlideShowsTheNextPilotAndTouchingItOpensItsInformation(UITouchSlide.Direction direction, int row)
+	{
+		Game.Install();
+		MainMenuScene lobby = LobbyPlay.Enter(account => account.SaveMainCharacterSlot(1));
+		Assert.Equal(0, lobby.pilotManager.CurrentPilot);
+		Slide(direction);
+		Assert.Equal(row, lobby.pilotManager.CurrentPilot);
+		Assert.Equal("Character" + (row + 1) + "(Clone)", lobby.unitControlManager.PreViewCharacter.name);
+		Assert.True(lobby.indigator.toggleGroup.ToggleBtns[row].onStateGO.activeSelf);
+		Assert.Equal((uint)row + 1, DataManager.Instance.GetAccountData.MyIndex.Value);
+
+		LobbyPlay.Click(lobby.slide, "OnCharacterInfoPopup");
+		Assert.Equal(StoreCoverPopup.POPUPTYPE.CHARACTER, LobbyPlay.Popup<StoreCoverPopup>("StoreCover").PopupType);
+		Assert.NotNull(LobbyPlay.Popup<CharacterInfoPopup>("CharacterInfo"));
+		Assert.Equal(row, LobbyPlay.Popup<StoreCoverPopup>("StoreCover").input.CurrentIndex);
+	}
+
+	// The compare button switches between comparing with the main and the sub pilot; with no sub pilot there is
+	// nothing to compare and it does nothing.
+	[Theory]
+	[InlineData(2u, true)]
+	[InlineData(0u, false)]
+	public void TheCompareButtonSwitchesOnlyWithBothSlotsFilled(uint sub, bool switches)
+	{
+		Game.Install();
+		MainMenuScene lobby = LobbyPlay.Enter(account => { account.AddCharacterList(2); account.SaveMainCharacterSlot(1); account.SaveSubCharacterSlot((int)sub); });
+		LobbyPlay.Click(lobby.slide, "OnCharacterInfoPopup");
+		PropertyButton property = LobbyPlay.Popup<CharacterInfoPopup>("CharacterInfo").infoManager.propertyButton;
+		string before = property.compareText.text;
+		LobbyPlay.Click(property, "OnCompareBtn");
+		Assert.Equal(switches ? DataManager.Instance.GetString("ST_CHARACTERS_SHOP_000010") : before, property.compareText.text);
+		LobbyPlay.Click(property, "OnCompareBtn");
+		Assert.Equal(switches ? DataManager.Instance.GetString("ST_CHARACTERS_SHOP_000009") : before, property.compareText.text);
+	}
+
+	// The pilot on show, bought from its information popup: pilot 2 for 30000 jewels, pilot 5 for 8 Ray. It is
+	// unlocked on the slide, equipped as the main pilot and saved.
+	[Theory]
+	[InlineData(UITouchSlide.Direction.LEFT, 1, 20000u, 10u)]
+	[InlineData(UITouchSlide.Direction.RIGHT, 4, 50000u, 2u)]
+	public void BuyingThePilotOnShowSpendsJewelsOrRayUnlocksAndEquipsIt(UITouchSlide.Direction direction, int row, uint jewel, uint ray)
+	{
+		Game.Install();
+		MainMenuScene lobby = LobbyPlay.Enter(account => { account.SaveMainCharacterSlot(1); account.SaveRatText(10); });
+		Slide(direction);
+		if (direction == UITouchSlide.Direction.RIGHT)
+			Slide(direction);
+		LobbyPlay.Click(lobby.slide, "OnCharacterInfoPopup");
+		LobbyPlay.Click(LobbyPlay.Popup<CharacterInfoPopup>("CharacterInfo").infoManager.propertyButton, "OnPurchase");
+		LobbyPlay.Click(LobbyPlay.Popup<PuchasePopup>("Purchase"), "OnButton");
+
+		AccountData.AccountDataInfo account = DataManager.Instance.GetAccountData;
+		Assert.True(account.FindCharacterFromList(row + 1));
+		Assert.Equal(jewel, account.jewel.Value);
+		Assert.Equal(ray, account.RatText.Value);
+		Assert.Equal((uint)row + 1, account.mainCharacterIndex.Value);
+		Assert.False(lobby.pilotManager.InfoDataList[row].Key().activeSelf);
+		Assert.True(PopupManager.Instance.IsOpenPopup("PurchaseConfirm"));
+
+		Game.Restart();
+		Assert.True(Game.StartBehindTitle().GetAccountData.FindCharacterFromList(row + 1));
+	}
+
+	// Too few jewels for pilot 3 (60000) opens the jewel shop; too few Ray for pilot 6 (10) the Ray shop.
+	[Theory]
+	[InlineData(UITouchSlide.Direction.LEFT, 2, "PropertyShop")]
+	[InlineData(UITouchSlide.Direction.RIGHT, 5, "PropertyShopPopup_Ray")]
+	public void WithTooFewJewelsOrRayThePilotIsNotBoughtAndItsShopOpens(UITouchSlide.Direction direction, int row, string shop)
+	{
+		Game.Install();
+		MainMenuScene lobby = LobbyPlay.Enter(account => account.SaveMainCharacterSlot(1));
+		while (lobby.pilotManager.CurrentPilot != row)
+			Slide(direction);
+		LobbyPlay.Click(lobby.slide, "OnCharacterInfoPopup");
+		LobbyPlay.Click(LobbyPlay.Popup<CharacterInfoPopup>("CharacterInfo").infoManager.propertyButton, "OnPurchase");
+		LobbyPlay.Click(LobbyPlay.Popup<PuchasePopup>("Purchase"), "OnButton");
+		Assert.True(PopupManager.Instance.IsOpenPopup(shop));
+		Assert.False(DataManager.Instance.GetAccountData.FindCharacterFromList(row + 1));
+		Assert.Equal(50000u, DataManager.Instance.GetAccountData.jewel.Value);
+	}
+
+	// In the pilot chooser, pilot 2 (slid to) goes to the main or the sub slot; the slot is saved.
+	[Theory]
+	[InlineData("OnMainSelectBtn", 2u, 0u)]
+	[InlineData("OnSubSelectBtn", 1u, 2u)]
+	public void ThePilotChooserPutsThePilotOnShowInTheMainOrSubSlot(string button, uint main, uint sub)
+	{
+		Game.Install();
+		MainMenuScene lobby = LobbyPlay.Enter(account => { account.AddCharacterList(2); account.SaveMainCharacterSlot(1); });
+		CharacterEquipButton equip = lobby.upperViewManager.equipBtn;
+		LobbyPlay.Click(equip, "OnEquipActive");
+		ChooseCharacter chooser = LobbyPlay.Popup<ChooseCharacter>("ChooseCharacter");
+		Assert.Same(chooser, equip.ChooseCharacter);
+		chooser.mUITouchSlide.SlideDirection = UITouchSlide.Direction.LEFT;
+		EngineHost.Step();
+		Assert.Equal(1, lobby.pilotManager.CurrentPilot);
+
+		LobbyPlay.Click(equip, button);
+		AccountData.AccountDataInfo account = DataManager.Instance.GetAccountData;
+		Assert.Equal(main, account.mainCharacterIndex.Value);
+		Assert.Equal(sub, account.subCharacterIndex.Value);
+		Game.Restart();
+		account = Game.StartBehindTitle().GetAccountData;
+		Assert.Equal(main, account.mainCharacterIndex.Value);
+		Assert.Equal(sub, account.subCharacterIndex.Value);
+	}
+
+	[Fact]
+	public void AnUnownedPilotIsNotEquippedButOffered()
+	{
+		Game.Install();
+		MainMenuScene lobby = LobbyPlay.Enter(account => account.SaveMainCharacterSlot(1));
+		LobbyPlay.Click(lobby.upperViewManager.equipBtn, "OnEquipActive");
+		ChooseCharacter chooser = LobbyPlay.Popup<ChooseCharacter>("ChooseCharacter");
+		chooser.mUITouchSlide.SlideDirection = UITouchSlide.Direction.LEFT;
+		EngineHost.Step();
+		LobbyPlay.Click(lobby.upperViewManager.equipBtn, "OnMainSelectBtn");
+		Assert.True(PopupManager.Instance.IsOpenPopup("Purchase"));
+		Assert.Equal(1u, DataManager.Instance.GetAccountData.mainCharacterIndex.Value);
+	}
+}
