@@ -25,6 +25,7 @@ public static partial class Scenes
 		TutorialPopup();
 		UpgradePopupView();
 		CharacterInfoPopupView();
+		StoreCoverView();
 	}
 
 	// The pilot information panel and the equip buttons that the "ChooseCharacter" popup finds by name (its Awake
@@ -123,7 +124,8 @@ public static partial class Scenes
 		manager.AddComponent<FSM.StateManager>();
 	}
 
-	// Wingman prefabs (st_weapon_parts PrefabName): a slot per weapon of the row, where its weapon is held; and the
+	// Wingman prefabs (st_weapon_parts PrefabName): a slot per weapon of the row, where its weapon is held, and the
+	// pivot of its figure; and the
 	// pilots' slot for the weapon of their star wingman.
 	static void WeaponPartsPrefabs()
 	{
@@ -133,7 +135,10 @@ public static partial class Scenes
 			string path = "Prefabs/WeaponParts/" + parts.PrefabName;
 			WeaponParts prefab = ((GameObject)Resources.Load(path)).GetComponent<WeaponParts>();
 			if (prefab.weaponSlot == null || prefab.weaponSlot.Length == 0)
+			{
 				prefab.weaponSlot = Array.ConvertAll(PrefabParts(path, "WeaponSlot", parts.WeaponInfo.Count), slot => slot.transform);
+				((GameObject)Resources.Load(path + "/Pivot")).transform.parent = prefab.transform;
+			}
 		}
 		foreach (UnityEngine.DataTable.ST_CHARACTER pilot in table.st_character)
 		{
@@ -187,6 +192,14 @@ public static partial class Scenes
 			guide.stepObject.SetActive(false);
 			tutorial.tutorialList.Add(guide);
 		}
+	}
+
+	// The store cover's wingman panel: the three places of its slide (left, centre, right).
+	static void StoreCoverView()
+	{
+		WeaponPartsDetail detail = ((GameObject)Resources.Load("Prefabs/Popup/StoreCover")).GetComponent<StoreCoverPopup>().weaponPartsDetail;
+		if (detail.partsSlideSlot[1] == null)
+			detail.partsSlideSlot = Array.ConvertAll(PrefabParts("Prefabs/Popup/StoreCover/Detail", "SlideSlot", 3, detail.gameObject), slot => slot.transform);
 	}
 
 	// The pilot information popup's own information panel: a figure per pilot and the equip button's hint animation.
