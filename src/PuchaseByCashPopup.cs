@@ -33,6 +33,7 @@ public class PuchaseByCashPopup : BasePopup
     public override void OnOk()
     {
         base.OnOk();
+        SetSound();
         gameSound.PlayOneShotAudio("UI_Purchase", eSoundType.FX);
     }
     #endregion

@@ -94,4 +94,20 @@ public class ShopTests
 		LobbyPlay.Click(button, "OnStoreButtonClick");
 		Assert.False(PopupManager.Instance.IsOpenPopup("myPackageStore"));
 	}
+
+	// Back from a stage (chosen on the stage map) whose results asked for the package store: the lobby opens it once
+	// the loading screen is gone.
+	[Fact]
+	public void BackFromAStageWhoseResultsAskedForIt()
+	{
+		Game.Install();
+		LobbyPlay.Enter(account =>
+		{
+			account.SaveMainCharacterSlot(1);
+			DataManager.Instance.GetStepData.inMainMenuStep = GlobalData.IN_MAINMENU_STEP.INSTAGE;
+			DataManager.Instance.GetStepData.SaveMainMenuStep(GlobalData.MAINMENU_STEP.OPEN_PACKAGEPOPUP);
+		});
+		Assert.True(PopupManager.Instance.IsOpenPopup("myPackageStore"));
+		Assert.Equal(GlobalData.MAINMENU_STEP.NONE, DataManager.Instance.GetStepData.mainMenuStep);
+	}
 }
