@@ -194,12 +194,18 @@ public static partial class Scenes
 		}
 	}
 
-	// The store cover's wingman panel: the three places of its slide (left, centre, right).
+	// The store cover's wingman panel (the three places of its slide: left, centre, right) and its star information
+	// (hidden until asked for; a text per star state).
 	static void StoreCoverView()
 	{
-		WeaponPartsDetail detail = ((GameObject)Resources.Load("Prefabs/Popup/StoreCover")).GetComponent<StoreCoverPopup>().weaponPartsDetail;
-		if (detail.partsSlideSlot[1] == null)
-			detail.partsSlideSlot = Array.ConvertAll(PrefabParts("Prefabs/Popup/StoreCover/Detail", "SlideSlot", 3, detail.gameObject), slot => slot.transform);
+		StoreCoverPopup cover = ((GameObject)Resources.Load("Prefabs/Popup/StoreCover")).GetComponent<StoreCoverPopup>();
+		WeaponPartsDetail detail = cover.weaponPartsDetail;
+		if (detail.partsSlideSlot[1] != null)
+			return;
+		detail.partsSlideSlot = Array.ConvertAll(PrefabParts("Prefabs/Popup/StoreCover/Detail", "SlideSlot", 3, detail.gameObject), slot => slot.transform);
+		StarStatePopup stars = cover.stateMgr.starStatePopup;
+		stars.starState = Array.ConvertAll(PrefabParts("Prefabs/Popup/StoreCover/StarState", "Text", 4, stars.gameObject), text => text.GetComponent<tk2dTextMesh>());
+		stars.gameObject.SetActive(false);
 	}
 
 	// The pilot information popup's own information panel: a figure per pilot and the equip button's hint animation.
@@ -214,8 +220,8 @@ public static partial class Scenes
 		equip.equipAnim = PrefabParts(path + "/Info", "EquipAnim", 1, equip.gameObject)[0].GetComponent<Animator>();
 	}
 
-	// The pilot upgrade popup's view: the fuel, power and property slots, and the four materials (icon, count and
-	// price, in that child order) with the places their icons fly from.
+	// The pilot upgrade popup's view: the fuel, power and property slots, the star-up animation with its five stars,
+	// and the four materials (icon, count and price, in that child order) with the places their icons fly from.
 	static void UpgradePopupView()
 	{
 		const string path = "Prefabs/Popup/Upgrade";
@@ -225,6 +231,12 @@ public static partial class Scenes
 		upgrade.slotMgr.upgradeSlot = Array.ConvertAll(PrefabParts(path, "Slot", 3), slot => slot.GetComponent<UpgradeSlot>());
 		upgrade.slotMgr.transMaterial1 = Array.ConvertAll(PrefabParts(path, "MaterialPlace", 4), place => place.transform);
 		upgrade.materialMgr.accountMaterialList = Array.ConvertAll(PrefabParts(path, "Material", 4), material => material.GetComponent<AccountMaterial>());
+		StarUpgradeAction star = upgrade.slotMgr.starUpgradeAction;
+		star.starUpAnim = PrefabParts(path, "StarUp", 1)[0].GetComponent<Animator>();
+		star.animStar = new StarUpgradeAction.AnimStar();
+		star.animStar.parent = PrefabParts(path, "Stars", 1)[0];
+		star.animStar.Obj = PrefabParts(path + "/Stars0", "Star", 5, star.animStar.parent);
+		star.animStar.anim = Array.ConvertAll(star.animStar.Obj, obj => obj.GetComponent<Animator>());
 		for (int i = 0; i < 4; i++)
 		{
 			PrefabParts(path + "/Material" + i, "Icon", 1);

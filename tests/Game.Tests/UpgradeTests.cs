@@ -82,4 +82,27 @@ public class UpgradeTests
 		Assert.Equal(4, DataManager.Instance.GetAccountData.GetMaterial(1));
 		Assert.Equal(500u, DataManager.Instance.GetAccountData.jewel.Value);
 	}
+
+	// The sixth upgrade of a pilot earns its first star: the star-up animation plays, and its end (an animation
+	// event) shows the star information.
+	[Fact]
+	public void TheSixthUpgradeEarnsAStarAndShowsItsInformation()
+	{
+		UpgradePopup upgrade = OpenUpgrade(50000);
+		AccountData.AccountDataInfo account = DataManager.Instance.GetAccountData;
+		account.SetMaterial(1, 20);
+		for (int i = 0; i < 6; i++)
+			LobbyPlay.Click(upgrade.upgradeMgr.slotMgr.upgradeSlot[0], "OnUpgradeButton");
+		Assert.Equal(6u, account.FindCharacter(1).fuel.Value);
+		Assert.Equal(1, account.GetFindCharacterStarCount(1));
+		StarUpgradeAction star = upgrade.upgradeMgr.slotMgr.starUpgradeAction;
+		EngineHost.RunSeconds(4.5f);
+		Assert.True(star.animStar.parent.activeSelf);
+
+		StoreCoverPopup cover = LobbyPlay.Popup<StoreCoverPopup>("StoreCover");
+		LobbyPlay.Click(star, "OnStarPopup");
+		EngineHost.RunSeconds(0.5f);
+		Assert.False(star.animStar.parent.activeSelf);
+		Assert.True(cover.stateMgr.starStatePopup.gameObject.activeSelf);
+	}
 }
