@@ -39,7 +39,7 @@ public static partial class Scenes
 		return info;
 	}
 
-	// The pilot chooser popup's view: its own slide (a touch box), the main/sub pilot marks and a stat panel for each slot.
+	// The pilot chooser popup's view: its own slide (a touch box), the main/sub pilot marks and a stat panel per slot.
 	static ChooseCharacter ChooseCharacterView()
 	{
 		const string path = "Prefabs/Popup/ChooseCharacter";
@@ -125,8 +125,7 @@ public static partial class Scenes
 	}
 
 	// Wingman prefabs (st_weapon_parts PrefabName): a slot per weapon of the row, where its weapon is held, and the
-	// pivot of its figure; and the
-	// pilots' slot for the weapon of their star wingman.
+	// pivot of its figure; and the pilots' slot for the weapon of their star wingman.
 	static void WeaponPartsPrefabs()
 	{
 		DataTable table = Resources.Load<DataTable>("DataTable");
