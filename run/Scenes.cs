@@ -76,6 +76,7 @@ public static partial class Scenes
 		CardPanel(root.transform.Find("ResultUI").GetComponent<ResultUI>());
 		Hidden<RespawnUI>(root, "RespawnUI");
 		Hidden<RewardPopupUI>(root, "RewardPopupUI");
+		GameStage(root);
 	}
 
 	// The card-flip panel prefab that the results copy when the month card is on: six card places, and the card
@@ -96,6 +97,7 @@ public static partial class Scenes
 		GameObject root = new GameObject("TutorialGameSceneManager");
 		root.AddComponent<TutorialGameSceneManager>();
 		Effects(root);
+		GameStage(root);
 	}
 
 	// The effect player with the two effects the game scenes prepare at start (their particles are art, not here).
