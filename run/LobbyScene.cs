@@ -16,8 +16,16 @@ public static partial class Scenes
 		lobby.pilotManager = Pilots(root);
 		lobby.indigator = Indigator(root);
 		lobby.characterInfoMgr = CharacterInfo(root);
+		lobby.characterInfoMgr.myPilotManager = Children(lobby.characterInfoMgr.gameObject, "Pilot", 6);
 		lobby.slide = Child(root, "UITouchSlide").AddComponent<UITouchSlide>();
+		UnitPrefabs();
+		WeaponPartsPrefabs();
 		LobbyPopups();
+		ShopPopups();
+		TutorialPopup();
+		UpgradePopupView();
+		CharacterInfoPopupView();
+		StoreCoverView();
 	}
 
 	// The pilot information panel and the equip buttons that the "ChooseCharacter" popup finds by name (its Awake
@@ -27,11 +35,34 @@ public static partial class Scenes
 		CharacterInfoManager info = Child(root, "CharacterInfoManager").AddComponent<CharacterInfoManager>();
 		info.propertyButton = Child(info.gameObject, "PropertyButton").AddComponent<PropertyButton>();
 		info.propertyButton.equipButton = Child(info.propertyButton.gameObject, "CharacterEquipButton").AddComponent<CharacterEquipButton>();
-		GameObject choose = (GameObject)Resources.Load("Prefabs/Popup/ChooseCharacter");
-		if (choose.transform.Find("UITouchSlide") == null)
-			Child(choose, "UITouchSlide").AddComponent<UITouchSlide>();
-		info.propertyButton.equipButton.ChooseCharacter = choose.GetComponent<ChooseCharacter>();
+		info.propertyButton.equipButton.ChooseCharacter = ChooseCharacterView();
 		return info;
+	}
+
+	// The pilot chooser popup's view: its own slide (a touch box), the main/sub pilot marks and a stat panel per slot.
+	static ChooseCharacter ChooseCharacterView()
+	{
+		const string path = "Prefabs/Popup/ChooseCharacter";
+		GameObject prefab = (GameObject)Resources.Load(path);
+		ChooseCharacter choose = prefab.GetComponent<ChooseCharacter>();
+		if (prefab.transform.Find("UITouchSlide") != null)
+			return choose;
+		// The equip button, its property button and the slide are the lobby's, found by Awake: the prefab holds none.
+		choose.mCharacterEquipButton.transform.parent = null;
+		choose.PropertyButton.transform.parent = null;
+		choose.mUITouchSlide.transform.parent = null;
+		choose.mCharacterEquipButton = null;
+		choose.PropertyButton = null;
+		choose.mUITouchSlide = null;
+		GameObject slide = (GameObject)Resources.Load(path + "/UITouchSlide");
+		slide.transform.parent = prefab.transform;
+		slide.GetComponent<UITouchSlide>();
+		slide.GetComponent<BoxCollider>();
+		choose.CurrentPlane = PrefabParts(path, "MainPlane", 6);
+		choose.CurrentPlane2 = PrefabParts(path, "SubPlane", 6);
+		choose.myUpgradeSlotMgr = Array.ConvertAll(PrefabParts(path, "Stats", 2), stats => stats.GetComponent<myUpgradeSlotMgr>());
+		choose.HavePrice = PrefabParts(path, "Price", 4);
+		return choose;
 	}
 
 	// The page marks under the slide: one toggle button (copied per page) and the places for the pilot and parts slides.
@@ -84,6 +115,39 @@ public static partial class Scenes
 		return manager;
 	}
 
+	// The lobby's state manager (set up before the lobby asks for preview units): the pilots on show idle in their
+	// "CharacterMove" group, which holds no state.
+	static void LobbyAiGroups()
+	{
+		GameObject manager = new GameObject("StateManager");
+		Child(manager, "CharacterMove").AddComponent<FSM.StateGroup>();
+		manager.AddComponent<FSM.StateManager>();
+	}
+
+	// Wingman prefabs (st_weapon_parts PrefabName): a slot per weapon of the row, where its weapon is held, and the
+	// pivot of its figure; and the pilots' slot for the weapon of their star wingman.
+	static void WeaponPartsPrefabs()
+	{
+		DataTable table = Resources.Load<DataTable>("DataTable");
+		foreach (UnityEngine.DataTable.ST_WEAPON_PARTS parts in table.st_weapon_parts)
+		{
+			string path = "Prefabs/WeaponParts/" + parts.PrefabName;
+			WeaponParts prefab = ((GameObject)Resources.Load(path)).GetComponent<WeaponParts>();
+			if (prefab.weaponSlot == null || prefab.weaponSlot.Length == 0)
+			{
+				prefab.weaponSlot = Array.ConvertAll(PrefabParts(path, "WeaponSlot", parts.WeaponInfo.Count), slot => slot.transform);
+				((GameObject)Resources.Load(path + "/Pivot")).transform.parent = prefab.transform;
+			}
+		}
+		foreach (UnityEngine.DataTable.ST_CHARACTER pilot in table.st_character)
+		{
+			string path = "Prefabs/Character/" + pilot.PrefabName;
+			Character prefab = ((GameObject)Resources.Load(path)).GetComponent<Character>();
+			if (prefab.subWeaponSlot == null || prefab.subWeaponSlot.Length == 0)
+				prefab.subWeaponSlot = new Transform[] { PrefabParts(path, "SubWeaponSlot", 1)[0].transform };
+		}
+	}
+
 	// The lobby's popup views (prefab contents): the item shop's three items and two stage materials.
 	static void LobbyPopups()
 	{
@@ -111,12 +175,120 @@ public static partial class Scenes
 		}
 	}
 
-	// Parts of a prefab's view, held under the prefab asset (so that its copies carry their own).
-	static GameObject[] PrefabParts(string prefab, string name, int count)
+	// The lobby tutorial's prefab: one guided tutorial per TUTORIAL_STEP, named after it, whose step object holds its
+	// steps (here one wait while the guide shows).
+	static void TutorialPopup()
+	{
+		GameTutorial tutorial = ((GameObject)Resources.Load("Prefabs/Popup/Tutorial")).GetComponent<GameTutorial>();
+		if (tutorial.tutorialList.Count > 0)
+			return;
+		foreach (string name in Enum.GetNames(typeof(GlobalData.TUTORIAL_STEP)))
+		{
+			GameTutorial.Tutorial guide = new GameTutorial.Tutorial();
+			guide.tutorialName = name;
+			guide.stepObject = PrefabParts("Prefabs/Popup/Tutorial", name, 1)[0];
+			guide.stepObject.GetComponent<WaitTutorialStep>().time = 1f;
+			guide.stepObject.SetActive(false);
+			tutorial.tutorialList.Add(guide);
+		}
+	}
+
+	// The store cover's wingman panel (the three places of its slide: left, centre, right) and its star information
+	// (hidden until asked for; a text per star state).
+	static void StoreCoverView()
+	{
+		StoreCoverPopup cover = ((GameObject)Resources.Load("Prefabs/Popup/StoreCover")).GetComponent<StoreCoverPopup>();
+		WeaponPartsDetail detail = cover.weaponPartsDetail;
+		if (detail.partsSlideSlot[1] != null)
+			return;
+		detail.partsSlideSlot = Array.ConvertAll(PrefabParts("Prefabs/Popup/StoreCover/Detail", "SlideSlot", 3, detail.gameObject), slot => slot.transform);
+		StarStatePopup stars = cover.stateMgr.starStatePopup;
+		stars.starState = Array.ConvertAll(PrefabParts("Prefabs/Popup/StoreCover/StarState", "Text", 4, stars.gameObject), text => text.GetComponent<tk2dTextMesh>());
+		stars.gameObject.SetActive(false);
+	}
+
+	// The pilot information popup's own information panel: a figure per pilot and the equip button's hint animation.
+	static void CharacterInfoPopupView()
+	{
+		const string path = "Prefabs/Popup/CharacterInfo";
+		CharacterInfoManager info = ((GameObject)Resources.Load(path)).GetComponent<CharacterInfoPopup>().infoManager;
+		if (info.myPilotManager.Length > 0)
+			return;
+		info.myPilotManager = PrefabParts(path + "/Info", "Pilot", 6, info.gameObject);
+		CharacterEquipButton equip = info.propertyButton.equipButton;
+		equip.equipAnim = PrefabParts(path + "/Info", "EquipAnim", 1, equip.gameObject)[0].GetComponent<Animator>();
+	}
+
+	// The pilot upgrade popup's view: the fuel, power and property slots, the star-up animation with its five stars,
+	// and the four materials (icon, count and price, in that child order) with the places their icons fly from.
+	static void UpgradePopupView()
+	{
+		const string path = "Prefabs/Popup/Upgrade";
+		UpgradeMgr upgrade = ((GameObject)Resources.Load(path)).GetComponent<UpgradePopup>().upgradeMgr;
+		if (upgrade.slotMgr.upgradeSlot.Length > 0)
+			return;
+		upgrade.slotMgr.upgradeSlot = Array.ConvertAll(PrefabParts(path, "Slot", 3), slot => slot.GetComponent<UpgradeSlot>());
+		upgrade.slotMgr.transMaterial1 = Array.ConvertAll(PrefabParts(path, "MaterialPlace", 4), place => place.transform);
+		upgrade.materialMgr.accountMaterialList = Array.ConvertAll(PrefabParts(path, "Material", 4), material => material.GetComponent<AccountMaterial>());
+		StarUpgradeAction star = upgrade.slotMgr.starUpgradeAction;
+		star.starUpAnim = PrefabParts(path, "StarUp", 1)[0].GetComponent<Animator>();
+		star.animStar = new StarUpgradeAction.AnimStar();
+		star.animStar.parent = PrefabParts(path, "Stars", 1)[0];
+		star.animStar.Obj = PrefabParts(path + "/Stars0", "Star", 5, star.animStar.parent);
+		star.animStar.anim = Array.ConvertAll(star.animStar.Obj, obj => obj.GetComponent<Animator>());
+		for (int i = 0; i < 4; i++)
+		{
+			PrefabParts(path + "/Material" + i, "Icon", 1);
+			Label(path + "/Material" + i, "Count");
+			Label(path + "/Material" + i, "Price");
+		}
+	}
+
+	// The jewel and Ray shops' views: a toggle button and name, count and price labels per st_shop_money(_ray) row.
+	static void ShopPopups()
+	{
+		PropertyStorePopup jewelShop = ((GameObject)Resources.Load("Prefabs/Popup/PropertyShop")).GetComponent<PropertyStorePopup>();
+		if (jewelShop.jewelList.Count == 0)
+		{
+			GameObject[] rows = PrefabParts("Prefabs/Popup/PropertyShop", "Jewel", 4);
+			jewelShop.jewelToggle.AddNewToggleButtons(Array.ConvertAll(rows, row => row.GetComponent<tk2dUIToggleButton>()));
+			for (int i = 0; i < rows.Length; i++)
+			{
+				PropertyStorePopup.PropertyState state = new PropertyStorePopup.PropertyState();
+				state.name = Label("Prefabs/Popup/PropertyShop/Jewel" + i, "Name");
+				state.jewel = Label("Prefabs/Popup/PropertyShop/Jewel" + i, "Jewel");
+				state.cash = Label("Prefabs/Popup/PropertyShop/Jewel" + i, "Cash");
+				jewelShop.jewelList.Add(state);
+			}
+		}
+		PropertyShopPopup_Ray rayShop = ((GameObject)Resources.Load("Prefabs/Popup/PropertyShopPopup_Ray")).GetComponent<PropertyShopPopup_Ray>();
+		if (rayShop.RayList.Count == 0)
+		{
+			GameObject[] rows = PrefabParts("Prefabs/Popup/PropertyShopPopup_Ray", "Ray", 3);
+			rayShop.RayToggle.AddNewToggleButtons(Array.ConvertAll(rows, row => row.GetComponent<tk2dUIToggleButton>()));
+			for (int i = 0; i < rows.Length; i++)
+			{
+				PropertyShopPopup_Ray.PropertyState_ray state = new PropertyShopPopup_Ray.PropertyState_ray();
+				state.name_ray = Label("Prefabs/Popup/PropertyShopPopup_Ray/Ray" + i, "Name");
+				state.jewel_ray = Label("Prefabs/Popup/PropertyShopPopup_Ray/Ray" + i, "Ray");
+				state.cash_ray = Label("Prefabs/Popup/PropertyShopPopup_Ray/Ray" + i, "Cash");
+				rayShop.RayList.Add(state);
+			}
+		}
+	}
+
+	// A text label under a part of a prefab's view.
+	static tk2dTextMesh Label(string part, string name)
+	{
+		return PrefabParts(part, name, 1)[0].GetComponent<tk2dTextMesh>();
+	}
+
+	// Parts of a prefab's view, held under the prefab asset or one of its parts (so that its copies carry their own).
+	static GameObject[] PrefabParts(string prefab, string name, int count, GameObject parent = null)
 	{
 		GameObject[] parts = Parts(prefab + "/" + name, count);
 		foreach (GameObject part in parts)
-			part.transform.parent = ((GameObject)Resources.Load(prefab)).transform;
+			part.transform.parent = (parent ?? (GameObject)Resources.Load(prefab)).transform;
 		return parts;
 	}
 
