@@ -16,7 +16,6 @@ public static partial class Scenes
 		// the jewel and Ray shop the item stores find by name
 		Child(root, "GamePropertyStoreUI").AddComponent<GamePropertyStoreUI>();
 		LobbyPopups();
-		JewelShopView();
 		// the chain gauge with its skill purchase panel (on the unit hub's UI)
 		GameObject chain = Child(root, "ChainUI");
 		chain.AddComponent<ChainUI>();
@@ -29,6 +28,18 @@ public static partial class Scenes
 		AiGroups(root);
 		UnitPrefabs();
 		StagePrefabs();
+	}
+
+	// Projectiles (in the game and the lobby's preview) fly straight along their own rotation at the speed their
+	// weapon gives them.
+	static void ProjectileAi(GameObject manager)
+	{
+		MoveAction fly = Child(manager, "ProjectileMove").AddComponent<MoveAction>();
+		fly.moveType = MoveAction.MoveType.Direction;
+		fly.moveSpeedKey.hashKey = "MoveSpeed".GetHashCode();
+		fly.moveDirection = Vector3.up;
+		fly.time = 10f;
+		Group(fly.gameObject, State(true, fly));
 	}
 
 	// The results panel's rows: stars, exp bar cells, score digits (sprites), two material rewards, the level text.
@@ -61,6 +72,36 @@ public static partial class Scenes
 		tag.tagAni2.gameObject.AddComponent<tk2dSprite>();
 		tag.alarmGroup01 = Children(tag.gameObject, "Alarm1_", 2);
 		tag.alarmGroup02 = Children(tag.gameObject, "Alarm2_", 2);
+	}
+
+	// The boss raid popup's four grade rows (S, A, B, C: points, the mark of the reached grade, rewards) and its
+	// six point digits.
+	static void BossRaidView()
+	{
+		BossRaidPopup raid = Prefab<BossRaidPopup>("Prefabs/Popup/BossRaidPopup");
+		if (raid.gradeMark[0] != null)
+			return;
+		raid.titleText = Part(raid, "Title").gameObject.AddComponent<tk2dTextMesh>();
+		raid.raidCountText = Part(raid, "RaidCount").gameObject.AddComponent<tk2dTextMesh>();
+		raid.closeText = Part(raid, "Close").gameObject.AddComponent<tk2dTextMesh>();
+		raid.raidTimeText = Part(raid, "RaidTime").gameObject.AddComponent<tk2dTextMesh>();
+		raid.rewardGradeText = Part(raid, "RewardGrade").gameObject.AddComponent<tk2dTextMesh>();
+		raid.descText = Part(raid, "Desc").gameObject.AddComponent<tk2dTextMesh>();
+		for (int i = 0; i < raid.gradeMark.Length; i++)
+		{
+			BossRaidPopup.GradeMark mark = new BossRaidPopup.GradeMark();
+			Transform row = Part(raid, "Grade" + i);
+			mark.gradePointText = Part(row, "Point").gameObject.AddComponent<tk2dTextMesh>();
+			mark.selected = Part(row, "Selected").gameObject;
+			mark.jewelRewardText = Part(row, "Jewel").gameObject.AddComponent<tk2dTextMesh>();
+			mark.itemRewardCountText = Part(row, "ItemCount").gameObject.AddComponent<tk2dTextMesh>();
+			mark.itemReward02CountText = Part(row, "Item2Count").gameObject.AddComponent<tk2dTextMesh>();
+			mark.itemReward = Part(row, "Item").gameObject.AddComponent<tk2dSprite>();
+			mark.itemReward02 = Part(row, "Item2").gameObject.AddComponent<tk2dSprite>();
+			raid.gradeMark[i] = mark;
+		}
+		foreach (GameObject digit in PrefabParts("Prefabs/Popup/BossRaidPopup", "Digit", 6))
+			raid.numSpriteList.Add(digit.GetComponent<tk2dSprite>());
 	}
 
 	// The jewel shop popup's rows, one per st_shop_money row: name, jewel count and cash price.
@@ -96,13 +137,7 @@ public static partial class Scenes
 		move.unitKey.hashKey = "Unit".GetHashCode();
 		move.moveValueKey.hashKey = "MoveValue".GetHashCode();
 		Group(move.gameObject, State(true, move));
-		// projectiles fly straight along their own rotation at the speed their weapon gives them
-		MoveAction fly = Child(manager, "ProjectileMove").AddComponent<MoveAction>();
-		fly.moveType = MoveAction.MoveType.Direction;
-		fly.moveSpeedKey.hashKey = "MoveSpeed".GetHashCode();
-		fly.moveDirection = Vector3.up;
-		fly.time = 10f;
-		Group(fly.gameObject, State(true, fly));
+		ProjectileAi(manager);
 		// dropped items fall towards the player
 		MoveAction fall = Child(manager, "ItemDrop").AddComponent<MoveAction>();
 		fall.moveType = MoveAction.MoveType.Direction;
@@ -118,15 +153,19 @@ public static partial class Scenes
 	static void StagePrefabs()
 	{
 		for (int stage = 1; stage <= 8; stage++)
-		{
-			StageGroup group = Prefab<StageGroup>("prefabs/Stage/Stage" + stage);
-			group.mapType = (eMapType)(stage - 1);
-			group.nodeNameList = new System.Collections.Generic.List<string> { "Stage" + stage + "_1", "Stage" + stage + "_2" };
-			group.dropItemTableIndex = new int[] { 1, 2 };
-			group.enemyIndex = new System.Collections.Generic.List<int> { 1 };
-			Phase(group.nodeNameList[0], 1);
-			Phase(group.nodeNameList[1], 2);
-		}
+			StagePrefab("Stage" + stage, (eMapType)(stage - 1));
+		StagePrefab("BossRaid1", eMapType.SpaceMap);
+	}
+
+	static void StagePrefab(string name, eMapType map)
+	{
+		StageGroup group = Prefab<StageGroup>("prefabs/Stage/" + name);
+		group.mapType = map;
+		group.nodeNameList = new System.Collections.Generic.List<string> { name + "_1", name + "_2" };
+		group.dropItemTableIndex = new int[] { 1, 2 };
+		group.enemyIndex = new System.Collections.Generic.List<int> { 1 };
+		Phase(group.nodeNameList[0], 1);
+		Phase(group.nodeNameList[1], 2);
 	}
 
 	static void Phase(string name, int enemyIndex)

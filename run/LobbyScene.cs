@@ -121,6 +121,7 @@ public static partial class Scenes
 	{
 		GameObject manager = new GameObject("StateManager");
 		Child(manager, "CharacterMove").AddComponent<FSM.StateGroup>();
+		ProjectileAi(manager);
 		manager.AddComponent<FSM.StateManager>();
 	}
 

@@ -137,6 +137,8 @@ public static partial class Scenes
 		SupportView();
 		EveryDayAttendView();
 		GiftBagView();
+		BossRaidView();
+		JewelShopView();
 	}
 
 	// The gift-bag popup's view: price digits, the six pilots, two backgrounds, four parts, the places of the price,
