@@ -59,13 +59,7 @@ public static partial class Scenes
 		move.unitKey.hashKey = "Unit".GetHashCode();
 		move.moveValueKey.hashKey = "MoveValue".GetHashCode();
 		Group(move.gameObject, State(true, move));
-		// projectiles fly straight along their own rotation at the speed their weapon gives them
-		MoveAction fly = Child(manager, "ProjectileMove").AddComponent<MoveAction>();
-		fly.moveType = MoveAction.MoveType.Direction;
-		fly.moveSpeedKey.hashKey = "MoveSpeed".GetHashCode();
-		fly.moveDirection = Vector3.up;
-		fly.time = 10f;
-		Group(fly.gameObject, State(true, fly));
+		ProjectileMove(manager);
 		// dropped items fall towards the player
 		MoveAction fall = Child(manager, "ItemDrop").AddComponent<MoveAction>();
 		fall.moveType = MoveAction.MoveType.Direction;
@@ -74,6 +68,17 @@ public static partial class Scenes
 		fall.time = 10f;
 		Group(fall.gameObject, State(true, fall));
 		manager.AddComponent<StateManager>();
+	}
+
+	// Projectiles fly straight along their own rotation at the speed their weapon gives them (game and lobby).
+	static void ProjectileMove(GameObject manager)
+	{
+		MoveAction fly = Child(manager, "ProjectileMove").AddComponent<MoveAction>();
+		fly.moveType = MoveAction.MoveType.Direction;
+		fly.moveSpeedKey.hashKey = "MoveSpeed".GetHashCode();
+		fly.moveDirection = Vector3.up;
+		fly.time = 10f;
+		Group(fly.gameObject, State(true, fly));
 	}
 
 	// Stages 1..8 (st_stage_info) and the boss raid's stage: each a StageGroup with its phases; each phase a

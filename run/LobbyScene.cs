@@ -116,11 +116,12 @@ public static partial class Scenes
 	}
 
 	// The lobby's state manager (set up before the lobby asks for preview units): the pilots on show idle in their
-	// "CharacterMove" group, which holds no state.
+	// "CharacterMove" group, which holds no state; their shots fly as in the game.
 	static void LobbyAiGroups()
 	{
 		GameObject manager = new GameObject("StateManager");
 		Child(manager, "CharacterMove").AddComponent<FSM.StateGroup>();
+		ProjectileMove(manager);
 		manager.AddComponent<FSM.StateManager>();
 	}
 
