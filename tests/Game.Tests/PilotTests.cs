@@ -97,21 +97,26 @@ public class PilotTests
 		Assert.Equal(50000u, DataManager.Instance.GetAccountData.jewel.Value);
 	}
 
+	// The equip button opens the pilot chooser, whose own slide goes on to pilot 2.
+	static CharacterEquipButton ChooserOnPilot2(System.Action<AccountData.AccountDataInfo> played)
+	{
+		Game.Install();
+		CharacterEquipButton equip = LobbyPlay.Enter(played).upperViewManager.equipBtn;
+		LobbyPlay.Click(equip, "OnEquipActive");
+		LobbyPlay.Popup<ChooseCharacter>("ChooseCharacter").mUITouchSlide.SlideDirection = UITouchSlide.Direction.LEFT;
+		EngineHost.Step();
+		return equip;
+	}
+
 	// In the pilot chooser, pilot 2 (slid to) goes to the main or the sub slot; the slot is saved.
 	[Theory]
 	[InlineData("OnMainSelectBtn", 2u, 0u)]
 	[InlineData("OnSubSelectBtn", 1u, 2u)]
 	public void ThePilotChooserPutsThePilotOnShowInTheMainOrSubSlot(string button, uint main, uint sub)
 	{
-		Game.Install();
-		MainMenuScene lobby = LobbyPlay.Enter(account => { account.AddCharacterList(2); account.SaveMainCharacterSlot(1); });
-		CharacterEquipButton equip = lobby.upperViewManager.equipBtn;
-		LobbyPlay.Click(equip, "OnEquipActive");
-		ChooseCharacter chooser = LobbyPlay.Popup<ChooseCharacter>("ChooseCharacter");
-		Assert.Same(chooser, equip.ChooseCharacter);
-		chooser.mUITouchSlide.SlideDirection = UITouchSlide.Direction.LEFT;
-		EngineHost.Step();
-		Assert.Equal(1, lobby.pilotManager.CurrentPilot);
+		CharacterEquipButton equip = ChooserOnPilot2(account => { account.AddCharacterList(2); account.SaveMainCharacterSlot(1); });
+		Assert.Same(LobbyPlay.Popup<ChooseCharacter>("ChooseCharacter"), equip.ChooseCharacter);
+		Assert.Equal(1, MainMenuScene.Instance.pilotManager.CurrentPilot);
 
 		LobbyPlay.Click(equip, button);
 		AccountData.AccountDataInfo account = DataManager.Instance.GetAccountData;
@@ -126,14 +131,17 @@ public class PilotTests
 	[Fact]
 	public void AnUnownedPilotIsNotEquippedButOffered()
 	{
-		Game.Install();
-		MainMenuScene lobby = LobbyPlay.Enter(account => account.SaveMainCharacterSlot(1));
-		LobbyPlay.Click(lobby.upperViewManager.equipBtn, "OnEquipActive");
-		ChooseCharacter chooser = LobbyPlay.Popup<ChooseCharacter>("ChooseCharacter");
-		chooser.mUITouchSlide.SlideDirection = UITouchSlide.Direction.LEFT;
-		EngineHost.Step();
-		LobbyPlay.Click(lobby.upperViewManager.equipBtn, "OnMainSelectBtn");
+		LobbyPlay.Click(ChooserOnPilot2(account => account.SaveMainCharacterSlot(1)), "OnMainSelectBtn");
 		Assert.True(PopupManager.Instance.IsOpenPopup("Purchase"));
 		Assert.Equal(1u, DataManager.Instance.GetAccountData.mainCharacterIndex.Value);
+	}
+
+	// A pilot takes one slot: choosing the sub pilot for the main slot swaps the two.
+	[Fact]
+	public void ChoosingTheSubPilotAsMainSwapsTheSlots()
+	{
+		LobbyPlay.Click(ChooserOnPilot2(account => { account.AddCharacterList(2); account.SaveMainCharacterSlot(1); account.SaveSubCharacterSlot(2); }), "OnMainSelectBtn");
+		Assert.Equal(2u, DataManager.Instance.GetAccountData.mainCharacterIndex.Value);
+		Assert.Equal(1u, DataManager.Instance.GetAccountData.subCharacterIndex.Value);
 	}
 }
