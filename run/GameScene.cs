@@ -13,6 +13,15 @@ public static partial class Scenes
 		Transform result = root.transform.Find("ResultUI");
 		if (result != null)
 			ResultView(result.GetComponent<ResultUI>());
+		// the jewel and Ray shop the item stores find by name
+		Child(root, "GamePropertyStoreUI").AddComponent<GamePropertyStoreUI>();
+		LobbyPopups();
+		JewelShopView();
+		// the chain gauge with its skill purchase panel (on the unit hub's UI)
+		GameObject chain = Child(root, "ChainUI");
+		chain.AddComponent<ChainUI>();
+		Child(chain, "SkillPurchase").AddComponent<SkillPurchase>();
+		TagButton(root);
 		PhaseResultUI phaseResult = Child(root, "PhaseResultUI").AddComponent<PhaseResultUI>();
 		phaseResult.gradeTextObj = new Animator[4];
 		for (int i = 0; i < phaseResult.gradeTextObj.Length; i++)
@@ -40,6 +49,34 @@ public static partial class Scenes
 			result.materialItem[i] = Child(result.reward[i], "Icon").AddComponent<tk2dSprite>();
 		}
 		result.myScoreNumber = Sprites(view, "ScoreDigit", 9);
+	}
+
+	// The pilot tag button: the two pilots' tag sprites (animated) and each side's red and blue alarm marks.
+	static void TagButton(GameObject root)
+	{
+		CharacterChange tag = Child(root, "CharacterChange").AddComponent<CharacterChange>();
+		tag.tagAni1 = Child(tag.gameObject, "TagAni1").AddComponent<tk2dSpriteAnimator>();
+		tag.tagAni1.gameObject.AddComponent<tk2dSprite>();
+		tag.tagAni2 = Child(tag.gameObject, "TagAni2").AddComponent<tk2dSpriteAnimator>();
+		tag.tagAni2.gameObject.AddComponent<tk2dSprite>();
+		tag.alarmGroup01 = Children(tag.gameObject, "Alarm1_", 2);
+		tag.alarmGroup02 = Children(tag.gameObject, "Alarm2_", 2);
+	}
+
+	// The jewel shop popup's rows, one per st_shop_money row: name, jewel count and cash price.
+	static void JewelShopView()
+	{
+		PropertyStorePopup shop = ((GameObject)Resources.Load("Prefabs/Popup/PropertyShop")).GetComponent<PropertyStorePopup>();
+		if (shop.jewelList.Count > 0)
+			return;
+		foreach (GameObject row in PrefabParts("Prefabs/Popup/PropertyShop", "Row", Resources.Load<DataTable>("DataTable").st_shop_money.Count))
+		{
+			PropertyStorePopup.PropertyState state = new PropertyStorePopup.PropertyState();
+			state.name = Part(row.transform, "Name").gameObject.AddComponent<tk2dTextMesh>();
+			state.jewel = Part(row.transform, "Jewel").gameObject.AddComponent<tk2dTextMesh>();
+			state.cash = Part(row.transform, "Cash").gameObject.AddComponent<tk2dTextMesh>();
+			shop.jewelList.Add(state);
+		}
 	}
 
 	static GameObject[] Sprites(GameObject parent, string name, int count)
