@@ -16,6 +16,7 @@ public static partial class Scenes
 		// the jewel and Ray shop the item stores find by name
 		Child(root, "GamePropertyStoreUI").AddComponent<GamePropertyStoreUI>();
 		LobbyPopups();
+		WeaponPartsPrefabs();
 		// the chain gauge with its skill purchase panel (on the unit hub's UI)
 		GameObject chain = Child(root, "ChainUI");
 		chain.AddComponent<ChainUI>();
@@ -147,12 +148,12 @@ public static partial class Scenes
 		Group(fly.gameObject, State(true, fly));
 	}
 
-	// Stages 1..8 (st_stage_info) and the boss raid's stage: each a StageGroup with its phases; each phase a
+	// Stages 1..8 (st_stage_info), the tutorial game's stage 0 and the boss raid's stage: each a StageGroup with its phases; each phase a
 	// StageNode whose wave group creates an enemy and flies it into the player's fire.
 	static void StagePrefabs()
 	{
-		for (int stage = 1; stage <= 8; stage++)
-			StagePrefab("Stage" + stage, (eMapType)(stage - 1));
+		for (int stage = 0; stage <= 8; stage++)
+			StagePrefab("Stage" + stage, (eMapType)stage);
 		StagePrefab("BossRaid1", eMapType.SpaceMap);
 	}
 

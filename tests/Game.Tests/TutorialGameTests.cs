@@ -1,0 +1,33 @@
+using UnityEngine;
+using Xunit;
+
+// Job 34: the scripted first battle the title sends a new player to ("TutorialGameScene"), from its start to its end.
+public class TutorialGameTests
+{
+	// Pilot 1 with wingman parts 1 shoots the tutorial stage's waves; at the end finishTutorialGame is saved and the
+	// day's attendance comes next (or the lobby when today is already attended).
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void TheTutorialBattleIsPlayedAndItsEndIsSavedThenAttendanceOrTheLobby(bool attendedToday)
+	{
+		Game.Install();
+		DataManager dataManager = Game.StartBehindTitle();
+		if (attendedToday)
+			dataManager.GetAccountData.SaveDateTime();
+		EngineHost.LoadScene("TutorialGameScene");
+		Assert.True(GamePlay.Until(() => UnitControlManager.Instance != null && UnitControlManager.Instance.MainCharacter != null, 2f));
+		Assert.Equal(1, UnitControlManager.Instance.MainCharacter.CharacterInfo.Index);
+		Assert.Equal(1, UnitControlManager.Instance.AddWeapon.CharacterPartsInfo.Index);
+		Assert.Equal(GlobalData.eSceneType.TUTORIALGAME_SCENE, dataManager.GetGlobalGameData.currentSceneType);
+		Assert.True(GamePlay.Until(() => dataManager.GetGlobalGameData.currentSceneType != GlobalData.eSceneType.TUTORIALGAME_SCENE || TutorialGameSceneManager.Instance == null, 40f));
+		Assert.True(dataManager.GetInGameData.gainScore > 0);
+		Assert.True(dataManager.GetAccountData.finishTutorialGame);
+		Assert.Equal(attendedToday, EngineHost.Find<MainMenuScene>() != null);
+		Assert.Equal(!attendedToday, EngineHost.Find<Attendance>() != null);
+		Assert.DoesNotContain(EngineHost.LogLines, line => line.Contains("Exception"));
+
+		Game.Restart();
+		Assert.True(Game.StartBehindTitle().GetAccountData.finishTutorialGame);
+	}
+}
