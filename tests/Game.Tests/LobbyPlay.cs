@@ -40,6 +40,12 @@ public static class LobbyPlay
 		button.SimulateClick();
 	}
 
+	// A press on a toggle button of a group (a stage, an item, a shop row).
+	public static void Toggle(tk2dUIToggleButtonGroup group, int index)
+	{
+		group.ToggleBtns[index].GetComponent<tk2dUIItem>().SimulateClick();
+	}
+
 	// The open popup's component (popups are kept once opened).
 	public static T Popup<T>(string key) where T : Component
 	{

@@ -61,13 +61,13 @@ public class LobbyTests
 			account.itemData.shopItem[2].Value = 0;
 		});
 		StageStep map = LobbyPlay.StageMap();
-		map.toggleButton.SelectedIndex = stage;
+		LobbyPlay.Toggle(map.toggleButton, stage);
 		LobbyPlay.Click(MainMenuScene.Instance.stageStepManager, "OnStageStep");
 		LobbyPlay.Click(MainMenuScene.Instance.stageStepManager.lineEffect, "OnLineEffectEnd");
 		ItemControl shop = LobbyPlay.Popup<ItemControl>("ItemShop");
 		for (int i = 0; i < 3; i++)
 		{
-			shop.toggleGroup.SelectedIndex = i;
+			LobbyPlay.Toggle(shop.toggleGroup, i);
 			LobbyPlay.Click(shop, "OnSkillButtonDown");
 			LobbyPlay.Click(shop, "OnSkillButtonUp");
 		}
@@ -90,7 +90,7 @@ public class LobbyTests
 		Game.Install();
 		LobbyPlay.Enter(account => account.SaveMainCharacterSlot(1));
 		StageStep map = LobbyPlay.StageMap();
-		map.toggleButton.SelectedIndex = 1;
+		LobbyPlay.Toggle(map.toggleButton, 1);
 		LobbyPlay.Click(MainMenuScene.Instance.stageStepManager, "OnStageStep");
 		Assert.Equal(0, DataManager.Instance.GetInGameData.stageSelectIndex);
 		Assert.False(MainMenuScene.Instance.stageStepManager.lineEffect.gameObject.activeSelf);

@@ -33,14 +33,14 @@ public class ShopTests
 		string buy = ray ? "Buy_Ray" : "OnJewelBuy";
 		EngineHost.Step();
 
-		rows.SelectedIndex = row;
+		LobbyPlay.Toggle(rows, row);
 		LobbyPlay.Click(shop, buy);
 		EngineHost.Step(2);
 		Assert.Equal(before, ray ? account.RatText.Value : account.jewel.Value);
 		Assert.Equal(-1, rows.SelectedIndex);
 
 		AndroidBilling.AnswerPaid = true;
-		rows.SelectedIndex = row;
+		LobbyPlay.Toggle(rows, row);
 		LobbyPlay.Click(shop, buy);
 		EngineHost.Step(2);
 		uint after = ray ? account.RatText.Value : account.jewel.Value;
