@@ -17,6 +17,7 @@ public static partial class Scenes
 		Child(root, "GamePropertyStoreUI").AddComponent<GamePropertyStoreUI>();
 		LobbyPopups();
 		WeaponPartsPrefabs();
+		ShopPopups();
 		// the chain gauge with its skill purchase panel (on the unit hub's UI)
 		GameObject chain = Child(root, "ChainUI");
 		chain.AddComponent<ChainUI>();
@@ -91,22 +92,6 @@ public static partial class Scenes
 		}
 		foreach (GameObject digit in PrefabParts("Prefabs/Popup/BossRaidPopup", "Digit", 6))
 			raid.numSpriteList.Add(digit.GetComponent<tk2dSprite>());
-	}
-
-	// The jewel shop popup's rows, one per st_shop_money row: name, jewel count and cash price.
-	static void JewelShopView()
-	{
-		PropertyStorePopup shop = ((GameObject)Resources.Load("Prefabs/Popup/PropertyShop")).GetComponent<PropertyStorePopup>();
-		if (shop.jewelList.Count > 0)
-			return;
-		foreach (GameObject row in PrefabParts("Prefabs/Popup/PropertyShop", "Row", Resources.Load<DataTable>("DataTable").st_shop_money.Count))
-		{
-			PropertyStorePopup.PropertyState state = new PropertyStorePopup.PropertyState();
-			state.name = Part(row.transform, "Name").gameObject.AddComponent<tk2dTextMesh>();
-			state.jewel = Part(row.transform, "Jewel").gameObject.AddComponent<tk2dTextMesh>();
-			state.cash = Part(row.transform, "Cash").gameObject.AddComponent<tk2dTextMesh>();
-			shop.jewelList.Add(state);
-		}
 	}
 
 	static GameObject[] Sprites(GameObject parent, string name, int count)

@@ -138,7 +138,6 @@ public static partial class Scenes
 		EveryDayAttendView();
 		GiftBagView();
 		BossRaidView();
-		JewelShopView();
 	}
 
 	// The gift-bag popup's view: price digits, the six pilots, two backgrounds, four parts, the places of the price,
