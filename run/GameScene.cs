@@ -23,6 +23,7 @@ public static partial class Scenes
 		chain.AddComponent<ChainUI>();
 		Child(chain, "SkillPurchase").AddComponent<SkillPurchase>();
 		TagButton(root);
+		StoreView(root);
 		PhaseResultUI phaseResult = Child(root, "PhaseResultUI").AddComponent<PhaseResultUI>();
 		phaseResult.gradeTextObj = new Animator[4];
 		for (int i = 0; i < phaseResult.gradeTextObj.Length; i++)
@@ -62,6 +63,45 @@ public static partial class Scenes
 		tag.tagAni2.gameObject.AddComponent<tk2dSprite>();
 		tag.alarmGroup01 = Children(tag.gameObject, "Alarm1_", 2);
 		tag.alarmGroup02 = Children(tag.gameObject, "Alarm2_", 2);
+	}
+
+	// The in-run item store (its button is on the life gauge): three items (43-45, as the lobby's shop sells them)
+	// with toggle, cursor, lock mark, price and count rows, and two stage-material slots.
+	static void StoreView(GameObject root)
+	{
+		GameStoreUI store = Child(root, "GameStoreUI").AddComponent<GameStoreUI>();
+		GameObject view = store.gameObject;
+		store.skillInfo = new GameStoreUI.SkillInfo[3];
+		store.toggleBtn = new tk2dUIToggleButton[3];
+		store.cursor = Children(view, "Cursor", 3);
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject item = Child(view, "Item" + i);
+			store.toggleBtn[i] = item.AddComponent<tk2dUIToggleButton>();
+			GameStoreUI.SkillInfo info = new GameStoreUI.SkillInfo();
+			info.skillIndex = 43 + i;
+			info.iconLock = Child(item, "Lock");
+			info.skill = Child(item, "Skill");
+			item.AddComponent<tk2dUIItem>();
+			store.toggleBtn[i].onStateGO = info.skill;
+			store.toggleBtn[i].offStateGO = Child(item, "Off");
+			store.skillInfo[i] = info;
+			store.priceObject.Add(Child(item, "Price"));
+			store.countObject.Add(Child(item, "Count"));
+			store.itemPriceText.Add(store.priceObject[i].AddComponent<tk2dTextMesh>());
+			store.itemCountText.Add(store.countObject[i].AddComponent<tk2dTextMesh>());
+		}
+		store.toggleGroup = view.AddComponent<tk2dUIToggleButtonGroup>();
+		store.toggleGroup.AddNewToggleButtons(store.toggleBtn);
+		for (int i = 0; i < 2; i++)
+		{
+			GameStoreUI.MaterialItem material = new GameStoreUI.MaterialItem();
+			material.back = Child(view, "Material" + i);
+			material.material = Child(material.back, "Icon").AddComponent<tk2dSprite>();
+			material.cntText = Child(material.back, "Count").AddComponent<tk2dTextMesh>();
+			store.materialItemList.Add(material);
+		}
+		view.SetActive(false);
 	}
 
 	// The boss raid popup's four grade rows (S, A, B, C: points, the mark of the reached grade, rewards) and its

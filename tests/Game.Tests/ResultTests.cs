@@ -62,4 +62,27 @@ public class ResultTests
 		Assert.NotNull(MainMenuScene.Instance);
 		Assert.Null(GameSceneManager.Instance);
 	}
+
+	// The in-run store (the store button on the life gauge) stops the game; closing it resumes play after its 3-2-1
+	// count, nothing bought.
+	[Fact]
+	public void TheInRunStoreStopsPlayAndClosingResumesAfterItsCount()
+	{
+		DataManager dataManager = GamePlay.Start(1);
+		GamePlay.FirstEnemy();
+		GamePlay.Until(() => false, 2f);
+		uint jewel = dataManager.GetAccountData.jewel.Value;
+		LobbyPlay.Click(GameSceneManager.Instance, "OnStoreBtn");
+		GameStoreUI store = GameSceneManager.Instance.gameStoreUI;
+		Assert.True(store.gameObject.activeSelf);
+		Assert.True(GameTimer.Pause);
+		Assert.True(InputManager.Instance.IsHold);
+
+		LobbyPlay.Click(store, "OnCancel");
+		Assert.True(EngineHost.RunUntil(() => !GameTimer.Pause, 600f));
+		Assert.False(store.gameObject.activeSelf);
+		Assert.False(InputManager.Instance.IsHold);
+		Assert.Equal(jewel, dataManager.GetAccountData.jewel.Value);
+		Assert.Empty(dataManager.GetInGameData.buyItemList);
+	}
 }
