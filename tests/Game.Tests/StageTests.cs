@@ -39,10 +39,12 @@ public class StageTests
 		Assert.DoesNotContain(EngineHost.LogLines, line => line.Contains("Exception"));
 	}
 
-	[Fact]
-	public void APhaseClearShowsItsGradeAndTheNextPhaseStarts()
+	[Theory]
+	[InlineData(2, 1)]
+	[InlineData(5, 3)]
+	public void APhaseClearShowsItsGradeAndTheNextPhaseStarts(int stage, int pilot)
 	{
-		DataManager dataManager = GamePlay.Start(2);
+		DataManager dataManager = GamePlay.Start(stage, pilot);
 		GamePlay.FirstEnemy();
 		PhaseResultUI phaseResult = EngineHost.Find<PhaseResultUI>();
 		Assert.True(GamePlay.Until(() => phaseResult.gameObject.activeSelf, 8f));
@@ -67,6 +69,9 @@ public class StageTests
 		Assert.Equal((uint)stage, account.clearStageIndex.Value);
 		Assert.Equal((uint)dataManager.GetInGameData.gainExp, account.exp.Value);
 		Assert.Equal(dataManager.GetInGameData.gainScore, account.GetStageHighScore(stage));
+		AccountData.AccountDataInfo.StageData saved = account.stageDataList.Find(data => data.index.Value == (uint)stage);
+		Assert.Equal((uint)dataManager.GetInGameData.rankStarCount, saved.rankStar.Value);
+		Assert.True(saved.rankStar.Value > 0);
 		Assert.True(account.jewel.Value > jewel);
 
 		Game.Restart();
