@@ -30,4 +30,21 @@ public class TutorialGameTests
 		Game.Restart();
 		Assert.True(Game.StartBehindTitle().GetAccountData.finishTutorialGame);
 	}
+
+	// Job 28 in the tutorial battle: Escape pauses it, closing the pause popup resumes after the 3-2-1 count.
+	[Fact]
+	public void TheTutorialBattlePausesAndResumesAfterItsCount()
+	{
+		Game.Install();
+		Game.StartBehindTitle();
+		EngineHost.LoadScene("TutorialGameScene");
+		Assert.True(GamePlay.Until(() => UnitControlManager.Instance != null && UnitControlManager.Instance.EnemyList.Count > 0 && !InputManager.Instance.IsHold, 5f));
+		GamePlay.Key("escape");
+		PausePopup pause = LobbyPlay.Popup<PausePopup>("Pause");
+		Assert.NotNull(pause);
+		Assert.True(GameTimer.Pause);
+		LobbyPlay.Click(pause, "OnCancel");
+		Assert.True(EngineHost.RunUntil(() => !GameTimer.Pause, 600f));
+		Assert.NotNull(TutorialGameSceneManager.Instance);
+	}
 }
