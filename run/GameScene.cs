@@ -180,6 +180,7 @@ public static partial class Scenes
 		for (int stage = 0; stage <= 8; stage++)
 			StagePrefab("Stage" + stage, (eMapType)stage);
 		StagePrefab("BossRaid1", eMapType.SpaceMap);
+		BossStage();
 	}
 
 	static void StagePrefab(string name, eMapType map)
@@ -204,18 +205,54 @@ public static partial class Scenes
 		create.enemyIndex = enemyIndex;
 		create.level = 1;
 		create.stateValueKey.hashKey = "Enemy".GetHashCode();
+		Wave(wave, create, create.stateValueKey);
+	}
+
+	// A wave's first state: the unit the create action made (kept under its slot) is shown and flies in.
+	static void Wave(GameObject wave, BaseAction create, HashCodePair slot)
+	{
 		EnemyEnableAction show = wave.GetComponent<EnemyEnableAction>();
 		show.ID = 1;
-		show.enemySlot = create.stateValueKey;
+		show.enemySlot = slot;
 		show.enable = true;
 		MoveAction move = wave.GetComponent<MoveAction>();
 		move.ID = 2;
-		move.moverKey.hashKey = "Enemy".GetHashCode();
+		move.moverKey = slot;
 		move.moveType = MoveAction.MoveType.Target_Position;
 		move.moveToPosition = new Vector3(240f, 600f, 0f);
 		move.time = 1f;
 		Group(wave, State(true, create, show, move));
 		wave.GetComponent<StateGroup>().saveToManager = false;
+	}
+
+	// The last stage (boss icon in st_stage_info) ends with a boss phase: its wave creates boss 1 (pre-made while
+	// the stage loads), shows it and flies it in; the phase clears when the boss is killed.
+	static void BossStage()
+	{
+		StageGroup group = Prefab<StageGroup>("prefabs/Stage/Stage8");
+		group.nodeNameList[1] = "Stage8_Boss";
+		group.bossIndex = new System.Collections.Generic.List<int> { 1 };
+		StageNode node = Prefab<StageNode>("Prefabs/StagePhase/Stage8_Boss");
+		node.clearType = StageNode.ClearType.BossKill;
+		node.excellentTime = 30f;
+		node.niceTime = 60f;
+		GameObject wave = Part(node, "Wave").gameObject;
+		CreateBossAction create = wave.GetComponent<CreateBossAction>();
+		create.bossIndex = 1;
+		create.level = 1;
+		create.stateValueKey.hashKey = "Boss".GetHashCode();
+		Wave(wave, create, create.stateValueKey);
+	}
+
+	// The boss prefab: its body's trigger on the boss layer, the trigger of its body-hit skills (a child of its own, off
+	// until a skill turns it on), and the items it drops when it dies (three coins).
+	static void BossPrefab()
+	{
+		Boss boss = Prefab<Boss>("Prefabs/Boss/Boss1");
+		boss.collisionCollider = new Collider2D[] { Collider(boss, (int)eLAYER.BOSS, 80f) };
+		boss.skillCollisionCollider = Collider(Part(boss, "SkillCollider"), (int)eLAYER.BOSS, 80f);
+		boss.itemIndex = new System.Collections.Generic.List<int> { 1 };
+		boss.itemCount = new System.Collections.Generic.List<int> { 3 };
 	}
 
 	static T Prefab<T>(string path) where T : Component
@@ -282,6 +319,7 @@ public static partial class Scenes
 		}
 		Collider(Prefab<BigEnemy>("Prefabs/BigEnemy/BigEnemy1"), (int)eLAYER.BIG_ENEMY, 60f);
 		WeaponPrefab("Weapon_BigEnemy1", 180f, 300f, (int)eLAYER.ENEMY_BULLET);
+		BossPrefab();
 		foreach (UnityEngine.DataTable.ST_ITEM item in Resources.Load<DataTable>("DataTable").st_item)
 		{
 			Item drop = Prefab<Item>("Prefabs/Item/" + item.PrefabName);

@@ -43,6 +43,8 @@ namespace UnityEngine
 		internal static Component AddPlaceholderComponent(GameObject go, Type type)
 		{
 			if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type.IsInterface) return null;
+			// a live clone keeps its kind: one carrying a sibling of T (a boss asked whether it is an enemy) is not given T
+			if (!go.isAsset && type.BaseType.Assembly != typeof(Component).Assembly && Raw(go, type.BaseType) != null) return null;
 			if (building != null) return AddComponent(go, type, false);
 			building = new List<Component>();
 			Component c = AddComponent(go, type, false);

@@ -77,4 +77,33 @@ public class StageTests
 		Game.Restart();
 		Assert.Equal((uint)stage, Game.StartBehindTitle().GetAccountData.clearStageIndex.Value);
 	}
+
+	// The last stage's boss phase: the boss comes in with its warning and HP bar, the pilot's shots hit it through the
+	// triggers, it drops its items as it dies, and its kill clears the stage, which is saved.
+	[Fact]
+	public void TheBossComesInWithItsHpBarIsShotDownAndItsKillClearsTheStage()
+	{
+		DataManager dataManager = GamePlay.Start(8);
+		dataManager.GetAccountData.clearStageIndex.Value = 7;
+		UnitControlManager units = UnitControlManager.Instance;
+		Assert.True(GamePlay.Until(() => units.CurrentBoss != null && units.CurrentBoss.gameObject.activeSelf, 20f));
+		Boss boss = units.CurrentBoss;
+		Assert.Equal("Stage8_Boss(Clone)", StageManager.Instance.CurrentGroup.CurrentNode.name);
+		Assert.True(units.bossUI.gameObject.activeSelf);
+		Assert.True(units.bossUI.warning.activeSelf);
+		Assert.Equal(2000, boss.GetGameInfo.life);
+		// the bar follows the boss's HP as the pilot's shots hit it
+		Assert.True(GamePlay.Until(() => boss.GetGameInfo.life < 1000, 60f));
+		EngineHost.Step();
+		Assert.InRange(units.bossUI.gauge.Value, 0.45f, 0.55f);
+
+		Assert.True(GamePlay.Until(() => boss.GetGameInfo.life <= 0, 120f));
+		Assert.Equal(3, units.ItemList.Count(item => item.gameObject.activeSelf && item.ItemInfo.Index == 1));
+		GamePlay.ToResult();
+		Assert.False(units.bossUI.gameObject.activeSelf);
+		Assert.True(GameSceneManager.Instance.isClear);
+		Assert.Equal(8u, dataManager.GetAccountData.clearStageIndex.Value);
+		Assert.Equal(dataManager.GetInGameData.gainScore, dataManager.GetAccountData.GetStageHighScore(8));
+		Assert.True(dataManager.GetInGameData.gainScore >= 10000);
+	}
 }
