@@ -22,10 +22,10 @@ public static partial class Scenes
 		WeaponPartsPrefabs();
 		LobbyPopups();
 		ShopPopups();
-		TutorialPopup();
 		UpgradePopupView();
 		CharacterInfoPopupView();
 		StoreCoverView();
+		TutorialPopup(lobby, lowerCenter);
 	}
 
 	// The pilot information panel and the equip buttons that the "ChooseCharacter" popup finds by name (its Awake
@@ -176,22 +176,58 @@ public static partial class Scenes
 		}
 	}
 
-	// The lobby tutorial's prefab: one guided tutorial per TUTORIAL_STEP, named after it, whose step object holds its
-	// steps (here one wait while the guide shows).
-	static void TutorialPopup()
+	// The lobby tutorial: the buttons its guides point at (the equip, upgrade and return buttons, the pilot on show)
+	// and its prefab, one guided tutorial per TUTORIAL_STEP, named after it, whose step object holds its steps: each
+	// waits for the player's touch on the named button (or slide) that the guide teaches.
+	static void TutorialPopup(MainMenuScene lobby, LowerCenterView lowerCenter)
 	{
+		CharacterEquipButton equip = lobby.characterInfoMgr.propertyButton.equipButton;
+		GuideButton(Child(equip.gameObject, "EquipButton"), equip.gameObject, "OnEquipActive");
+		GuideButton(Child(lobby.upperViewManager.packageStoreBtn.gameObject, "UpgradeButton"), lobby.upperViewManager.packageStoreBtn.gameObject, "OnUpgradeButtonClick");
+		GuideButton(Child(lowerCenter.gameObject, "ReturnButton"), lowerCenter.gameObject, "OnReturnBtnClick");
+		GuideButton(lobby.slide.gameObject, lobby.slide.gameObject, "OnCharacterInfoPopup");
 		GameTutorial tutorial = ((GameObject)Resources.Load("Prefabs/Popup/Tutorial")).GetComponent<GameTutorial>();
 		if (tutorial.tutorialList.Count > 0)
 			return;
-		foreach (string name in Enum.GetNames(typeof(GlobalData.TUTORIAL_STEP)))
-		{
-			GameTutorial.Tutorial guide = new GameTutorial.Tutorial();
-			guide.tutorialName = name;
-			guide.stepObject = PrefabParts("Prefabs/Popup/Tutorial", name, 1)[0];
-			guide.stepObject.GetComponent<WaitTutorialStep>().time = 1f;
-			guide.stepObject.SetActive(false);
-			tutorial.tutorialList.Add(guide);
-		}
+		// The guide's touch area takes the size of the button it lies over.
+		tutorial.input.gameObject.AddComponent<BoxCollider2D>();
+		// The pilot chooser's main button (its Awake points it at the lobby's equip button) and close button, the pilot
+		// information's sub button, the fuel upgrade.
+		ChooseCharacter choose = ((GameObject)Resources.Load("Prefabs/Popup/ChooseCharacter")).GetComponent<ChooseCharacter>();
+		GuideButton(choose.mainBtn, null, "OnMainSelectBtn").name = "MainEquipButton";
+		GuideButton(PrefabParts("Prefabs/Popup/ChooseCharacter", "CloseButton", 1)[0], choose.gameObject, "Close");
+		CharacterEquipButton infoEquip = ((GameObject)Resources.Load("Prefabs/Popup/CharacterInfo")).GetComponent<CharacterInfoPopup>().infoManager.propertyButton.equipButton;
+		GuideButton(infoEquip.subBtn, infoEquip.gameObject, "OnSubSelectBtn").name = "SubEquipButton";
+		UpgradeSlot fuel = ((GameObject)Resources.Load("Prefabs/Popup/Upgrade")).GetComponent<UpgradePopup>().upgradeMgr.slotMgr.upgradeSlot[0];
+		GuideButton(fuel.gameObject, fuel.gameObject, "OnUpgradeButton");
+		Guide(tutorial, GlobalData.TUTORIAL_STEP.MAINCHAR_EQUIP, "EquipButton", "MainEquipButton", "CloseButton0");
+		Guide(tutorial, GlobalData.TUTORIAL_STEP.SUBCHAR_EQUIP, null, "UITouchSlide", "SubEquipButton");
+		Guide(tutorial, GlobalData.TUTORIAL_STEP.UPGRADE, "UpgradeButton", fuel.name);
+		Guide(tutorial, GlobalData.TUTORIAL_STEP.BOSSRAID, "ReturnButton");
+	}
+
+	// A guide: a touch step per button named, in order (null: a slide over the lobby's pilots instead).
+	static void Guide(GameTutorial tutorial, GlobalData.TUTORIAL_STEP step, params string[] buttons)
+	{
+		GameTutorial.Tutorial guide = new GameTutorial.Tutorial();
+		guide.tutorialName = step.ToString();
+		guide.stepObject = PrefabParts("Prefabs/Popup/Tutorial", guide.tutorialName, 1)[0];
+		foreach (string button in buttons)
+			if (button == null)
+				guide.stepObject.AddComponent<SlideStep>();
+			else
+				guide.stepObject.AddComponent<UITouchTutorialStep>().objectName = button;
+		guide.stepObject.SetActive(false);
+		tutorial.tutorialList.Add(guide);
+	}
+
+	// A tk2d button sending its click to the handler's object.
+	static GameObject GuideButton(GameObject button, GameObject target, string method)
+	{
+		tk2dUIItem item = button.GetComponent<tk2dUIItem>() ?? button.AddComponent<tk2dUIItem>();
+		item.sendMessageTarget = target;
+		item.SendMessageOnClickMethodName = method;
+		return button;
 	}
 
 	// The store cover's wingman panel (the three places of its slide: left, centre, right) and its star information

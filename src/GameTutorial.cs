@@ -33,6 +33,7 @@ public class GameTutorial : BasePopup
 
         public void NextStep()
         {
+            GameTutorial.NextStep();
             step[currentIndex].StepOut();
             currentIndex++;
 

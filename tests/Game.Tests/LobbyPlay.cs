@@ -31,6 +31,17 @@ public static class LobbyPlay
 		return lobby.stageStepManager.stageStep;
 	}
 
+	// The open lobby guide ("Tutorial" popup): the player touches where each of its touch steps points.
+	public static void GuideTouches(int count)
+	{
+		for (int i = 0; i < count; i++)
+		{
+			EngineHost.Step(2);
+			Popup<GameTutorial>("Tutorial").input.SimulateClick();
+		}
+		EngineHost.Step();
+	}
+
 	// A tk2d button sending its click message to the handler's object.
 	public static void Click(Component target, string method)
 	{

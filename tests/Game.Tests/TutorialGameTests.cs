@@ -5,7 +5,7 @@ using Xunit;
 public class TutorialGameTests
 {
 	// Pilot 1 with wingman parts 1 shoots the tutorial stage's waves; at the end finishTutorialGame is saved and the
-	// day's attendance comes next (or the lobby when today is already attended).
+	// day's attendance comes next (or the lobby, with its first guide, when today is already attended).
 	[Theory]
 	[InlineData(false)]
 	[InlineData(true)]
@@ -24,6 +24,9 @@ public class TutorialGameTests
 		Assert.True(dataManager.GetInGameData.gainScore > 0);
 		Assert.True(dataManager.GetAccountData.finishTutorialGame);
 		Assert.Equal(attendedToday, EngineHost.Find<MainMenuScene>() != null);
+		// the lobby opens the first guide (equipping the main pilot) for the new account
+		EngineHost.Step();
+		Assert.Equal(attendedToday, LobbyPlay.Popup<GameTutorial>("Tutorial") != null && DataManager.Instance.GetAccountData.tutorialComplete.Value == 0);
 		Assert.Equal(!attendedToday, EngineHost.Find<Attendance>() != null);
 		Assert.DoesNotContain(EngineHost.LogLines, line => line.Contains("Exception"));
 
