@@ -94,17 +94,21 @@ public class AttendanceTests
 		Assert.Equal(respawn, account.itemData.respawnCount.Value);
 	}
 
-	[Fact]
-	public void TheViewerListsABoxsContentsWithoutGrantingThem()
+	// The box lists what receiving it grants: day 3 jewels, Ray, a skill and a revive coupon; day 20 jewels, Ray and
+	// materials 1 and 3.
+	[Theory]
+	[InlineData("Button3", "ko ST_28DAILYEVENT_0000018 x 5000|ko ST_28DAILYEVENT_0000023 x 1|ko ST_28DAILYEVENT_0000022 x 1|ko ST_REVIVE_POPUP_000001 x 1")]
+	[InlineData("Button20", "ko ST_28DAILYEVENT_0000018 x 120000|ko ST_28DAILYEVENT_0000023 x 4|ko ST_28DAILYEVENT_0000019 x 20|ko ST_28DAILYEVENT_0000019 x 20")]
+	public void TheViewerListsABoxsContentsWithoutGrantingThem(string button, string listed)
 	{
 		Game.Install();
 		DataManager dataManager = Game.StartBehindTitle();
 		EngineHost.Find<SupportMenu>().OnEveryDayAttendPopup();
 		myEveryDayAttend viewer = PopupManager.Instance.FindSavePrefab("EveryDayAttend").GetComponent<myEveryDayAttend>();
-		EngineHost.SendMessage(viewer.name, "Button3", null);
+		EngineHost.SendMessage(viewer.name, button, null);
 		Assert.True(viewer.subPopup.gameObject.activeSelf);
 		Assert.Equal("ko ST_28DAILYEVENT_0000015", viewer.subPopup.title.text);
-		Assert.Equal("ko ST_28DAILYEVENT_0000018 x 3000", viewer.subPopup.itemType.itemName[0].text);
+		Assert.Equal(listed, string.Join("|", Array.ConvertAll(viewer.subPopup.itemType.itemName, name => name.text)));
 		Assert.Equal(50000u, dataManager.GetAccountData.jewel.Value);
 	}
 }

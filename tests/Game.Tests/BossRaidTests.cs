@@ -39,11 +39,14 @@ public class BossRaidTests
 		Assert.True(dataManager.GetInGameData.isBossRaid);
 		Assert.Equal("BossRaid1", StageManager.Instance.CurrentGroup.name);
 
+		int material2 = account.GetMaterial(2);
 		GamePlay.ToResult();
 		Assert.True(account.bossRaidData.myPoint.Value > 0);
 		// the points reach grade S (30000); the grade's reward comes once the day's last raid is done
 		Assert.Equal((uint)GlobalData.eBossRaidGrade.S_GRADE, account.bossRaidData.lastMyGrade.Value);
 		Assert.Equal(count == 3, PopupManager.Instance.IsOpenPopup("BossRaidRewardPopup"));
+		// grade S's reward popup credits its materials 1 and 2 (5 each; the raid's stars pay material 1 alone)
+		Assert.Equal(material2 + (count == 3 ? 5 : 0), account.GetMaterial(2));
 		Assert.Equal(count == 3, account.bossRaidData.lastBossStageIndex.Value == 0);
 	}
 

@@ -46,6 +46,17 @@ public static class LobbyPlay
 		group.ToggleBtns[index].GetComponent<tk2dUIItem>().SimulateClick();
 	}
 
+	// The item shop's start: a stage above the main pilot's power first shows the stage-info warning, whose OK starts
+	// it. Says whether the warning came.
+	public static bool GameStart(ItemControl shop)
+	{
+		Click(shop, "OnGameStart");
+		bool warned = PopupManager.Instance.IsOpenPopup("StageInfoPopup");
+		if (warned)
+			Click(Popup<StageInfoPopup>("StageInfoPopup"), "OnOk");
+		return warned;
+	}
+
 	// The open popup's component (popups are kept once opened).
 	public static T Popup<T>(string key) where T : Component
 	{

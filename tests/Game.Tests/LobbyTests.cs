@@ -45,8 +45,8 @@ public class LobbyTests
 		Assert.Equal(GlobalData.IN_MAINMENU_STEP.INLOBBY, DataManager.Instance.GetStepData.inMainMenuStep);
 	}
 
-	// Stage, then the item shop: item 0 from the prepaid stock, items 1 and 2 with jewels (1500 + 2000); every
-	// stage is above a new pilot's power, so the stage-info warning comes first and its OK starts the game.
+	// Stage, then the item shop: item 0 from the prepaid stock, items 1 and 2 with jewels (1500 + 2000). Stage 1 is
+	// below a new pilot's power and starts at once; stage 3 is above it, so the stage-info warning comes first.
 	[Theory]
 	[InlineData(0)]
 	[InlineData(2)]
@@ -73,8 +73,7 @@ public class LobbyTests
 		}
 		Assert.Equal("46500", MainMenuScene.Instance.upperViewManager.property.myJewel.text);
 
-		LobbyPlay.Click(shop, "OnGameStart");
-		LobbyPlay.Click(LobbyPlay.Popup<StageInfoPopup>("StageInfoPopup"), "OnOk");
+		Assert.Equal(stage == 2, LobbyPlay.GameStart(shop));
 		EngineHost.Step();
 		DataManager dataManager = DataManager.Instance;
 		Assert.NotNull(EngineHost.Find<GameSceneManager>());

@@ -11,8 +11,8 @@ public class ResultTests
 		return GamePlay.ToResult();
 	}
 
-	// Retry (same stage) or NextStage: the item store opens; an item bought with jewels, then the stage-info warning's
-	// OK starts the chosen stage in a fresh game scene.
+	// Retry (same stage) or NextStage: the item store opens; an item bought with jewels, then the start (stage 1 at
+	// once, stage 3 after the stage-info warning's OK) begins the chosen stage in a fresh game scene.
 	[Theory]
 	[InlineData("Retry", 1, 1)]
 	[InlineData("NextStage", 2, 3)]
@@ -28,8 +28,7 @@ public class ResultTests
 		store.toggleGroup.SelectedIndex = 1;
 		LobbyPlay.Click(store, "OnSkillButtonDown");
 		LobbyPlay.Click(store, "OnSkillButtonUp");
-		LobbyPlay.Click(store, "OnGameStart");
-		LobbyPlay.Click(LobbyPlay.Popup<StageInfoPopup>("StageInfoPopup"), "OnOk");
+		Assert.Equal(next == 3, LobbyPlay.GameStart(store));
 		EngineHost.Step(2);
 
 		Assert.NotSame(result, EngineHost.Find<ResultUI>());

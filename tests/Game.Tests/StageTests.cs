@@ -63,15 +63,21 @@ public class StageTests
 		DataManager dataManager = GamePlay.Start(stage, pilot);
 		dataManager.GetAccountData.clearStageIndex.Value = (uint)(stage - 1);
 		uint jewel = dataManager.GetAccountData.jewel.Value;
-		ResultUI result = GamePlay.ToResult();
 		AccountData.AccountDataInfo account = dataManager.GetAccountData;
+		DataTable.ST_STAGE_INFO info = dataManager.GetStageTable(stage);
+		int material1 = account.GetMaterial(info.Material1);
+		int material2 = account.GetMaterial(info.Material2);
+		ResultUI result = GamePlay.ToResult();
 		Assert.True(GameSceneManager.Instance.isClear);
 		Assert.Equal((uint)stage, account.clearStageIndex.Value);
 		Assert.Equal((uint)dataManager.GetInGameData.gainExp, account.exp.Value);
 		Assert.Equal(dataManager.GetInGameData.gainScore, account.GetStageHighScore(stage));
 		AccountData.AccountDataInfo.StageData saved = account.stageDataList.Find(data => data.index.Value == (uint)stage);
 		Assert.Equal((uint)dataManager.GetInGameData.rankStarCount, saved.rankStar.Value);
-		Assert.True(saved.rankStar.Value > 0);
+		// both phases cleared in excellent time: three stars, the 2nd and 3rd paying the stage's materials
+		Assert.Equal(3u, saved.rankStar.Value);
+		Assert.Equal(material1 + info.Material1Count, account.GetMaterial(info.Material1));
+		Assert.Equal(material2 + info.Material2Count, account.GetMaterial(info.Material2));
 		Assert.True(account.jewel.Value > jewel);
 
 		Game.Restart();
