@@ -1,7 +1,8 @@
 // Stand-in for the scene/prefab wiring of serialized fields (internal): still-null public and [SerializeField]
 // fields of project and tk2d components are filled as a scene would have them: strings "", arrays and lists empty,
 // [Serializable] classes new (filled), GameObject/Transform a blank child named after the field, a component the
-// first one on the object or its children, else (project types) a live one, else a new blank child carrying it;
+// one on the same object, else (project types) a live one, else a new blank child named after the field carrying it
+// (each field its own, as each serialized field of a scene names its own object);
 // a ScriptableObject the shipped Resources/<TypeName>.json asset, other assets a blank one.
 #pragma warning disable SYSLIB0050 // Unity's [Serializable]/[NonSerialized] rules are read from these flags
 using System;
@@ -51,7 +52,7 @@ namespace UnityEngine
 			if (typeof(Component).IsAssignableFrom(type))
 			{
 				if (type.IsAbstract) return null;
-				Component found = Array.Find(go.GetComponentsInChildren<Component>(true), type.IsInstanceOfType);
+				Component found = Engine.Raw(go, type);
 				if (found != null) return found;
 				if (type.Assembly != engine)
 					foreach (GameObject o in Engine.objects)

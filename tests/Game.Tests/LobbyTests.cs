@@ -74,7 +74,10 @@ public class LobbyTests
 		Assert.Equal("46500", MainMenuScene.Instance.upperViewManager.property.myJewel.text);
 
 		LobbyPlay.Click(shop, "OnGameStart");
-		LobbyPlay.Click(LobbyPlay.Popup<StageInfoPopup>("StageInfoPopup"), "OnOk");
+		StageInfoPopup info = LobbyPlay.Popup<StageInfoPopup>("StageInfoPopup");
+		Assert.Contains("ST_STAGE_SCENE_000007", info.enemyPowerText.text);
+		Assert.Contains("ST_STAGE_SCENE_000008", info.myPowerText.text);
+		LobbyPlay.Click(info, "OnOk");
 		EngineHost.Step();
 		DataManager dataManager = DataManager.Instance;
 		Assert.NotNull(EngineHost.Find<GameSceneManager>());

@@ -63,8 +63,8 @@ public class ResultTests
 		Assert.Null(GameSceneManager.Instance);
 	}
 
-	// The in-run store (the store button on the life gauge) stops the game; closing it resumes play after its 3-2-1
-	// count, nothing bought.
+	// The in-run store (the store button on the life gauge) stops the game and shows its title and material title;
+	// closing it resumes play after its 3-2-1 count, nothing bought.
 	[Fact]
 	public void TheInRunStoreStopsPlayAndClosingResumesAfterItsCount()
 	{
@@ -77,6 +77,8 @@ public class ResultTests
 		Assert.True(store.gameObject.activeSelf);
 		Assert.True(GameTimer.Pause);
 		Assert.True(InputManager.Instance.IsHold);
+		Assert.Contains("ST_LAUNCH_READY_SCENE_000001", store.titleText.text);
+		Assert.Contains("ST_PIOLOT_UPGRADE_000009", store.materialTitleText.text);
 
 		LobbyPlay.Click(store, "OnCancel");
 		Assert.True(EngineHost.RunUntil(() => !GameTimer.Pause, 600f));

@@ -12,10 +12,11 @@ public class SkillTests
 		return UnitControlManager.Instance.chainUI;
 	}
 
+	// The panel shows the free charges left, else the jewel price, each on its own label.
 	[Theory]
-	[InlineData(2u, 50000u, 1u)]
-	[InlineData(0u, 49000u, 0u)]
-	public void BuyingTheSkillRefillsTheChainGaugeAndPlayResumesAfterTheCount(uint charges, uint jewelAfter, uint chargesAfter)
+	[InlineData(2u, 50000u, 1u, "2")]
+	[InlineData(0u, 49000u, 0u, "1000")]
+	public void BuyingTheSkillRefillsTheChainGaugeAndPlayResumesAfterTheCount(uint charges, uint jewelAfter, uint chargesAfter, string shown)
 	{
 		DataManager dataManager = GamePlay.Start(1);
 		AccountData.AccountDataInfo account = dataManager.GetAccountData;
@@ -24,6 +25,7 @@ public class SkillTests
 		chain.BuyMainCharacterSkill();
 		Assert.True(GameTimer.Pause);
 		Assert.True(chain.skillPurchase.gameObject.activeSelf);
+		Assert.Equal(shown, (charges > 0 ? chain.skillPurchase.conutText : chain.skillPurchase.priceText).text);
 
 		LobbyPlay.Click(chain.skillPurchase, "OnBuy");
 		Assert.False(chain.skillPurchase.gameObject.activeSelf);

@@ -39,17 +39,25 @@ public class StageTests
 		Assert.DoesNotContain(EngineHost.LogLines, line => line.Contains("Exception"));
 	}
 
+	// A kill within the phase's excellent time grades EXCELLENT (row 0); holding fire past it, NICE (row 1) alone.
 	[Theory]
-	[InlineData(2, 1)]
-	[InlineData(5, 3)]
-	public void APhaseClearShowsItsGradeAndTheNextPhaseStarts(int stage, int pilot)
+	[InlineData(2, 1, 0)]
+	[InlineData(5, 3, 1)]
+	public void APhaseClearShowsItsGradeAndTheNextPhaseStarts(int stage, int pilot, int grade)
 	{
 		DataManager dataManager = GamePlay.Start(stage, pilot);
 		GamePlay.FirstEnemy();
+		if (grade == 1)
+		{
+			GamePlay.Key("z");
+			GamePlay.Until(() => false, 10f);
+			GamePlay.Key("z");
+		}
 		PhaseResultUI phaseResult = EngineHost.Find<PhaseResultUI>();
 		Assert.True(GamePlay.Until(() => phaseResult.gameObject.activeSelf, 8f));
 		Assert.Equal(1, dataManager.GetInGameData.killEnemyCount);
-		Assert.True(phaseResult.gradeTextObj[0].gameObject.activeSelf);
+		Assert.Same(phaseResult.gradeTextObj[grade], Assert.Single(phaseResult.gradeTextObj, row => row.gameObject.activeSelf));
+		Assert.True(phaseResult.XObj.gameObject.activeSelf);
 		Assert.True(GamePlay.Until(() => StageManager.Instance.CurrentGroup.CurrentIndex == 1, 8f));
 		Assert.NotNull(GamePlay.FirstEnemy());
 		Assert.Equal("Enemy2(Clone)", GamePlay.FirstEnemy().name);
@@ -69,6 +77,9 @@ public class StageTests
 		Assert.Equal((uint)stage, account.clearStageIndex.Value);
 		Assert.Equal((uint)dataManager.GetInGameData.gainExp, account.exp.Value);
 		Assert.Equal(dataManager.GetInGameData.gainScore, account.GetStageHighScore(stage));
+		Assert.Equal(dataManager.GetInGameData.gainScore.ToString(), result.scoreText.text);
+		Assert.Equal(dataManager.GetInGameData.gainJewel.ToString(), result.coinText.text);
+		Assert.Equal("2/2", result.killCount.text);
 		AccountData.AccountDataInfo.StageData saved = account.stageDataList.Find(data => data.index.Value == (uint)stage);
 		Assert.Equal((uint)dataManager.GetInGameData.rankStarCount, saved.rankStar.Value);
 		Assert.True(saved.rankStar.Value > 0);

@@ -16,11 +16,12 @@ public class UpgradeTests
 		return LobbyPlay.Popup<UpgradePopup>("Upgrade");
 	}
 
-	// Fuel (slot 0: material 1 x1, 500 jewels) and power (slot 1: material 2 x1, 500 jewels) of the main pilot.
+	// Fuel (slot 0: material 1 x1, 500 jewels) and power (slot 1: material 2 x1, 500 jewels) of the main pilot; its
+	// slot then shows the new stat (and the next) and, on its own label, the next upgrade's price.
 	[Theory]
-	[InlineData(0, 1)]
-	[InlineData(1, 2)]
-	public void AnUpgradeRaisesTheStatSpendsItsMaterialAndJewelsAndSaves(int slot, int material)
+	[InlineData(0, 1, "110^cff0f (120)")]
+	[InlineData(1, 2, "12^cff0f (14)")]
+	public void AnUpgradeRaisesTheStatSpendsItsMaterialAndJewelsAndSaves(int slot, int material, string stat)
 	{
 		UpgradePopup upgrade = OpenUpgrade(50000);
 		AccountData.AccountDataInfo account = DataManager.Instance.GetAccountData;
@@ -30,6 +31,8 @@ public class UpgradeTests
 		Assert.Equal(3, account.GetMaterial(material));
 		Assert.Equal(49500u, account.jewel.Value);
 		Assert.Equal("49500", MainMenuScene.Instance.upperViewManager.property.myJewel.text);
+		Assert.EndsWith(stat, upgrade.upgradeMgr.slotMgr.upgradeSlot[slot].valueText.text);
+		Assert.Equal("1000", upgrade.upgradeMgr.slotMgr.upgradeSlot[slot].price.text);
 
 		Game.Restart();
 		pilot = Game.StartBehindTitle().GetAccountData.FindCharacter(1);
