@@ -47,14 +47,16 @@ public static class LobbyPlay
 	}
 
 	// The item shop's start: a stage above the main pilot's power first shows the stage-info warning, whose OK starts
-	// it. Says whether the warning came.
-	public static bool GameStart(ItemControl shop)
+	// it. Gives the warning's power lines (enemy|pilot), or null when the stage started at once.
+	public static string GameStart(ItemControl shop)
 	{
 		Click(shop, "OnGameStart");
-		bool warned = PopupManager.Instance.IsOpenPopup("StageInfoPopup");
-		if (warned)
-			Click(Popup<StageInfoPopup>("StageInfoPopup"), "OnOk");
-		return warned;
+		StageInfoPopup warning = Popup<StageInfoPopup>("StageInfoPopup");
+		if (warning == null)
+			return null;
+		string powers = warning.enemyPowerText.text + "|" + warning.myPowerText.text;
+		Click(warning, "OnOk");
+		return powers;
 	}
 
 	// The open popup's component (popups are kept once opened).
