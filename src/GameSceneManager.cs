@@ -410,11 +410,11 @@ public class GameSceneManager : MonoBehaviour
 		phaseResultUI.Show(grade, killCount, totalCount, showFont);
 	}
 
-	// First clear of a stage: its reward (jewel, materials or a pilot) is granted and shown once.
+	// First clear of a stage: its reward (jewel, materials or a pilot) is granted and shown once, only when cleared.
 	public void OpenRewardPopup()
 	{
 		DataTable.ST_STAGE_INFO stageInfo = dataManager.GetStageTable(dataManager.GetInGameData.stageSelectIndex);
-		if (rewardOpened || stageInfo == null)
+		if (!isClear || rewardOpened || stageInfo == null)
 		{
 			return;
 		}

@@ -38,7 +38,7 @@ public class RespawnTests
 		Assert.True(UnitControlManager.Instance.MainCharacter.gameObject.activeSelf);
 	}
 
-	// No free respawn and too few jewels: the jewel shop opens instead; closing the panel ends the run unsaved.
+	// No free respawn and too few jewels: the jewel shop opens instead; closing the panel ends the run unsaved, unrewarded.
 	[Fact]
 	public void WithTooFewJewelsTheShopOpensAndClosingIsGameOver()
 	{
@@ -60,6 +60,9 @@ public class RespawnTests
 		Assert.True(result.gameObject.activeSelf);
 		Assert.False(GameSceneManager.Instance.isClear);
 		Assert.Equal(0u, account.clearStageIndex.Value);
+		// a failed first run pays no first-clear reward
+		Assert.Equal(500u, account.jewel.Value);
+		Assert.False(EngineHost.Find<RewardPopupUI>().gameObject.activeSelf);
 	}
 
 	[Fact]

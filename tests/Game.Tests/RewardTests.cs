@@ -69,6 +69,7 @@ public class RewardTests
 	public void AFirstClearOpensTheStagesRewardOnceAndSavesIt()
 	{
 		DataManager dataManager = StartTheGameScene();
+		GameSceneManager.Instance.isClear = true;
 		GameSceneManager.Instance.OpenRewardPopup();
 		RewardPopupUI reward = EngineHost.Find<RewardPopupUI>();
 		Assert.True(reward.gameObject.activeSelf);
