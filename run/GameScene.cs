@@ -66,17 +66,21 @@ public static partial class Scenes
 	}
 
 	// The in-run item store (its button is on the life gauge): three items (43-45, as the lobby's shop sells them)
-	// with toggle, cursor, lock mark, price and count rows, and two stage-material slots.
+	// with toggle, cursor, lock mark, price and count rows, and two stage-material slots. A press on an item selects
+	// it in the group and flips the item's own toggle (outside the group, whose SelectedIndex = -1 turns its buttons
+	// off), which shows the skill mark that BuySkill buys.
 	static void StoreView(GameObject root)
 	{
 		GameStoreUI store = Child(root, "GameStoreUI").AddComponent<GameStoreUI>();
 		GameObject view = store.gameObject;
 		store.skillInfo = new GameStoreUI.SkillInfo[3];
 		store.toggleBtn = new tk2dUIToggleButton[3];
+		tk2dUIToggleButton[] select = new tk2dUIToggleButton[3];
 		store.cursor = Children(view, "Cursor", 3);
 		for (int i = 0; i < 3; i++)
 		{
 			GameObject item = Child(view, "Item" + i);
+			select[i] = item.AddComponent<tk2dUIToggleButton>();
 			store.toggleBtn[i] = item.AddComponent<tk2dUIToggleButton>();
 			GameStoreUI.SkillInfo info = new GameStoreUI.SkillInfo();
 			info.skillIndex = 43 + i;
@@ -92,7 +96,7 @@ public static partial class Scenes
 			store.itemCountText.Add(store.countObject[i].AddComponent<tk2dTextMesh>());
 		}
 		store.toggleGroup = view.AddComponent<tk2dUIToggleButtonGroup>();
-		store.toggleGroup.AddNewToggleButtons(store.toggleBtn);
+		store.toggleGroup.AddNewToggleButtons(select);
 		for (int i = 0; i < 2; i++)
 		{
 			GameStoreUI.MaterialItem material = new GameStoreUI.MaterialItem();

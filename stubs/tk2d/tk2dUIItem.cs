@@ -1,5 +1,6 @@
-// Stand-in for 2D Toolkit's tk2dUIItem: a clickable UI item. A click (SimulateClick) raises OnClick, flips a
-// toggle button on the same object, and sends SendMessageOnClickMethodName to sendMessageTarget when set.
+// Stand-in for 2D Toolkit's tk2dUIItem: a clickable UI item. A click (SimulateClick) raises OnClick, flips each
+// toggle button on the same object (every toggle listens to its item), and sends SendMessageOnClickMethodName to
+// sendMessageTarget when set.
 using System;
 using UnityEngine;
 
@@ -13,8 +14,7 @@ public class tk2dUIItem : MonoBehaviour
 	public void SimulateClick()
 	{
 		if (OnClick != null) OnClick();
-		tk2dUIToggleButton toggle = (tk2dUIToggleButton)Engine.Raw(gameObject, typeof(tk2dUIToggleButton));
-		if (toggle != null) toggle.Click();
+		foreach (tk2dUIToggleButton toggle in GetComponents<tk2dUIToggleButton>()) toggle.Click();
 		if (sendMessageTarget != null && SendMessageOnClickMethodName != "") Engine.Send(sendMessageTarget, SendMessageOnClickMethodName, null);
 	}
 }

@@ -63,26 +63,38 @@ public class ResultTests
 		Assert.Null(GameSceneManager.Instance);
 	}
 
-	// The in-run store (the store button on the life gauge) stops the game; closing it resumes play after its 3-2-1
-	// count, nothing bought.
+	// The in-run store (the store button on the life gauge) stops the game; its start buys what was chosen (item 0 for
+	// jewels, item 2 with a prepaid unit; item 1 chosen and dropped is neither bought nor charged), and play resumes
+	// after its 3-2-1 count with the bought skills on the pilot.
 	[Fact]
-	public void TheInRunStoreStopsPlayAndClosingResumesAfterItsCount()
+	public void TheInRunStoreStopsPlayAndItsStartBuysThePaidItemsAndResumesAfterItsCount()
 	{
 		DataManager dataManager = GamePlay.Start(1);
 		GamePlay.FirstEnemy();
 		GamePlay.Until(() => false, 2f);
-		uint jewel = dataManager.GetAccountData.jewel.Value;
+		AccountData.AccountDataInfo account = dataManager.GetAccountData;
+		account.itemData.shopItem[0].Value = account.itemData.shopItem[1].Value = 0;
+		account.itemData.shopItem[2].Value = 1;
+		uint jewel = account.jewel.Value;
 		LobbyPlay.Click(GameSceneManager.Instance, "OnStoreBtn");
 		GameStoreUI store = GameSceneManager.Instance.gameStoreUI;
 		Assert.True(store.gameObject.activeSelf);
 		Assert.True(GameTimer.Pause);
 		Assert.True(InputManager.Instance.IsHold);
 
-		LobbyPlay.Click(store, "OnCancel");
+		foreach (int item in new[] { 0, 1, 1, 2 })
+		{
+			LobbyPlay.Toggle(store.toggleGroup, item);
+			LobbyPlay.Click(store, "OnSkillButtonDown");
+			LobbyPlay.Click(store, "OnSkillButtonUp");
+		}
+		LobbyPlay.Click(store, "OnGameStart");
 		Assert.True(EngineHost.RunUntil(() => !GameTimer.Pause, 600f));
 		Assert.False(store.gameObject.activeSelf);
 		Assert.False(InputManager.Instance.IsHold);
-		Assert.Equal(jewel, dataManager.GetAccountData.jewel.Value);
-		Assert.Empty(dataManager.GetInGameData.buyItemList);
+		Assert.Equal(new[] { 43, 45 }, dataManager.GetInGameData.buyItemList);
+		Assert.Equal(jewel - 1000, account.jewel.Value);
+		Assert.Equal(0u, account.itemData.shopItem[2].Value);
+		Assert.Contains(eSKILL.BUY_FULL_LEVELUP, UnitControlManager.Instance.MainCharacter.BuffType);
 	}
 }
