@@ -63,9 +63,9 @@ public class ResultTests
 		Assert.Null(GameSceneManager.Instance);
 	}
 
-	// The in-run store (the store button on the life gauge) stops the game; its start buys what was chosen (item 0 for
-	// jewels, item 2 with a prepaid unit; item 1 chosen and dropped is neither bought nor charged), and play resumes
-	// after its 3-2-1 count with the bought skills on the pilot.
+	// The in-run store (the store button on the life gauge) stops the game and shows its title and material title;
+	// its start buys what was chosen (item 0 for jewels, item 2 with a prepaid unit; item 1 chosen and dropped is
+	// neither bought nor charged), and play resumes after its 3-2-1 count with the bought skills on the pilot.
 	[Fact]
 	public void TheInRunStoreStopsPlayAndItsStartBuysThePaidItemsAndResumesAfterItsCount()
 	{
@@ -81,6 +81,8 @@ public class ResultTests
 		Assert.True(store.gameObject.activeSelf);
 		Assert.True(GameTimer.Pause);
 		Assert.True(InputManager.Instance.IsHold);
+		Assert.Contains("ST_LAUNCH_READY_SCENE_000001", store.titleText.text);
+		Assert.Contains("ST_PIOLOT_UPGRADE_000009", store.materialTitleText.text);
 
 		foreach (int item in new[] { 0, 1, 1, 2 })
 		{
