@@ -57,6 +57,19 @@ public static class LobbyPlay
 		group.ToggleBtns[index].GetComponent<tk2dUIItem>().SimulateClick();
 	}
 
+	// The item shop's start: a stage above the main pilot's power first shows the stage-info warning, whose OK starts
+	// it. Gives the warning's power lines (enemy|pilot), or null when the stage started at once.
+	public static string GameStart(ItemControl shop)
+	{
+		Click(shop, "OnGameStart");
+		StageInfoPopup warning = Popup<StageInfoPopup>("StageInfoPopup");
+		if (warning == null)
+			return null;
+		string powers = warning.enemyPowerText.text + "|" + warning.myPowerText.text;
+		Click(warning, "OnOk");
+		return powers;
+	}
+
 	// The open popup's component (popups are kept once opened).
 	public static T Popup<T>(string key) where T : Component
 	{
