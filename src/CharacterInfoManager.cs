@@ -98,6 +98,16 @@ public class CharacterInfoManager:MonoBehaviour
 
 	private void SetOther(int index)
 	{
+		DataManager dataManager = DataManager.Instance;
+		DataTable.ST_CHARACTER character = dataManager.dataTable.st_character[index];
+
+		characterName.text = dataManager.GetString(character.CharacterName);
+		title.text = dataManager.GetString(character.PilotName);
+		contentText.text = dataManager.GetString(character.Description);
+		propertySprite.SetSprite(character.PropertyName);
+		packageGoods.PresentUpdate();
+
+		CompareTag(index);
 	}
 	
 	/// <summary>
