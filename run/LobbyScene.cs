@@ -245,34 +245,47 @@ public static partial class Scenes
 		}
 	}
 
-	// The jewel and Ray shops' views: a toggle button and name, count and price labels per st_shop_money(_ray) row.
+	// The jewel and Ray shops' views: a toggle button and name, count and price labels per st_shop_money(_ray) row;
+	// the package store's two pages are the same two shops.
 	static void ShopPopups()
 	{
-		PropertyStorePopup jewelShop = ((GameObject)Resources.Load("Prefabs/Popup/PropertyShop")).GetComponent<PropertyStorePopup>();
+		JewelShopView("Prefabs/Popup/PropertyShop");
+		JewelShopView("Prefabs/Popup/myPackageStore/PropertyShopPopup");
+		RayShopView("Prefabs/Popup/PropertyShopPopup_Ray");
+		RayShopView("Prefabs/Popup/myPackageStore/PropertyShopPopup_Ray");
+	}
+
+	static void JewelShopView(string path)
+	{
+		PropertyStorePopup jewelShop = ((GameObject)Resources.Load(path)).GetComponent<PropertyStorePopup>();
 		if (jewelShop.jewelList.Count == 0)
 		{
-			GameObject[] rows = PrefabParts("Prefabs/Popup/PropertyShop", "Jewel", 4);
+			GameObject[] rows = PrefabParts(path, "Jewel", 4);
 			jewelShop.jewelToggle.AddNewToggleButtons(Array.ConvertAll(rows, row => row.GetComponent<tk2dUIToggleButton>()));
 			for (int i = 0; i < rows.Length; i++)
 			{
 				PropertyStorePopup.PropertyState state = new PropertyStorePopup.PropertyState();
-				state.name = Label("Prefabs/Popup/PropertyShop/Jewel" + i, "Name");
-				state.jewel = Label("Prefabs/Popup/PropertyShop/Jewel" + i, "Jewel");
-				state.cash = Label("Prefabs/Popup/PropertyShop/Jewel" + i, "Cash");
+				state.name = Label(path + "/Jewel" + i, "Name");
+				state.jewel = Label(path + "/Jewel" + i, "Jewel");
+				state.cash = Label(path + "/Jewel" + i, "Cash");
 				jewelShop.jewelList.Add(state);
 			}
 		}
-		PropertyShopPopup_Ray rayShop = ((GameObject)Resources.Load("Prefabs/Popup/PropertyShopPopup_Ray")).GetComponent<PropertyShopPopup_Ray>();
+	}
+
+	static void RayShopView(string path)
+	{
+		PropertyShopPopup_Ray rayShop = ((GameObject)Resources.Load(path)).GetComponent<PropertyShopPopup_Ray>();
 		if (rayShop.RayList.Count == 0)
 		{
-			GameObject[] rows = PrefabParts("Prefabs/Popup/PropertyShopPopup_Ray", "Ray", 3);
+			GameObject[] rows = PrefabParts(path, "Ray", 3);
 			rayShop.RayToggle.AddNewToggleButtons(Array.ConvertAll(rows, row => row.GetComponent<tk2dUIToggleButton>()));
 			for (int i = 0; i < rows.Length; i++)
 			{
 				PropertyShopPopup_Ray.PropertyState_ray state = new PropertyShopPopup_Ray.PropertyState_ray();
-				state.name_ray = Label("Prefabs/Popup/PropertyShopPopup_Ray/Ray" + i, "Name");
-				state.jewel_ray = Label("Prefabs/Popup/PropertyShopPopup_Ray/Ray" + i, "Ray");
-				state.cash_ray = Label("Prefabs/Popup/PropertyShopPopup_Ray/Ray" + i, "Cash");
+				state.name_ray = Label(path + "/Ray" + i, "Name");
+				state.jewel_ray = Label(path + "/Ray" + i, "Ray");
+				state.cash_ray = Label(path + "/Ray" + i, "Cash");
 				rayShop.RayList.Add(state);
 			}
 		}

@@ -33,6 +33,7 @@ public static partial class Scenes
 		TitleScene title = new GameObject("TitleScene").AddComponent<TitleScene>();
 		title.ShowCharacter = Children(title.gameObject, "ShowCharacter", 6);
 		new GameObject("SupportMenu").AddComponent<SupportMenu>();
+		ShopPopups();
 	}
 
 	static void BuildAttendance()
@@ -138,6 +139,17 @@ public static partial class Scenes
 		EveryDayAttendView();
 		GiftBagView();
 		BossRaidView();
+		PackageStoreView();
+	}
+
+	// The package store's two pages carry the Ray shop and the jewel shop (ShopPopups gives them their rows).
+	static void PackageStoreView()
+	{
+		myPackageStorePopup store = View<myPackageStorePopup>("myPackageStore");
+		store.PropertyShopPopup_Ray = View<PropertyShopPopup_Ray>("myPackageStore/PropertyShopPopup_Ray").gameObject;
+		store.PropertyShopPopup = View<PropertyStorePopup>("myPackageStore/PropertyShopPopup").gameObject;
+		store.PropertyShopPopup_Ray.transform.parent = store.transform;
+		store.PropertyShopPopup.transform.parent = store.transform;
 	}
 
 	// The gift-bag popup's view: price digits, the six pilots, two backgrounds, four parts, the places of the price,

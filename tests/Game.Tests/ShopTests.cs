@@ -4,32 +4,37 @@ using Xunit;
 // The lobby's real-money shops (jobs 21, 22): billing answers unpaid unless a test switches it to paid.
 public class ShopTests
 {
-	// Jewel shop row 0 (20000) and row 3 (120000), Ray shop row 0 (2) and row 2 (8).
+	// Jewel shop row 0 (20000) and row 3 (120000), Ray shop row 0 (2) and row 2 (8); the package store's jewel page
+	// row 1 (40000) and Ray page row 1 (4).
 	[Theory]
-	[InlineData(false, 0, 20000)]
-	[InlineData(false, 3, 120000)]
-	[InlineData(true, 0, 2)]
-	[InlineData(true, 2, 8)]
-	public void AShopRowIsCreditedOnlyWhenBillingAnswersPaid(bool ray, int row, int count)
+	[InlineData(false, false, 0, 20000)]
+	[InlineData(false, false, 3, 120000)]
+	[InlineData(true, false, 0, 2)]
+	[InlineData(true, false, 2, 8)]
+	[InlineData(false, true, 1, 40000)]
+	[InlineData(true, true, 1, 4)]
+	public void AShopRowIsCreditedOnlyWhenBillingAnswersPaid(bool ray, bool package, int row, int count)
 	{
 		Game.Install();
 		MainMenuScene lobby = LobbyPlay.Enter(account => account.SaveMainCharacterSlot(1));
 		AccountData.AccountDataInfo account = DataManager.Instance.GetAccountData;
 		uint before = ray ? account.RatText.Value : account.jewel.Value;
-		tk2dUIToggleButtonGroup rows;
-		Component shop;
-		if (ray)
+		GameObject view;
+		if (package)
 		{
-			LobbyPlay.Click(lobby.upperViewManager.myPropertyStore, "ShowPropertyShopPopup_Ray");
-			shop = LobbyPlay.Popup<PropertyShopPopup_Ray>("PropertyShopPopup_Ray");
-			rows = ((PropertyShopPopup_Ray)shop).RayToggle;
+			LobbyPlay.Click(lobby.upperViewManager.packageStoreBtn, "OnStoreButtonClick");
+			EngineHost.Step();
+			myPackageStorePopup store = LobbyPlay.Popup<myPackageStorePopup>("myPackageStore");
+			LobbyPlay.Click(store, ray ? "Ray_Button" : "Jue_Button");
+			view = ray ? store.PropertyShopPopup_Ray : store.PropertyShopPopup;
 		}
 		else
 		{
-			LobbyPlay.Click(lobby.upperViewManager.property, "OnAccountJewel");
-			shop = LobbyPlay.Popup<PropertyStorePopup>("PropertyShop");
-			rows = ((PropertyStorePopup)shop).jewelToggle;
+			LobbyPlay.Click(ray ? lobby.upperViewManager.myPropertyStore : lobby.upperViewManager.property, ray ? "ShowPropertyShopPopup_Ray" : "OnAccountJewel");
+			view = LobbyPlay.Popup<Transform>(ray ? "PropertyShopPopup_Ray" : "PropertyShop").gameObject;
 		}
+		Component shop = ray ? view.GetComponent<PropertyShopPopup_Ray>() : view.GetComponent<PropertyStorePopup>();
+		tk2dUIToggleButtonGroup rows = ray ? ((PropertyShopPopup_Ray)shop).RayToggle : ((PropertyStorePopup)shop).jewelToggle;
 		string buy = ray ? "Buy_Ray" : "OnJewelBuy";
 		EngineHost.Step();
 
