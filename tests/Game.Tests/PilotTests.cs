@@ -34,19 +34,28 @@ public class PilotTests
 	}
 
 	// The compare button switches between comparing with the main and the sub pilot; with no sub pilot there is
-	// nothing to compare and it does nothing.
+	// nothing to compare and it does nothing. Pilot 3 on show (HP 140, power 14) is compared with main pilot 1
+	// (100, 10), then with sub pilot 4 (160, 16).
 	[Theory]
-	[InlineData(2u, true)]
+	[InlineData(4u, true)]
 	[InlineData(0u, false)]
 	public void TheCompareButtonSwitchesOnlyWithBothSlotsFilled(uint sub, bool switches)
 	{
 		Game.Install();
-		MainMenuScene lobby = LobbyPlay.Enter(account => { account.AddCharacterList(2); account.SaveMainCharacterSlot(1); account.SaveSubCharacterSlot((int)sub); });
+		MainMenuScene lobby = LobbyPlay.Enter(account => { account.AddCharacterList(4); account.SaveMainCharacterSlot(1); account.SaveSubCharacterSlot((int)sub); });
+		Slide(UITouchSlide.Direction.LEFT);
+		Slide(UITouchSlide.Direction.LEFT);
 		LobbyPlay.Click(lobby.slide, "OnCharacterInfoPopup");
-		PropertyButton property = LobbyPlay.Popup<CharacterInfoPopup>("CharacterInfo").infoManager.propertyButton;
+		CharacterInfoManager info = LobbyPlay.Popup<CharacterInfoPopup>("CharacterInfo").infoManager;
+		PropertyButton property = info.propertyButton;
 		string before = property.compareText.text;
+		Assert.Equal(DataManager.Instance.GetString("ST_CHARACTERS_000003"), info.characterName.text);
+		Assert.EndsWith(" : 140^cff0f (40▲)", info.mainHpText.text);
+		Assert.EndsWith(" : 14^cff0f (4▲)", info.mainPwText.text);
 		LobbyPlay.Click(property, "OnCompareBtn");
 		Assert.Equal(switches ? DataManager.Instance.GetString("ST_CHARACTERS_SHOP_000010") : before, property.compareText.text);
+		Assert.EndsWith(switches ? " : 140^cf00f (20▼)" : " : 140^cff0f (40▲)", info.mainHpText.text);
+		Assert.EndsWith(switches ? " : 14^cf00f (2▼)" : " : 14^cff0f (4▲)", info.mainPwText.text);
 		LobbyPlay.Click(property, "OnCompareBtn");
 		Assert.Equal(switches ? DataManager.Instance.GetString("ST_CHARACTERS_SHOP_000009") : before, property.compareText.text);
 	}
