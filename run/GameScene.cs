@@ -289,6 +289,8 @@ public static partial class Scenes
 	static StateGroup Group(GameObject owner, params BaseState[] states)
 	{
 		StateGroup group = owner.GetComponent<StateGroup>() ?? owner.AddComponent<StateGroup>();
+		group.stateList.Clear();
+		group.root.Clear();
 		for (int i = 0; i < states.Length; i++)
 		{
 			states[i].ID = i;
@@ -339,7 +341,7 @@ public static partial class Scenes
 		owner.gameObject.layer = layer;
 		if (owner is BaseUnit unit)
 			unit.mover = unit.GetComponent<MovableObject>();
-		CircleCollider2D collider = owner.gameObject.AddComponent<CircleCollider2D>();
+		CircleCollider2D collider = owner.GetComponent<CircleCollider2D>();
 		collider.radius = radius;
 		return collider;
 	}

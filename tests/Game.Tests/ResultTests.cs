@@ -37,6 +37,7 @@ public class ResultTests
 		Assert.Equal(new[] { 44 }, dataManager.GetInGameData.buyItemList);
 		Assert.True(dataManager.GetAccountData.jewel.Value < jewel);
 		Assert.NotNull(GamePlay.FirstEnemy());
+		Assert.True(GamePlay.ToResult().gameObject.activeSelf);
 	}
 
 	// Stage 4 is paid and not bought: NextStage from stage 3 goes back to the lobby's stage select instead.
