@@ -285,7 +285,8 @@ public static partial class Scenes
 		return state;
 	}
 
-	// A state group of the given states; the first is its root.
+	// A state group of the given states; the first is its root. A prefab's group gets them anew on each load of the
+	// scene, as a prefab holds its states once.
 	static StateGroup Group(GameObject owner, params BaseState[] states)
 	{
 		StateGroup group = owner.GetComponent<StateGroup>() ?? owner.AddComponent<StateGroup>();
@@ -334,8 +335,8 @@ public static partial class Scenes
 		}
 	}
 
-	// The 2D trigger a unit or projectile prefab carries on its own object, on the unit's layer; a unit moves its
-	// own object.
+	// The 2D trigger a unit or projectile prefab carries on its own object (one, however often the scene loads), on
+	// the unit's layer; a unit moves its own object.
 	static CircleCollider2D Collider(Component owner, int layer, float radius)
 	{
 		owner.gameObject.layer = layer;

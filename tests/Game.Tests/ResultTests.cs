@@ -12,7 +12,8 @@ public class ResultTests
 	}
 
 	// Retry (same stage) or NextStage: the item store opens; an item bought with jewels, then the start (stage 1 at
-	// once, stage 3 after the stage-info warning's OK) begins the chosen stage in a fresh game scene.
+	// once, stage 3 after the stage-info warning's OK) begins the chosen stage in a fresh game scene, played to its
+	// results.
 	[Theory]
 	[InlineData("Retry", 1, 1)]
 	[InlineData("NextStage", 2, 3)]

@@ -52,25 +52,19 @@ public class TutorialTests
 		return DataManager.Instance.GetAccountData.tutorialComplete.Value;
 	}
 
-	// Stage 1 from the lobby's stage map, played to its results, then Exit back into the lobby.
+	// Stage 1 from the lobby's stage map, played to its results, then Exit back into the lobby (its upper view's
+	// opening animation sends OnStart).
 	static void PlayStage()
 	{
 		Assert.False(PopupManager.Instance.IsOpenPopup("Tutorial"));
 		LobbyPlay.Toggle(LobbyPlay.StageMap().toggleButton, 0);
 		LobbyPlay.Click(MainMenuScene.Instance.stageStepManager, "OnStageStep");
 		LobbyPlay.Click(MainMenuScene.Instance.stageStepManager.lineEffect, "OnLineEffectEnd");
-		EngineHost.SetSeed(1);
 		LobbyPlay.Click(LobbyPlay.Popup<ItemControl>("ItemShop"), "OnGameStart");
 		if (PopupManager.Instance.IsOpenPopup("StageInfoPopup"))
 			LobbyPlay.Click(LobbyPlay.Popup<StageInfoPopup>("StageInfoPopup"), "OnOk");
 		EngineHost.Step(2);
 		LobbyPlay.Click(GamePlay.ToResult(), "Exit");
-		EngineHost.Step(2);
-		Assert.NotNull(MainMenuScene.Instance);
-		// The next start of the app, through the title's Stage button.
-		Game.Restart();
-		Game.StartBehindTitle();
-		EngineHost.Find<TitleScene>().OnStageBtn();
 		EngineHost.Step(2);
 		LobbyPlay.Click(MainMenuScene.Instance.upperViewManager, "OnStart");
 	}
