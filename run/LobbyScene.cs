@@ -17,7 +17,7 @@ public static partial class Scenes
 		lobby.indigator = Indigator(root);
 		lobby.characterInfoMgr = CharacterInfo(root);
 		lobby.characterInfoMgr.myPilotManager = Children(lobby.characterInfoMgr.gameObject, "Pilot", 6);
-		lobby.slide = Child(root, "UITouchSlide").AddComponent<UITouchSlide>();
+		lobby.slide = Slide(root);
 		UnitPrefabs();
 		WeaponPartsPrefabs();
 		LobbyPopups();
@@ -26,6 +26,22 @@ public static partial class Scenes
 		UpgradePopupView();
 		CharacterInfoPopupView();
 		StoreCoverView();
+	}
+
+	// The pilot slide: a touch box over the pilot on show (the screen's width across its middle, in the units of the
+	// lobby's tk2d UI camera, which also hands itself to the pilot chooser's slide).
+	static UITouchSlide Slide(GameObject root)
+	{
+		GameObject area = Child(root, "UITouchSlide");
+		area.transform.position = new Vector3(240f, 427f, 0f);
+		BoxCollider box = area.AddComponent<BoxCollider>();
+		box.size = new Vector3(480f, 400f, 1f);
+		UITouchSlide slide = area.AddComponent<UITouchSlide>();
+		slide.slidBoxCollider = box;
+		slide.uiCamera = Child(root, "UICamera").AddComponent<tk2dCamera>().camera;
+		slide.uiCamera.transform.position = new Vector3(0f, 0f, -10f);
+		slide.uiCamera.gameObject.AddComponent<MyCamera1>();
+		return slide;
 	}
 
 	// The pilot information panel and the equip buttons that the "ChooseCharacter" popup finds by name (its Awake

@@ -1,5 +1,5 @@
 // Stand-in for the engine's player loop (internal): live objects, component life cycle, scene loading,
-// the frame (Start, Update, coroutines, LateUpdate, end of frame, deferred Destroy, pending level load)
+// the frame (Start, Update, coroutines, LateUpdate, OnGUI, end of frame, deferred Destroy, pending level load)
 // and 2D trigger checks. Driven by EngineHost.
 using System;
 using System.Collections;
@@ -213,6 +213,8 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in list) if (mb.started && Ready(mb)) Call(mb, "Update");
 			Coroutines.RunFrame();
 			foreach (MonoBehaviour mb in Behaviours()) if (mb.started && Ready(mb)) Call(mb, "LateUpdate");
+			foreach (MonoBehaviour mb in Behaviours()) if (mb.started && Ready(mb)) Call(mb, "OnGUI");
+			GUILayout.pressed = null;
 			Coroutines.RunEndOfFrame();
 			while (destroyQueue.Count > 0)
 			{

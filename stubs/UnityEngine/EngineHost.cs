@@ -52,6 +52,8 @@ namespace UnityEngine
 			if (down) Input.keys.Add(name.ToLowerInvariant());
 			else Input.keys.Remove(name.ToLowerInvariant());
 		}
+		// A GUILayout button pressed by its label: it answers true once in the next frame's OnGUI pass.
+		public static void PressButton(string label) { GUILayout.pressed = label; }
 		public static void SetMouse(Vector3 position, bool button0Down) { Input.mouse = position; Input.mouse0 = button0Down; }
 		public static void SetTouches(params Touch[] touches) { Input.touchList = touches ?? new Touch[0]; }
 
@@ -102,6 +104,7 @@ namespace UnityEngine
 			Time.scale = 1f;
 			Time.frameCount = 0;
 			Input.Clear();
+			GUILayout.pressed = null;
 			Screen.w = 720;
 			Screen.h = 1280;
 			SetSeed(0);

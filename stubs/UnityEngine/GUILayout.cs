@@ -1,8 +1,16 @@
-// Stand-in for UnityEngine.GUILayout: immediate-mode debug buttons; nothing is drawn, so nothing is ever clicked.
+// Stand-in for UnityEngine.GUILayout: immediate-mode debug buttons; nothing is drawn: the button the host presses by
+// its label (EngineHost.PressButton) answers true once, in the next OnGUI pass.
 namespace UnityEngine
 {
 	public static class GUILayout
 	{
-		public static bool Button(string text, params GUILayoutOption[] options) { return false; }
+		internal static string pressed;
+
+		public static bool Button(string text, params GUILayoutOption[] options)
+		{
+			if (text != pressed) return false;
+			pressed = null;
+			return true;
+		}
 	}
 }

@@ -1,8 +1,8 @@
-// Stand-in for UnityEngine.RaycastHit: result of a 3D ray cast (the stand-in's casts hit nothing).
+// Stand-in for UnityEngine.RaycastHit: result of a 3D ray cast (the collider hit).
 namespace UnityEngine
 {
 	public struct RaycastHit
 	{
-		public Collider collider { get { return null; } }
+		public Collider collider { get; internal set; }
 	}
 }

@@ -4,10 +4,15 @@ using Xunit;
 // Pilots in the lobby (jobs 15, 16, 17): the slide, their information, buying and equipping.
 public class PilotTests
 {
-	// A touch slide as UITouchSlide reports it for one frame.
+	// A mouse drag across the pilot slide (screen pixels, across the middle of the screen): to the left for LEFT.
 	static void Slide(UITouchSlide.Direction direction)
 	{
-		MainMenuScene.Instance.slide.SlideDirection = direction;
+		float from = direction == UITouchSlide.Direction.LEFT ? 460f : 260f;
+		EngineHost.SetMouse(new Vector3(from, 640f, 0f), true);
+		EngineHost.Step();
+		EngineHost.SetMouse(new Vector3(720f - from, 640f, 0f), true);
+		EngineHost.Step();
+		EngineHost.SetMouse(new Vector3(720f - from, 640f, 0f), false);
 		EngineHost.Step();
 	}
 
@@ -87,7 +92,7 @@ public class PilotTests
 	{
 		Game.Install();
 		MainMenuScene lobby = LobbyPlay.Enter(account => account.SaveMainCharacterSlot(1));
-		while (lobby.pilotManager.CurrentPilot != row)
+		for (int i = 0; i < 6 && lobby.pilotManager.CurrentPilot != row; i++)
 			Slide(direction);
 		LobbyPlay.Click(lobby.slide, "OnCharacterInfoPopup");
 		LobbyPlay.Click(LobbyPlay.Popup<CharacterInfoPopup>("CharacterInfo").infoManager.propertyButton, "OnPurchase");

@@ -56,7 +56,7 @@ public class UnitServiceTests
 	}
 
 	// Harness components a designer drops into the game scene: they start the scene's stage themselves, and their
-	// button handler plays it.
+	// Start button plays it.
 	[Fact]
 	public void TheDebugHarnessesStartTheStageInTheGameScene()
 	{
@@ -69,7 +69,8 @@ public class UnitServiceTests
 		harness.AddComponent<BackgroundTest>().manager = StageManager.Instance;
 		EngineHost.Step(10);
 		Assert.Equal("Stage2", StageManager.Instance.CurrentGroup.name);
-		EngineHost.SendMessage("GameSceneManagerTest", "GameStart", null);
+		EngineHost.PressButton("Start");
+		EngineHost.Step();
 		Assert.NotNull(GamePlay.FirstEnemy());
 		Assert.DoesNotContain(EngineHost.LogLines, line => line.Contains("Exception"));
 	}
