@@ -31,6 +31,17 @@ public static class LobbyPlay
 		return lobby.stageStepManager.stageStep;
 	}
 
+	// The open lobby guide ("Tutorial" popup): the player touches where each of its touch steps points.
+	public static void GuideTouches(int count)
+	{
+		for (int i = 0; i < count; i++)
+		{
+			EngineHost.Step(2);
+			Popup<GameTutorial>("Tutorial").input.SimulateClick();
+		}
+		EngineHost.Step();
+	}
+
 	// A tk2d button sending its click message to the handler's object.
 	public static void Click(Component target, string method)
 	{
@@ -44,6 +55,19 @@ public static class LobbyPlay
 	public static void Toggle(tk2dUIToggleButtonGroup group, int index)
 	{
 		group.ToggleBtns[index].GetComponent<tk2dUIItem>().SimulateClick();
+	}
+
+	// The item shop's start: a stage above the main pilot's power first shows the stage-info warning, whose OK starts
+	// it. Gives the warning's power lines (enemy|pilot), or null when the stage started at once.
+	public static string GameStart(ItemControl shop)
+	{
+		Click(shop, "OnGameStart");
+		StageInfoPopup warning = Popup<StageInfoPopup>("StageInfoPopup");
+		if (warning == null)
+			return null;
+		string powers = warning.enemyPowerText.text + "|" + warning.myPowerText.text;
+		Click(warning, "OnOk");
+		return powers;
 	}
 
 	// The open popup's component (popups are kept once opened).
