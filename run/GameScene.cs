@@ -342,7 +342,7 @@ public static partial class Scenes
 		owner.gameObject.layer = layer;
 		if (owner is BaseUnit unit)
 			unit.mover = unit.GetComponent<MovableObject>();
-		CircleCollider2D collider = owner.GetComponent<CircleCollider2D>();
+		CircleCollider2D collider = owner.GetComponent<CircleCollider2D>() ?? owner.gameObject.AddComponent<CircleCollider2D>();
 		collider.radius = radius;
 		return collider;
 	}

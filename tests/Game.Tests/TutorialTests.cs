@@ -60,9 +60,7 @@ public class TutorialTests
 		LobbyPlay.Toggle(LobbyPlay.StageMap().toggleButton, 0);
 		LobbyPlay.Click(MainMenuScene.Instance.stageStepManager, "OnStageStep");
 		LobbyPlay.Click(MainMenuScene.Instance.stageStepManager.lineEffect, "OnLineEffectEnd");
-		LobbyPlay.Click(LobbyPlay.Popup<ItemControl>("ItemShop"), "OnGameStart");
-		if (PopupManager.Instance.IsOpenPopup("StageInfoPopup"))
-			LobbyPlay.Click(LobbyPlay.Popup<StageInfoPopup>("StageInfoPopup"), "OnOk");
+		LobbyPlay.GameStart(LobbyPlay.Popup<ItemControl>("ItemShop"));
 		EngineHost.Step(2);
 		LobbyPlay.Click(GamePlay.ToResult(), "Exit");
 		EngineHost.Step(2);
