@@ -18,10 +18,18 @@ public static partial class Scenes
 		LobbyPopups();
 		WeaponPartsPrefabs();
 		ShopPopups();
-		// the chain gauge with its skill purchase panel (on the unit hub's UI)
+		// the chain gauge with its skill purchase panel (on the unit hub's UI), its skill button (fires the main
+		// pilot's special skill and starts the count) and its buy button (hidden until the emptied gauge's count ends)
+		GameObject units = Child(root, "UnitControlManager");
+		units.AddComponent<UnitControlManager>();
 		GameObject chain = Child(root, "ChainUI");
-		chain.AddComponent<ChainUI>();
+		ChainUI chainUI = chain.AddComponent<ChainUI>();
 		Child(chain, "SkillPurchase").AddComponent<SkillPurchase>();
+		chainUI.skillBtn = GuideButton(Child(chain, "SkillBtn"), units, "UseMainCharacterSkill");
+		chainUI.skillBtn.AddComponent<BoxCollider2D>();
+		chainUI.skillBuyBtn = GuideButton(Child(chain, "SkillBuyBtn"), chain, "BuyMainCharacterSkill");
+		chainUI.skillBuyBtn.SetActive(false);
+		chainUI.setCoolTime = 1; // one step of the count (2 s)
 		TagButton(root);
 		StoreView(root);
 		PhaseResultUI phaseResult = Child(root, "PhaseResultUI").AddComponent<PhaseResultUI>();
@@ -156,6 +164,16 @@ public static partial class Scenes
 		move.moveValueKey.hashKey = "MoveValue".GetHashCode();
 		Group(move.gameObject, State(true, move));
 		ProjectileMove(manager);
+		// a special skill's shot that turns after its target, for as long as a shot flies (a still move holds the state)
+		ProjectileGuidAction guide = Child(manager, "ProjectileTarget").AddComponent<ProjectileGuidAction>();
+		guide.guidType = ProjectileGuidAction.GuidType.Targetting;
+		guide.unitKey.hashKey = "Unit".GetHashCode();
+		guide.moveSpeedKey.hashKey = "MoveSpeed".GetHashCode();
+		MoveAction hold = guide.gameObject.AddComponent<MoveAction>();
+		hold.ID = 1;
+		hold.moveType = MoveAction.MoveType.Direction;
+		hold.time = 10f;
+		Group(guide.gameObject, State(true, guide, hold));
 		// dropped items fall towards the player
 		MoveAction fall = Child(manager, "ItemDrop").AddComponent<MoveAction>();
 		fall.moveType = MoveAction.MoveType.Direction;
@@ -327,6 +345,13 @@ public static partial class Scenes
 		Collider(Prefab<BigEnemy>("Prefabs/BigEnemy/BigEnemy1"), (int)eLAYER.BIG_ENEMY, 60f);
 		WeaponPrefab("Weapon_BigEnemy1", 180f, 300f, (int)eLAYER.ENEMY_BULLET);
 		BossPrefab();
+		// the pilots' special-skill shots: straight on (fists, blade, shadows) or after their target (the eagle's birds)
+		foreach (string shot in new string[] { "Effect_GIGANTFIST", "Effect_KINGBLADE", "Effect_BLOOD_SHADOW", "Effect_BLOOD_SHADOW_2", "Effect_EAGLE_EYES_2" })
+		{
+			Projectile projectile = Prefab<Projectile>("Prefabs/Projectile/" + shot);
+			projectile.aiName = shot == "Effect_EAGLE_EYES_2" ? "ProjectileTarget" : "ProjectileMove";
+			Collider(projectile, 21, 20f);
+		}
 		foreach (UnityEngine.DataTable.ST_ITEM item in Resources.Load<DataTable>("DataTable").st_item)
 		{
 			Item drop = Prefab<Item>("Prefabs/Item/" + item.PrefabName);

@@ -627,6 +627,17 @@ public class UnitControlManager : MonoBehaviour
 			chainUI.SetChainStep(chainSystem.CurrentChainStep);
 	}
 
+	// 스킬 버튼: 메인 캐릭터의 필살기를 쓰고(게이지는 스킬이 줄인다) 쿨타임 카운트를 시작한다.
+	public void UseMainCharacterSkill()
+	{
+		if (MainCharacter == null || MainCharacter.ActSkill)
+			return;
+
+		MainCharacter.UseMainSkill();
+		if (chainUI != null)
+			chainUI.StartCoroutine(chainUI.CoolCount());
+	}
+
 	public void ShowCutScene(int index, bool show)
 	{
 		if (index < 0 || index >= cutScene.Length || cutScene[index] == null)

@@ -1,8 +1,8 @@
 using UnityEngine;
 using Xunit;
 
-// Job 30: the chain gauge refilled by buying the pilot's special skill (free charges first, then jewels; short of
-// jewels: the cash payment, which billing refuses), and job 31: swapping the pilot in battle.
+// Job 30: the pilot's special skill fired from the chain gauge, the gauge refilled by buying the skill (free charges
+// first, then jewels; short of jewels: the cash payment, which billing refuses), and job 31: swapping the pilot in battle.
 public class SkillTests
 {
 	static ChainUI Playing(DataManager dataManager)
@@ -57,6 +57,45 @@ public class SkillTests
 		Assert.True(chain.skillPurchase.gameObject.activeSelf);
 		LobbyPlay.Click(chain.skillPurchase, "OnClose");
 		Assert.True(EngineHost.RunUntil(() => !GameTimer.Pause, 600f));
+	}
+
+	// The chain panel's skill button fires the main pilot's own special skill (pilot 6's dragon): the gauge drops by
+	// one and is saved, the pilot holds fire while the enemy on screen takes the skill's damage, then fires again and
+	// the enemies move. The press that empties the gauge turns the button's collider off; the buy button shows when
+	// the count ends (2 s of real time) and opens the skill purchase.
+	[Fact]
+	public void TheSkillButtonFiresThePilotsSkillAndAnEmptiedGaugeShowsTheBuyButton()
+	{
+		DataManager dataManager = GamePlay.Start(2, 6);
+		dataManager.GetAccountData.skillCount.Value = 2;
+		ChainUI chain = Playing(dataManager);
+		UnitControlManager units = UnitControlManager.Instance;
+		Enemy enemy = GamePlay.FirstEnemy();
+		Assert.Equal((int)eSKILL.GUILTYDRAGON, units.MainCharacter.MainSkill.SkillState);
+		chain.skillBtn.GetComponent<tk2dUIItem>().SimulateClick();
+		EngineHost.Step();
+		Assert.True(units.MainCharacter.ActSkill);
+		Assert.False(units.MainCharacter.IsAttack);
+		Assert.Equal(10, enemy.GetGameInfo.life);
+		Assert.True(GamePlay.Until(() => !units.MainCharacter.ActSkill, 3f));
+		Assert.True(enemy.GetGameInfo.life < 10);
+		Assert.True(units.MainCharacter.IsAttack);
+		Assert.All(units.EnemyList, e => Assert.True(e.stateMachine.enabled));
+		Assert.True(chain.skillBtn.collider2D.enabled);
+
+		EngineHost.Step();
+		chain.skillBtn.GetComponent<tk2dUIItem>().SimulateClick();
+		EngineHost.Step();
+		Assert.False(chain.skillBtn.collider2D.enabled);
+		Assert.True(GamePlay.Until(() => !units.MainCharacter.ActSkill, 3f));
+		Assert.False(chain.skillBuyBtn.activeSelf);
+		System.Threading.Thread.Sleep(2100);
+		EngineHost.Step();
+		chain.skillBuyBtn.GetComponent<tk2dUIItem>().SimulateClick();
+		Assert.True(chain.skillPurchase.gameObject.activeSelf);
+
+		Game.Restart();
+		Assert.Equal(0u, Game.StartBehindTitle().GetAccountData.skillCount.Value);
 	}
 
 	// The tag button: its click animation's event swaps the pilots (the sub pilot takes the main's place and fire).
