@@ -55,7 +55,8 @@ public static partial class Scenes
 		return info;
 	}
 
-	// The pilot chooser popup's view: its own slide (a touch box), the main/sub pilot marks and a stat panel per slot.
+	// The pilot chooser popup's view: its own slide (a touch box over its pilot, in front of the popups' block box), the
+	// main/sub pilot marks and a stat panel per slot.
 	static ChooseCharacter ChooseCharacterView()
 	{
 		const string path = "Prefabs/Popup/ChooseCharacter";
@@ -72,8 +73,10 @@ public static partial class Scenes
 		choose.mUITouchSlide = null;
 		GameObject slide = (GameObject)Resources.Load(path + "/UITouchSlide");
 		slide.transform.parent = prefab.transform;
-		slide.GetComponent<UITouchSlide>();
-		slide.GetComponent<BoxCollider>();
+		slide.transform.localPosition = new Vector3(240f, 427f, -2f);
+		BoxCollider box = slide.AddComponent<BoxCollider>();
+		box.size = new Vector3(480f, 400f, 1f);
+		slide.AddComponent<UITouchSlide>().slidBoxCollider = box;
 		choose.CurrentPlane = PrefabParts(path, "MainPlane", 6);
 		choose.CurrentPlane2 = PrefabParts(path, "SubPlane", 6);
 		choose.myUpgradeSlotMgr = Array.ConvertAll(PrefabParts(path, "Stats", 2), stats => stats.GetComponent<myUpgradeSlotMgr>());

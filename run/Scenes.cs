@@ -133,7 +133,12 @@ public static partial class Scenes
 		dataManager.stringTable = Resources.Load<StringTable>("StringTable");
 		LoadingView(Child(root, "CameraManager").AddComponent<CameraManager>());
 		GameObject popups = Child(root, "PopupManager");
-		Child(popups, "BlockBox");
+		// The block box, shown while a popup is open, stops touches on the screen behind it: a screen-sized box in the
+		// lobby UI camera's units, in front of the lobby's slide.
+		GameObject blockBox = Child(popups, "BlockBox");
+		blockBox.transform.position = new Vector3(240f, 427f, -1f);
+		blockBox.AddComponent<BoxCollider>().size = new Vector3(480f, 854f, 1f);
+		blockBox.SetActive(false);
 		popups.AddComponent<PopupManager>().prefabList = PopupPrefabs();
 		SupportView();
 		EveryDayAttendView();

@@ -17,7 +17,7 @@ public class PilotTests
 	}
 
 	// Left from pilot 1 shows pilot 2; right from pilot 1 wraps round to pilot 6. Its preview, its page mark and the
-	// saved pilot on show follow; touching it opens its information.
+	// saved pilot on show follow; touching it opens its information, over which a drag leaves the pilot on show.
 	[Theory]
 	[InlineData(UITouchSlide.Direction.LEFT, 1)]
 	[InlineData(UITouchSlide.Direction.RIGHT, 5)]
@@ -36,6 +36,8 @@ public class PilotTests
 		Assert.Equal(StoreCoverPopup.POPUPTYPE.CHARACTER, LobbyPlay.Popup<StoreCoverPopup>("StoreCover").PopupType);
 		Assert.NotNull(LobbyPlay.Popup<CharacterInfoPopup>("CharacterInfo"));
 		Assert.Equal(row, LobbyPlay.Popup<StoreCoverPopup>("StoreCover").input.CurrentIndex);
+		Slide(direction);
+		Assert.Equal(row, lobby.pilotManager.CurrentPilot);
 	}
 
 	// The compare button switches between comparing with the main and the sub pilot; with no sub pilot there is
@@ -111,26 +113,28 @@ public class PilotTests
 		Assert.Equal(50000u, DataManager.Instance.GetAccountData.jewel.Value);
 	}
 
-	// The equip button opens the pilot chooser, whose own slide goes on to pilot 2.
-	static CharacterEquipButton ChooserOnPilot2(System.Action<AccountData.AccountDataInfo> played)
+	// The equip button opens the pilot chooser, whose own slide a drag moves on from pilot 1 (to the left: pilot 2).
+	static CharacterEquipButton ChooserSlid(System.Action<AccountData.AccountDataInfo> played, UITouchSlide.Direction direction = UITouchSlide.Direction.LEFT)
 	{
 		Game.Install();
 		CharacterEquipButton equip = LobbyPlay.Enter(played).upperViewManager.equipBtn;
 		LobbyPlay.Click(equip, "OnEquipActive");
-		LobbyPlay.Popup<ChooseCharacter>("ChooseCharacter").mUITouchSlide.SlideDirection = UITouchSlide.Direction.LEFT;
-		EngineHost.Step();
+		Slide(direction);
 		return equip;
 	}
 
-	// In the pilot chooser, pilot 2 (slid to) goes to the main or the sub slot; the slot is saved.
+	// In the pilot chooser, the pilot slid to (left: pilot 2, right: round to pilot 6; its preview follows) goes to
+	// the main or the sub slot; the slot is saved.
 	[Theory]
-	[InlineData("OnMainSelectBtn", 2u, 0u)]
-	[InlineData("OnSubSelectBtn", 1u, 2u)]
-	public void ThePilotChooserPutsThePilotOnShowInTheMainOrSubSlot(string button, uint main, uint sub)
+	[InlineData("OnMainSelectBtn", UITouchSlide.Direction.LEFT, 2u, 0u)]
+	[InlineData("OnSubSelectBtn", UITouchSlide.Direction.RIGHT, 1u, 6u)]
+	public void ThePilotChooserPutsThePilotSlidToInTheMainOrSubSlot(string button, UITouchSlide.Direction direction, uint main, uint sub)
 	{
-		CharacterEquipButton equip = ChooserOnPilot2(account => { account.AddCharacterList(2); account.SaveMainCharacterSlot(1); });
+		int pilot = (int)System.Math.Max(main, sub);
+		CharacterEquipButton equip = ChooserSlid(account => { account.AddCharacterList(pilot); account.SaveMainCharacterSlot(1); }, direction);
 		Assert.Same(LobbyPlay.Popup<ChooseCharacter>("ChooseCharacter"), equip.ChooseCharacter);
-		Assert.Equal(1, MainMenuScene.Instance.pilotManager.CurrentPilot);
+		Assert.Equal(pilot - 1, equip.ChooseCharacter.ShowCharacterNumber);
+		Assert.Equal("Character" + pilot + "(Clone)", MainMenuScene.Instance.unitControlManager.PreViewCharacter.name);
 
 		LobbyPlay.Click(equip, button);
 		AccountData.AccountDataInfo account = DataManager.Instance.GetAccountData;
@@ -145,7 +149,7 @@ public class PilotTests
 	[Fact]
 	public void AnUnownedPilotIsNotEquippedButOffered()
 	{
-		LobbyPlay.Click(ChooserOnPilot2(account => account.SaveMainCharacterSlot(1)), "OnMainSelectBtn");
+		LobbyPlay.Click(ChooserSlid(account => account.SaveMainCharacterSlot(1)), "OnMainSelectBtn");
 		Assert.True(PopupManager.Instance.IsOpenPopup("Purchase"));
 		Assert.Equal(1u, DataManager.Instance.GetAccountData.mainCharacterIndex.Value);
 	}
@@ -154,7 +158,7 @@ public class PilotTests
 	[Fact]
 	public void ChoosingTheSubPilotAsMainSwapsTheSlots()
 	{
-		LobbyPlay.Click(ChooserOnPilot2(account => { account.AddCharacterList(2); account.SaveMainCharacterSlot(1); account.SaveSubCharacterSlot(2); }), "OnMainSelectBtn");
+		LobbyPlay.Click(ChooserSlid(account => { account.AddCharacterList(2); account.SaveMainCharacterSlot(1); account.SaveSubCharacterSlot(2); }), "OnMainSelectBtn");
 		Assert.Equal(2u, DataManager.Instance.GetAccountData.mainCharacterIndex.Value);
 		Assert.Equal(1u, DataManager.Instance.GetAccountData.subCharacterIndex.Value);
 	}
