@@ -31,7 +31,7 @@ public class Account : MonoBehaviour {
 		for(int i =0; i< guage.Length; i++){
 		
 
-			if(i <= maxCount){
+			if(i < maxCount){
 				guage[i].SetActive(true);
 			}else{
 				guage[i].SetActive(false);
