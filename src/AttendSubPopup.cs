@@ -157,7 +157,7 @@ public class AttendSubPopup : MonoBehaviour
             case 20:
                 material += 20;
                 material2 += 20;
-                DataManager.Instance.GetAccountData.SaveJewel(120000);
+                DataManager.Instance.GetAccountData.SaveJewel(20000);
                 data.GetAccountData.SaveRatText(4);
                 data.GetAccountData.SetMaterial(1, material);
                 data.GetAccountData.SetMaterial(3, material2);

@@ -80,7 +80,7 @@ public class AttendanceTests
 	[Theory]
 	[InlineData(8, 61000u, 2u, 14, 0u)]
 	[InlineData(12, 66000u, 3u, 4, 2u)]
-	[InlineData(20, 171000u, 4u, 24, 0u)]
+	[InlineData(20, 71000u, 4u, 24, 0u)]
 	[InlineData(30, 76000u, 5u, 4, 2u)]
 	public void EachCumulativeBoxGrantsItsFixedContents(int day, uint jewel, uint ray, int material1, uint respawn)
 	{
@@ -98,7 +98,7 @@ public class AttendanceTests
 	// materials 1 and 3.
 	[Theory]
 	[InlineData("Button3", "ko ST_28DAILYEVENT_0000018 x 5000|ko ST_28DAILYEVENT_0000023 x 1|ko ST_28DAILYEVENT_0000022 x 1|ko ST_REVIVE_POPUP_000001 x 1")]
-	[InlineData("Button20", "ko ST_28DAILYEVENT_0000018 x 120000|ko ST_28DAILYEVENT_0000023 x 4|ko ST_28DAILYEVENT_0000019 x 20|ko ST_28DAILYEVENT_0000019 x 20")]
+	[InlineData("Button20", "ko ST_28DAILYEVENT_0000018 x 20000|ko ST_28DAILYEVENT_0000023 x 4|ko ST_28DAILYEVENT_0000019 x 20|ko ST_28DAILYEVENT_0000019 x 20")]
 	public void TheViewerListsABoxsContentsWithoutGrantingThem(string button, string listed)
 	{
 		Game.Install();
