@@ -533,7 +533,7 @@ public class BaseUnit : MonoBehaviour
         }
 
         int changeIndex = stateMachine.GetIntValue("changeProperty".GetHashCode());
-        if (changeIndex >= (int)eUnitProperty.MAX || changeIndex == (int)eUnitProperty.NONE)
+        if (changeIndex >= (int)eUnitProperty.MAX || changeIndex == (int)eUnitProperty.NONE || propertyMaterials[changeIndex] == null)
         {
             return;
         }
@@ -544,6 +544,10 @@ public class BaseUnit : MonoBehaviour
 
         // 이펙트 변경
         InitPorpertyEffect();
+
+        propertyEffectName[(int)eUnitProperty.NONE] = string.Empty;
+        propertyEffectName[(int)eUnitProperty.BLUE] = "FX_Property_Blue";
+        propertyEffectName[(int)eUnitProperty.RED] = "FX_Property_Red";
 
         Vector3 pos = unitObject.transform.position;
         pos.z -= 50.0f;
