@@ -274,13 +274,14 @@ public class BigEnemy : BaseUnit
 			Weapon.WeaponData weaponData = new Weapon.WeaponData();
 			weaponData.prefabName = this.bigEnemyWeaponInfo[i].weaponPrefabName;
 
+			Weapon addedWeapon = null;
 			if(this.bigEnemyWeaponInfo[i].weapon==null)
-				this.bigEnemyWeaponInfo[i].weapon = gameObject.AddComponent<Weapon>();
+				this.bigEnemyWeaponInfo[i].weapon = addedWeapon = gameObject.AddComponent<Weapon>();
 
 			weaponData.level = GetGameInfo.level;
 			weaponData.shotType = this.bigEnemyWeaponInfo[i].shotType;
 
-            if (this.bigEnemyWeaponInfo[i].atkSpeed.Length <= 0)
+            if (this.bigEnemyWeaponInfo[i].atkSpeed.Length <= GetGameInfo.level - 1)
             {
                 weaponData.fireSpeed = enemyInfo.AttackSpeed[GetGameInfo.level - 1];
             }
@@ -305,6 +306,7 @@ public class BigEnemy : BaseUnit
 			}
 
 			this.bigEnemyWeaponInfo[i].weapon = base.unitManagerInstance.CreateWeapon(weaponData);
+			if(addedWeapon!=null)	Destroy(addedWeapon);
 			if(this.bigEnemyWeaponInfo[i].weapon==null)	continue;
 
 			this.bigEnemyWeaponInfo[i].weapon.gameObject.transform.parent = this.bigEnemyWeaponInfo[i].slot;
@@ -370,7 +372,7 @@ public class BigEnemy : BaseUnit
             if (this.bigEnemyWeaponInfo[i].weapon == null)
                 continue;
 
-            if (this.bigEnemyWeaponInfo[i].atkSpeed.Length <= 0)
+            if (this.bigEnemyWeaponInfo[i].atkSpeed.Length <= GetGameInfo.level - 1)
             {
                 this.bigEnemyWeaponInfo[i].weapon.WeaponInfo.fireSpeed = enemyInfo.AttackSpeed[GetGameInfo.level - 1];
             }
