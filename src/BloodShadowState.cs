@@ -140,10 +140,16 @@ public class BloodShadowState : TSkillState<eSKILL>
 			}
 
 			if (UnitControlManager.Instance.CurrentBoss.collisionCollider == null)
+			{
+				setTarget = true;
 				return;
+			}
 
 			if (IsInArea(UnitControlManager.Instance.CurrentBoss.transform.position) == false)
+			{
+				setTarget = true;
 				return;
+			}
 
 			if (targetCount <= 0)
 			{
@@ -207,7 +213,11 @@ public class BloodShadowState : TSkillState<eSKILL>
 			{
 				int diff = targetCount - targetUnit.Count;
 				if (diff <= 0)
+				{
+					currentIndex = 0;
+					setTarget = true;
 					return;
+				}
 
 				bossDamageRate = damageRate / diff;
 
