@@ -238,12 +238,11 @@ public class Boss : BaseUnit
 		MakeParts();
 		MakeWeapon();
 		SetSkill();
+		LoadDropItemResources();
 		// 아이템 만들어서 떨구기;		
 		PreMakeDropItem();
 		
 		SetStateMachine();
-
-		LoadDropItemResources();
 
 		Show(false);
 	}
@@ -846,6 +845,8 @@ public class Boss : BaseUnit
 		SetHitEffectColor();
 
         base.HarmDamage(nDamage);
+
+		this.unitControlManagerInstance.SetBossHP(GetGameInfo.life);
 
         if (GetGameInfo.life <= 0)
         {
