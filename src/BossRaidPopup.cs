@@ -284,12 +284,15 @@ public class BossRaidPopup : BasePopup
 			Debug.Log ("这里1111");
 			completeRaid = true;
 		}
-		else if(currentTime.Month < (int)dataManager.GetAccountData.bossRaidData.receiveReward.month.Value)
+		else if(currentTime.Year == (int)dataManager.GetAccountData.bossRaidData.receiveReward.year.Value
+			&& currentTime.Month < (int)dataManager.GetAccountData.bossRaidData.receiveReward.month.Value)
 		{
 			Debug.Log ("这里22222");
 			completeRaid = true;
 		}
-		else if(currentTime.Day <= (int)dataManager.GetAccountData.bossRaidData.receiveReward.day.Value)
+		else if(currentTime.Year == (int)dataManager.GetAccountData.bossRaidData.receiveReward.year.Value
+			&& currentTime.Month == (int)dataManager.GetAccountData.bossRaidData.receiveReward.month.Value
+			&& currentTime.Day <= (int)dataManager.GetAccountData.bossRaidData.receiveReward.day.Value)
 		{
 			Debug.Log ("这里3333");
 			completeRaid = true;
