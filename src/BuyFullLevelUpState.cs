@@ -23,6 +23,7 @@ public class BuyFullLevelUpState : TSkillState<eSKILL>
             UnitControlManager.Instance.MainCharacter.BuffType.Contains(eSKILL.BUY_FULL_LEVELUP) == true)
         {
             EndState();
+            return;
         }
 
         if (m_arg.Length >= 2)
