@@ -20,6 +20,7 @@ public class BuyShieldState : TSkillState<eSKILL>
         if (skill == null || UnitControlManager.Instance == null || UnitControlManager.Instance.MainCharacter == null)
         {
             EndState();
+            return;
         }
 
         effectName = skill.EffectName[0];
