@@ -183,7 +183,7 @@ public class CardManager : MonoBehaviour
         for (int i = 0; i < CardsInfo.Length; i++)
         {
             ProbSum += CardsInfo[i].Prob;
-            if (RandInt <= ProbSum)
+            if (RandInt < ProbSum)
             {
                 CardInfoIndex = i;
                 break;
