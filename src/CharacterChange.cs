@@ -99,7 +99,7 @@ public class CharacterChange : MonoBehaviour
 		clicked = !clicked;
 
 		if( clicked )
-			MainCharacter( "Tag_" + mainChar, "Tag_" + subChar, false );
+			MainCharacter( "Tag_" + subChar, "Tag_" + mainChar, false );
 		else
 			MainCharacter( "Tag_" + mainChar, "Tag_" + subChar, true );
 
