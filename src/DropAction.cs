@@ -169,7 +169,7 @@ public class DropAction : CustomAction
         }
 
         int idx = Util.GetPathIndex(pathPoint.Length, percent);
-        if (idx == percent)
+        if (idx == prevT)
         {
             return;
         }
