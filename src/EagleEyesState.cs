@@ -165,6 +165,9 @@ public class EagleEyesState : TSkillState<eSKILL>
 				}
 			}
 
+			setTarget = true;
+			currentIndex = 0;
+
 			//보스
 			if (UnitControlManager.Instance.CurrentBoss.collisionCollider == null)
 				return;
