@@ -102,7 +102,20 @@ public class Enemy : BaseUnit
 	}
 	
 	Effect boosterEffect = null;
+	List<Effect> boosterEffects = new List<Effect>();
 	Effect destroyEffect = null;
+
+	private void StopBoosterEffects()
+	{
+		for(int i = 0; i < boosterEffects.Count; i++)
+		{
+			if(boosterEffects[i] != null)
+			{
+				hfEffectManagerInstance.StopEffect(boosterEffects[i]);
+			}
+		}
+		boosterEffects.Clear();
+	}
 	
 	public void Create(UnityEngine.DataTable.ST_ENEMY createData, eUnitType type, int createIndex, int level = 1)
 	{
@@ -204,6 +217,8 @@ public class Enemy : BaseUnit
 		
 		ResetWeapon();
 		SetSkill();
+		StopBoosterEffects();
+		MakeBooster(normalBooster);
 		stateMachine.SetBoolValue("HitMove".GetHashCode(), hitMove);
 		Show(false);
 		SetFire(false);
@@ -378,6 +393,7 @@ public class Enemy : BaseUnit
 		for(int i = 0; i < boosterSlot.Length; i++)
 		{
 			boosterEffect = hfEffectManagerInstance.PlayEffect(boosterName, false, boosterSlot[i], boosterSlot[i].position, Vector3.zero, Vector3.one);
+			boosterEffects.Add(boosterEffect);
 		}
 	}
 
@@ -668,6 +684,7 @@ public class Enemy : BaseUnit
 		if(unitType == eUnitType.ENEMY)
 		{
 			explosionEffectNum = UnityEngine.Random.Range (0, 4);
+			explosionEffectName = "Explosion";
 			
 			if(explosionEffectNum == 1)
 			{
@@ -753,10 +770,7 @@ public class Enemy : BaseUnit
 			stageManagerInstance.CurrentGroup.CurrentNode.PhaseScore += enemyInfo.GainScore[GetGameInfo.level - 1];
 		}
 		
-		if(boosterEffect != null)
-		{
-			hfEffectManagerInstance.StopEffect(boosterEffect);
-		}
+		StopBoosterEffects();
 		
 		if(BuffType.Contains(eSKILL.TRIGGER_BOMBER_CROSS))
 		{
@@ -796,10 +810,7 @@ public class Enemy : BaseUnit
 		}
 		dropItems = null;
 		
-		if(boosterEffect != null)
-		{
-			hfEffectManagerInstance.StopEffect(boosterEffect);
-		}
+		StopBoosterEffects();
 	}
 	
 	void Stun()
