@@ -35,6 +35,12 @@ namespace FSM
 
 			path = GetObjectValue( BaseAction.EnemyType.MACHINE, pathKey.hashKey ) as Path;
 
+			if( path == null )
+			{
+				mover = null;
+				return;
+			}
+
 			if( pathPoint == null )
 				pathPoint = new Vector3[2];
 			if( pathScale == null )
