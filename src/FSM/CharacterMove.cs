@@ -472,6 +472,8 @@ namespace FSM
                 }
                 else if (pathMoveType == ePathType.ONCE)
                 {
+                    pos.z += startPos.z;
+                    mover.transform.position = pos;
                     SetFinish(true);
                     return;
                 }
