@@ -278,7 +278,7 @@ namespace FSM
             // set.
             if (time == 0 || currentTime > time)
             {               
-                mover.SetTranslatePos(pathPoint[pathPoint.Length - 2] + parentState.parentGroup.transform.position);
+                mover.SetTranslatePos(pathPoint[pathPoint.Length - 1] + parentState.parentGroup.transform.position);
 
                 SetFinish(true);
 
