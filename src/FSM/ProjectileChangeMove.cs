@@ -233,7 +233,7 @@ namespace FSM
 
             // 이동 방향 키 구함
             if (machine != null && moveDirectionKey.hashKey != 0)
-                machineDirection = (UnityEngine.Vector3)machine.GetObjectValue(moveDirectionKey.hashKey);
+                machineDirection = machine.transform.rotation * ((UnityEngine.Vector3)machine.GetObjectValue(moveDirectionKey.hashKey)).normalized;
             
             // 방향을 구하고 이동
             UnityEngine.Vector3 movePos = machineDirection * GameTimer.smoothDeltaTime * moveSpeed;
@@ -313,6 +313,10 @@ namespace FSM
                     ChangeDirPathMove_Straight();
                     break;
             }
+
+            currentTime += GameTimer.smoothDeltaTime;
+            if (t >= 1f || (time > 0f && currentTime > time))
+                SetFinish(true);
         }
 
         //스틱 방향에 따라 회전하는 이동 - 주인공 능력치 <+>, <-> 
