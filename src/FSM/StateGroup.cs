@@ -162,7 +162,8 @@ namespace FSM
 				{
 					if( !child.Enable)
 					{
-						AddState(childStateID);
+						if( !addState.Contains(childStateID))
+							AddState(childStateID);
 					}
 					else
 					{
