@@ -28,6 +28,8 @@ namespace FSM
 				return floatValue[hashKey];
 			if(boolValue.ContainsKey(hashKey) == true)
 				return boolValue[hashKey];
+			if(monoValue.ContainsKey(hashKey) == true)
+				return monoValue[hashKey];
 			if(objectValue.ContainsKey(hashKey) == true)
 				return objectValue[hashKey];
 
@@ -227,6 +229,7 @@ namespace FSM
 			}
 			
 			stateGroupDictionary.Clear();
+			removeGroup.Clear();
 			
 			intValue.Clear();
 			floatValue.Clear();
