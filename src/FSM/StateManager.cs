@@ -125,7 +125,7 @@ namespace FSM
 				return;
 			}
 
-			RemoveRoolCoroutine(keyCode);
+			StartCoroutine(RemoveRoolCoroutine(keyCode));
 		}
 
 		public bool IsRemoveState
