@@ -143,6 +143,7 @@ public class FullPowerState : TSkillState<eSKILL>
 	}
 	
 	public override void EndState() {
+		if (UnitControlManager.Instance.MainCharacter != null) {
 		if (DataManager.Instance.GetInGameData.mainOrignLevel >= DataManager.Instance.GetConstantValue().MaxLevel) {
 			orignLevel = DataManager.Instance.GetConstantValue().MaxLevel;
 		} else {
@@ -190,6 +191,7 @@ public class FullPowerState : TSkillState<eSKILL>
             }
             UnitControlManager.Instance.SubCharacter.RemoveBuff(eSKILL.FULL_POWER);
         }
+		}
 
 		if (showSkillActEffect == false && maxPowerWingEffect != null)
 		{
@@ -208,7 +210,8 @@ public class FullPowerState : TSkillState<eSKILL>
 	
 	public override void Release() {
 
-        UnitControlManager.Instance.MainCharacter.RemoveBuff(eSKILL.FULL_POWER);
+        if (UnitControlManager.Instance.MainCharacter != null)
+            UnitControlManager.Instance.MainCharacter.RemoveBuff(eSKILL.FULL_POWER);
 
         if (UnitControlManager.Instance.SubCharacter != null)
         {           
