@@ -230,6 +230,8 @@ public class GameStoreUI : MonoBehaviour
 
         dataManagerInstance.GetAccountData.SaveJewel(-totalMoney);
         dataManagerInstance.SaveToPlayerPrefabs();
+        totalMoney = (int)dataManagerInstance.GetAccountData.jewel.Value;
+        BuyMoneyInit();
 
         GamePropertyStore().SetJewelCoinText();
         return true;
@@ -434,8 +436,9 @@ public class GameStoreUI : MonoBehaviour
 
         if (toggleBtn[selectIndex].IsOn)
         {
-            totalMoney = (int)dataManagerInstance.GetAccountData.jewel.Value;
-            if (buyMoney[selectIndex] > totalMoney)
+            uint unit = dm.GetAccountData.itemData.shopItem[selectIndex].Value;
+            totalMoney = (int)dataManagerInstance.GetAccountData.jewel.Value - PaidMoney(selectIndex);
+            if (unit == 0 && buyMoney[selectIndex] > totalMoney)
             {
                 if (GameSceneManager.Instance != null)
                 {
@@ -447,8 +450,6 @@ public class GameStoreUI : MonoBehaviour
             }
 
             canBuySkill = true;
-
-            uint unit = dm.GetAccountData.itemData.shopItem[selectIndex].Value;
 
             if (unit == 0)
             {
@@ -503,6 +504,19 @@ public class GameStoreUI : MonoBehaviour
         return 0;
     }
 
+    private int PaidMoney(int exclude)
+    {
+        int sum = 0;
+        for (int count = 0; count < buyMoney.Length; ++count)
+        {
+            if (count != exclude && buyMoney[count] > 0 && DataManager.Instance.GetAccountData.itemData.shopItem[count].Value == 0)
+            {
+                sum += buyMoney[count];
+            }
+        }
+        return sum;
+    }
+
     public void OnSkillButtonUp()
     {
         if (toggleGroup.SelectedIndex == -1)
@@ -530,9 +544,7 @@ public class GameStoreUI : MonoBehaviour
         }       
         
 
-        totalMoney += buyMoney[0] +
-                        buyMoney[1] +
-                        buyMoney[2];
+        totalMoney += PaidMoney(-1);
 
         buyMoney[0] = 
                     buyMoney[1] = 
