@@ -281,6 +281,10 @@ public class GiantMantis_04State : TSkillState<eSKILL>
             UnitControlManager.Instance.CurrentBoss.transform.position = curPos;
 
             UnitControlManager.Instance.CurrentBoss.UnHitable = false;
+            if (UnitControlManager.Instance.CurrentBoss.skillCollisionCollider != null)
+            {
+                UnitControlManager.Instance.CurrentBoss.skillCollisionCollider.enabled = false;
+            }
             UnitControlManager.Instance.CurrentBoss.UseSkillend();
         }
 
