@@ -749,6 +749,7 @@ public class DataManager : MonoBehaviour {
 		{
 			if (haveCharData != null)
 			{
+				GiftBag_Plane = false;
 				if (closeFunc != null)
 				{
 					Debug.Log("结束。。");
@@ -771,6 +772,7 @@ public class DataManager : MonoBehaviour {
 		{
 			if (haveData)
 			{
+				GiftBag_WeaponParts = false;
 				if (closeFunc != null)
 				{
 					Debug.Log("结束。。");
