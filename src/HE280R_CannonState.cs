@@ -58,8 +58,7 @@ public class HE280R_CannonState : TSkillState<eSKILL>
         base.PostUpdateState();
 
 		// CurrentBoss NULLCHECK 임시 수정
-		if (UnitControlManager.Instance.CurrentBoss != null)
-			if (UnitControlManager.Instance.CurrentBoss.GetGameInfo.life <= 0)
+		if (UnitControlManager.Instance.CurrentBoss == null || UnitControlManager.Instance.CurrentBoss.GetGameInfo.life <= 0)
 			{
 				EndState();
 				return;
