@@ -58,8 +58,7 @@ public class HE280R_Rifle01State : TSkillState<eSKILL>
     {
         base.PostUpdateState();
 
-		if (UnitControlManager.Instance.CurrentBoss != null)
-			if (UnitControlManager.Instance.CurrentBoss.GetGameInfo.life <= 0)
+		if (UnitControlManager.Instance.CurrentBoss == null || UnitControlManager.Instance.CurrentBoss.GetGameInfo.life <= 0)
 			{
 				EndState();
 				return;
