@@ -60,8 +60,7 @@ public class HE280R_Rifle04State : TSkillState<eSKILL>
         base.PostUpdateState();
 
         // CurrentBoss NULLCHECK 임시 수정
-        if (UnitControlManager.Instance.CurrentBoss != null)
-			if (UnitControlManager.Instance.CurrentBoss.GetGameInfo.life <= 0)
+        if (UnitControlManager.Instance.CurrentBoss == null || UnitControlManager.Instance.CurrentBoss.GetGameInfo.life <= 0)
 			{
 				EndState();
 				return;
