@@ -28,12 +28,15 @@ public class HE280R_RollingState : TSkillState<eSKILL>
 	Quaternion orignRot, targetRot, currentRot;
 	float rotSpeed;
 	float orignRotTime;
+	bool stateBegun = false;
 
 	public HE280R_RollingState() : base() { m_eState = eSKILL.HE280R_ROLLING; }
 
 	public override void BeginState() 
 	{
 		base.BeginState();
+		stateBegun = false;
+		rushEffect = null;
 
 		ST_SKILL stSkill = m_arg[0] as ST_SKILL;
 		
@@ -57,6 +60,7 @@ public class HE280R_RollingState : TSkillState<eSKILL>
 		orignRot = UnitControlManager.Instance.CurrentBoss.transform.localRotation;
 		hideWeapon = false;	
 		orignRotTime = 0.5f;
+		rotSpeed = 0.0f;
 		
 
 
@@ -71,6 +75,7 @@ public class HE280R_RollingState : TSkillState<eSKILL>
 		bossObjPos.y += 260.0f;
 		UnitControlManager.Instance.CurrentBoss.UnHitable = true;
 		UnitControlManager.Instance.CurrentBoss.unitObject.gameObject.transform.localPosition = bossObjPos;
+		stateBegun = true;
 		gameSound.PlayOneShotAudio("HE280R_Attack_Rolling",eSoundType.FX);
 		UnitControlManager.Instance.CurrentBoss.unitObject.SetBool(("Rolling"),true);
 	}
@@ -216,7 +221,10 @@ public class HE280R_RollingState : TSkillState<eSKILL>
 								else
 								{
 									if(showEffect == true)
+									{
 										HFEffectManager.Instance.StopEffect(rushEffect);
+										rushEffect = null;
+									}
 
 									UnitControlManager.Instance.CurrentBoss.unitObject.SetBool("Rolling",false);
 									rollingStop = true;
@@ -262,26 +270,36 @@ public class HE280R_RollingState : TSkillState<eSKILL>
 	{
 		if(UnitControlManager.Instance.CurrentBoss != null)
 		{
-			UnitControlManager.Instance.CurrentBoss.transform.localRotation = orignRot;
+			if(stateBegun)
+				UnitControlManager.Instance.CurrentBoss.transform.localRotation = orignRot;
 		
 			if(UnitControlManager.Instance.CurrentBoss.skillCollisionCollider != null)
 			{
 				UnitControlManager.Instance.CurrentBoss.skillCollisionCollider.enabled = false;
 			}
 
-			curPos = UnitControlManager.Instance.CurrentBoss.transform.position;
-			curPos.y = orignPos.y;
-			UnitControlManager.Instance.CurrentBoss.transform.position   = curPos;
+			if(stateBegun)
+			{
+				curPos = UnitControlManager.Instance.CurrentBoss.transform.position;
+				curPos.y = orignPos.y;
+				UnitControlManager.Instance.CurrentBoss.transform.position   = curPos;
+			}
 			rollingSetp = eRollingStep.END;
 
-			bossObjPos.y -= 260.0f;
-			UnitControlManager.Instance.CurrentBoss.unitObject.gameObject.transform.localPosition = bossObjPos;
+			if(stateBegun)
+			{
+				bossObjPos.y -= 260.0f;
+				UnitControlManager.Instance.CurrentBoss.unitObject.gameObject.transform.localPosition = bossObjPos;
+			}
+			stateBegun = false;
 			UnitControlManager.Instance.CurrentBoss.UnHitable = false;
 			UnitControlManager.Instance.CurrentBoss.enemyPart[0].enemy.gameObject.SetActive(true);
 
 			UnitControlManager.Instance.CurrentBoss.UseSkillend();
 		}
-		HFEffectManager.Instance.StopEffect(rushEffect);
+		if(rushEffect != null)
+			HFEffectManager.Instance.StopEffect(rushEffect);
+		rushEffect = null;
 		base.EndState();
 		m_caller.RemoveState(m_eState);
 	}
