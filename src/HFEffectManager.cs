@@ -34,7 +34,8 @@ public class HFEffectManager : MonoBehaviour
 
 	private void OnDestroy()
 	{
-		Instance = null;
+		if (Instance == this)
+			Instance = null;
 	}
 
 	public void Init()
@@ -186,6 +187,7 @@ public class HFEffectManager : MonoBehaviour
 				{
 					effect.particle.transform.localPosition = Vector3.zero;
 				}
+				effect.particle.transform.rotation = Quaternion.identity;
 				effect.particle.transform.Rotate(effect.rotate);
 				effect.particle.transform.localScale = effect.scale;
 				effect.particle.SetActive(true);
