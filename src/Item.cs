@@ -209,6 +209,17 @@ public class Item : BaseUnit {
 
         transform.position = position;
 
+        if (dropTime == 0)
+        {
+            drop = true;
+            stateMachine.enabled = true;
+        }
+        else
+        {
+            drop = false;
+            stateMachine.enabled = false;
+        }
+
         gameObject.SetActive(true);
 
         Init(GetGameInfo);
