@@ -168,6 +168,7 @@ public class ItemControl : BasePopup
 				BackSprite(st_stage_info[num].BackgroundImgIndex);
 				SetMaterialItem(num);
 				countText.text = st_stage_info[num].Index + dataManager.GetString("ST_STAGE_INFO_0001");
+				countText.gameObject.SetActive(true);
 				curStageEnemyPower = st_stage_info[num].EnemyPower;
 				DataTable dataTable = dataManager.dataTable;
 				int num2 = (int)DataManager.Instance.GetAccountData.mainCharacterIndex.Value;
@@ -440,7 +441,7 @@ public class ItemControl : BasePopup
 		skill[selectedIndex].SetActive(!skill[selectedIndex].activeInHierarchy);
 		if (skill[selectedIndex].activeInHierarchy)
 		{
-			if (buyMoney[selectedIndex] > totalMoney)
+			if (buyMoney[selectedIndex] > totalMoney && dataManager.GetAccountData.itemData.shopItem[selectedIndex].Value == 0)
 			{
 				if (GameSceneManager.Instance != null)
 				{
