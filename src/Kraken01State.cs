@@ -37,7 +37,7 @@ public class Kraken01State : TSkillState<eSKILL> {
 	}
 
 	private void Fire(bool fire) {
-		if (UnitControlManager.Instance.CurrentBoss.enemyPart != null) {
+		if (UnitControlManager.Instance.CurrentBoss != null && UnitControlManager.Instance.CurrentBoss.enemyPart != null) {
 			for (int index = 0; index < UnitControlManager.Instance.CurrentBoss.enemyPart.Length; ++index) {
 				if (UnitControlManager.Instance.CurrentBoss.enemyPart[index].enemy == null) {
 					continue;
@@ -77,7 +77,7 @@ public class Kraken01State : TSkillState<eSKILL> {
 
 	public override void EndState() {
 		if (UnitControlManager.Instance.CurrentBoss != null) {
-			for (int index = 0; index < UnitControlManager.Instance.CurrentBoss.enemyPart.Length; ++index) {
+			for (int index = 0; UnitControlManager.Instance.CurrentBoss.enemyPart != null && index < UnitControlManager.Instance.CurrentBoss.enemyPart.Length; ++index) {
 				if (UnitControlManager.Instance.CurrentBoss.enemyPart[index].enemy == null) {
 					continue;
 				}
