@@ -96,8 +96,10 @@ public class Kraken02State : TSkillState<eSKILL> {
 	}
 
 	public override void EndState() {
-		SetAttack(false);
-		SetAtkAnim(false);
+		if (UnitControlManager.Instance.CurrentBoss != null && UnitControlManager.Instance.CurrentBoss.bossWeaponInfo != null) {
+			SetAttack(false);
+			SetAtkAnim(false);
+		}
 
 		if (UnitControlManager.Instance.CurrentBoss != null) {
 			UnitControlManager.Instance.CurrentBoss.UseSkillend();
