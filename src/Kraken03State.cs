@@ -223,7 +223,7 @@ public class Kraken03State : TSkillState<eSKILL> {
 		}
 		projectile = null;
 		if (UnitControlManager.Instance.CurrentBoss != null) {
-			if (UnitControlManager.Instance.CurrentBoss.enemyPart[slotIndex].enemy != null) {
+			if (UnitControlManager.Instance.CurrentBoss.enemyPart != null && UnitControlManager.Instance.CurrentBoss.enemyPart[slotIndex].enemy != null) {
 				UnitControlManager.Instance.CurrentBoss.enemyPart[slotIndex].enemy.unitObject.SetBool("LegAttack2", false);
 			}
 
