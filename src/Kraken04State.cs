@@ -148,7 +148,7 @@ public class Kraken04State : TSkillState<eSKILL> {
 		}
 
 		if (UnitControlManager.Instance.CurrentBoss != null) {
-			if (UnitControlManager.Instance.CurrentBoss.enemyPart[slotIndex].enemy != null) {
+			if (UnitControlManager.Instance.CurrentBoss.enemyPart != null && UnitControlManager.Instance.CurrentBoss.enemyPart[slotIndex].enemy != null) {
 				UnitControlManager.Instance.CurrentBoss.enemyPart[slotIndex].enemy.unitObject.SetBool("LegAttack3", false);
 			}
 
