@@ -64,7 +64,8 @@ public class MagneticUpState : TSkillState<eSKILL>
         StageManager.Instance.onStageClear -= OnStageClear;
 
         currentTime = 0.0f;
-        UnitControlManager.Instance.MainCharacter.MagneticRadius = orignRadius;
+        if (UnitControlManager.Instance.MainCharacter != null)
+            UnitControlManager.Instance.MainCharacter.MagneticRadius = orignRadius;
         base.EndState();
         m_caller.RemoveState(m_eState);
     }
