@@ -23,11 +23,14 @@ public class MakeShieldState : TSkillState<eSKILL>
         var skill = (ST_SKILL)m_arg[0];
         unit = (BaseUnit)m_arg[1];
 
+        if (skill == null || unit == null)
+        {
+            EndState();
+            return;
+        }
+
         effectName = skill.EffectName[0];
         runTime = skill.Arg1[0];
-
-        if (skill == null || unit == null)
-            EndState();
 
         unit.AddBuff(eSKILL.MAKE_SHIELD);
         
