@@ -225,7 +225,7 @@ namespace NetData
         public LoginC_S()
         {
             uname = UserData.uname;
-            did = UserData.uname;
+            did = UserData.did;
             channel = UserData.channel;
             gameid = UserData.gameid;
         }
