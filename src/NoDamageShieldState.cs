@@ -18,6 +18,7 @@ public class NoDamageShieldState : TSkillState<eSKILL>
         if (skill == null || UnitControlManager.Instance == null || UnitControlManager.Instance.MainCharacter == null)
         {
             EndState();
+            return;
         }
 
         effectName = skill.EffectName[0];
