@@ -130,7 +130,8 @@ public class PartsSelect : MonoBehaviour
             }
         }
 
-        if (weaponPartsDic["WeaponEquip"][min].leftAnimController.transform.localPosition.x < 0)
+        if (weaponPartsDic["WeaponEquip"][min] != null && weaponPartsDic["WeaponEquip"][min].leftAnimController != null &&
+            weaponPartsDic["WeaponEquip"][min].leftAnimController.transform.localPosition.x < 0)
         {
             WeaponInit("WeaponEquip", min);
         }
