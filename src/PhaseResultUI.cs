@@ -718,6 +718,7 @@ public class PhaseResultUI : MonoBehaviour
         if (startCountNum)
         {
             killNum = killCount;
+            killCountText.text = currentNum.ToString();
             totalCountText.text = totalCount.ToString();
 
             textAnimator.SetBool(startTriggerName, true);
