@@ -66,6 +66,8 @@ public class Projectile : BaseUnit {
 
 	float currentTime = 0f;
 
+	Dictionary<Collider2D, float> penetrateTimes = new Dictionary<Collider2D, float>();
+
 	ParticleSystem particle;
 
 	TrailRenderer trailRenderer;
@@ -246,6 +248,7 @@ public class Projectile : BaseUnit {
 		}
 
 		bStartCast = false;
+		penetrateTimes.Clear();
 		InitChangeMoveSpeedUpdata(false);
 
 		SetCollisionLayer ();
@@ -590,6 +593,7 @@ public class Projectile : BaseUnit {
 	
 	private void SetTotalDamage(int damage)
 	{
+		if(initData.owner == null) return;
 		if(initData.owner.unitType == eUnitType.MAINCHARACTER)
 		{
 			stageManagerInstance.CurrentGroup.CurrentNode.TotalMainDamage += damage;
@@ -1409,6 +1413,7 @@ public class Projectile : BaseUnit {
 		if(dataManagerInstance == null)
 		{
 			Debug.Log("GameObject name " + base.gameObject.name);
+			return;
 		}
 
 		if(dataManagerInstance.GetGlobalGameData.currentSceneType == GlobalData.eSceneType.MAINUI_SCENE)
@@ -1432,8 +1437,9 @@ public class Projectile : BaseUnit {
 					if(projectileActionType != eProjectileActionType.LASER_BEAM && 
 					   projectileDamageType != eProjectileDamageType.PENETRATE && 
 					   projectileDamageType != eProjectileDamageType.PIERCING &&
-					   initData.owner.unitType != eUnitType.MAINCHARACTER &&
-					   initData.owner.unitType != eUnitType.SUB_WEAPON) 
+					   (initData.owner == null ||
+					   (initData.owner.unitType != eUnitType.MAINCHARACTER &&
+					   initData.owner.unitType != eUnitType.SUB_WEAPON))) 
 					{
 					   
 						hfEffectManagerInstance.PlayEffect("Hit_3D", true, null, other.gameObject.transform.position, Vector3.zero, Vector3.one);
@@ -1463,9 +1469,12 @@ public class Projectile : BaseUnit {
 		if(!other.gameObject.activeSelf) return;
 		#region 관통 타입
 		if(projectileDamageType == eProjectileDamageType.PENETRATE) {
-			currentTime += GameTimer.smoothDeltaTime;
+			float penetrateTime;
+			penetrateTimes.TryGetValue(other, out penetrateTime);
+			penetrateTime += GameTimer.smoothDeltaTime;
+			penetrateTimes[other] = penetrateTime;
 			
-			if(currentTime >= penetrateTerm ) {
+			if(penetrateTime >= penetrateTerm ) {
 				
 				
 				BaseUnit targetUnit = other.GetComponent<BaseUnit>();
@@ -1477,7 +1486,7 @@ public class Projectile : BaseUnit {
 					CheckCollision(targetUnit);
 				}
 				
-				currentTime =0F;
+				penetrateTimes[other] = 0F;
 				
 				
 			}
