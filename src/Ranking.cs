@@ -21,12 +21,21 @@ public class Ranking : MonoBehaviour
     public GameObject bbbbb;
     bool HaveFirst30_Btn = true;
     Vector3 Vector3s;
+    bool started;
 
     private void OnEnable()
     {
         myInfo.Clear();
         myInfo2.Clear();
         HaveFirst30_Btn = true;
+        if (started)
+        {
+            for (int i = 0; i < Scroll.transform.childCount; i++)
+            {
+                Destroy(Scroll.transform.GetChild(i).gameObject);
+            }
+            mRanking();
+        }
     }
 
     void Awake()
@@ -38,6 +47,7 @@ public class Ranking : MonoBehaviour
     {
         Debug.Log("uid.." + NetData.UserData.uid);
 
+        started = true;
         mLogin();
     }
     void Update()
