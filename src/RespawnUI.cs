@@ -74,6 +74,7 @@ public class RespawnUI : MonoBehaviour
 	private string Yuan;
 	private string Number;
 	private int Text5;
+	private bool positionScaled;
 
 	void OnEnable()
     {
@@ -83,7 +84,7 @@ public class RespawnUI : MonoBehaviour
 		// 适应当前 帟 分辨率
 		float rate = 800 / (float)(Screen.currentResolution.height);
 		Vector3 prevpos = this.gameObject.transform.localPosition;
-		prevpos.y *= rate;
+		if (!positionScaled) { prevpos.y *= rate; positionScaled = true; }
 		this.gameObject.transform.localPosition = prevpos;
 		DataManager dataManager = DataManager.Instance;
 		freeText.text = dataManager.GetString ("ST_ITEM_DESCRIPTION_000004") + "X";
@@ -371,7 +372,7 @@ public class RespawnUI : MonoBehaviour
 		if (CurrentRespawnCount < 1) 
 		{
 			UnityEngine.Debug.Log("11111");
-			if((int)DataManager.Instance.GetAccountData.jewel.Value < respawnPrice)
+			if(DataManager.Instance.GetAccountData.itemData.respawnCount.Value == 0 && (int)DataManager.Instance.GetAccountData.jewel.Value < respawnPrice)
 			{
 				UnityEngine.Debug.Log(" 钻石购买。。。");
 				StopAllCoroutines();
@@ -401,7 +402,7 @@ public class RespawnUI : MonoBehaviour
 		}
 		else 
 		{
-			if((int)DataManager.Instance.GetAccountData.RatText.Value < respawnPrice)
+			if(DataManager.Instance.GetAccountData.itemData.respawnCount.Value == 0 && (int)DataManager.Instance.GetAccountData.RatText.Value < respawnPrice)
 			{
 				UnityEngine.Debug.Log(" 雷元素购买。。。");
 				StopAllCoroutines();
