@@ -115,6 +115,9 @@ public class ResultUI : MonoBehaviour {
 		}
 
         resultMissionFail.SetActive(false);
+        retryBtn.SetActive(true);
+        disableRetry.SetActive(false);
+        isVictory = true;
 
         scoreText.text = "0";
         coinText.text = "0";
@@ -139,6 +142,10 @@ public class ResultUI : MonoBehaviour {
         {
             nextStageBtn.SetActive(false);
             disableNextStage.SetActive(true);
+            if (GameSceneManager.Instance.isClear)
+            {
+                StarCntResult();
+            }
             //下一关按钮被禁用
             Debug.Log("....02" + DataManager.Instance.GetString("ST_RESULT_POPUP_000002"));
         }
@@ -610,7 +617,7 @@ public class ResultUI : MonoBehaviour {
 		int gainScore = dataManager.GetInGameData.gainScore;
 		int bonus = 0;
         int hscore = (int)DataManager.Instance.GetAccountData.bossRaidData.highScore.Value;
-		if(dataManager.GetInGameData.missCount==0 && dataManager.GetInGameData.clearCount==0 && dataManager.GetInGameData.niceCount==0){
+		if(GameSceneManager.Instance.isClear && dataManager.GetInGameData.missCount==0 && dataManager.GetInGameData.clearCount==0 && dataManager.GetInGameData.niceCount==0){
             bonus = dataManager.GetInGameData.excellentCount * 100000;
 		}
         bonus += (int)((float)dataManager.GetInGameData.gainScore * (float)dataManager.GetAccountData.level.Value * 0.01f * UnitControlManager.Instance.ScoreRate);
