@@ -17,7 +17,10 @@ public class ScaleUpState : TSkillState<eSKILL>
         var skill = (ST_SKILL)m_arg[0];
         unit = (BaseUnit)m_arg[1];
         if (skill == null || unit == null)
+        {
             EndState();
+            return;
+        }
 
         var pos = unit.transform.position;
 
