@@ -29,6 +29,7 @@ public class SelfCopyState : TSkillState<eSKILL>
         if (skill == null || index == 0)
         {
             EndState();
+            return;
         }
 
         for (int i = 0; i < copyCount; ++i)
@@ -72,10 +73,11 @@ public class SelfCopyState : TSkillState<eSKILL>
                 }
             }
 
-            orignPos.x = positionX;
-            orignPos.z = 1000.0f;
+            Vector3 spawnPos = orignPos;
+            spawnPos.x = positionX;
+            spawnPos.z = 1000.0f;
 
-            enemy.transform.position = orignPos;
+            enemy.transform.position = spawnPos;
             enemy.Show(true);
             enemy.SetFire(true);
         }
