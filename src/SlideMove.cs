@@ -193,7 +193,7 @@ public class SlideMove : MonoBehaviour
                 Vector3 vecPilot = baseObj.obj[i].transform.position;
 				int valueIndex = baseObj.valuePos.Length - 1;
 
-                // 스크롤 바의 끝에 도달했을 때 이동 시킨다. Position이 2개이므로 0,1을 비교한다.
+                // 스크롤 바의 끝에 도달했을 때 이동 시킨다. 첫 Position과 마지막 Position을 비교한다.
                 // 왼쪽에서 오른쪽으로 특정 지점을 지났을 때 리스트 왼쪽 끝으로 이동
 				if (baseObj.obj[i].transform.position.x < baseObj.valuePos[0] && pilotLMove[selectIndex])
 				{
@@ -201,7 +201,7 @@ public class SlideMove : MonoBehaviour
 				}
 
                 // 오른쪽에서 왼쪽으로 특정 지점을 지났을 때 리스트 오른쪽 끝으로 이동
-                if (baseObj.obj[i].transform.position.x > baseObj.valuePos[1] && pilotRMove[selectIndex])
+                if (baseObj.obj[i].transform.position.x > baseObj.valuePos[valueIndex] && pilotRMove[selectIndex])
 				{
                     baseObj.obj[i].transform.position = new Vector3(vecPilot.x - baseObj.valuePos[valueIndex], vecPilot.y, vecPilot.z);
 				}
