@@ -170,6 +170,9 @@ public class SoundManager : MonoBehaviour
             }
 
             oneShotSoundList[tempPlayer].bPause = false;
+            oneShotSoundList[tempPlayer].type = soundType;
+            oneShotSoundList[tempPlayer].fadeType = eFadeType.NORMAL;
+            oneShotSoundList[tempPlayer].fadeTime = 0.0f;
             oneShotSoundList[tempPlayer].audio.volume = volum;
 
             if (oneShotSoundList[tempPlayer].audio.volume <= 0.0f)
@@ -1016,7 +1019,7 @@ public class SoundManager : MonoBehaviour
 				continue;
 			}
 
-			soundPlayerList[i].audio.Stop();
+			Stop(i);
 		}
 
 		// oneShot 티면 무조건 정지
@@ -1083,6 +1086,20 @@ public class SoundManager : MonoBehaviour
 			if (oneShotSoundList[tempPlayer].audio.clip != clip)
 			{
 				oneShotSoundList[tempPlayer].audio.clip = clip;
+			}
+
+			oneShotSoundList[tempPlayer].bPause = false;
+			oneShotSoundList[tempPlayer].type = soundType;
+			oneShotSoundList[tempPlayer].fadeType = fadeType;
+			oneShotSoundList[tempPlayer].fadeTime = time;
+
+			if (fadeType == eFadeType.IN)
+			{
+				oneShotSoundList[tempPlayer].audio.volume = 0.0f;
+			}
+			else if (fadeType == eFadeType.OUT)
+			{
+				oneShotSoundList[tempPlayer].audio.volume = 1.0f;
 			}
 
 			oneShotSoundList[tempPlayer].audio.Play();
@@ -1255,9 +1272,33 @@ public class SoundManager : MonoBehaviour
             oneShotSoundList.Clear();
         }
 
+        if (multyPlayerList != null)
+        {
+            int count = multyPlayerList.Count;
+            for (int i = 0; i < count; ++i)
+            {
+                if (multyPlayerList[i].audio != null)
+                {
+                    DestroyImmediate(multyPlayerList[i].audio.gameObject);
+                }
+            }
+
+            multyPlayerList.Clear();
+        }
+
         if (sleepSoundPlayerQueue != null)
         {
             sleepSoundPlayerQueue.Clear();
+        }
+
+        if (sleepOneShotQueue != null)
+        {
+            sleepOneShotQueue.Clear();
+        }
+
+        if (sleepMultyPlayerQueue != null)
+        {
+            sleepMultyPlayerQueue.Clear();
         }
 
         sleepSoundPlayerQueue = null;
@@ -1467,6 +1508,12 @@ public class SoundManager : MonoBehaviour
 							multyPlayerList[i].audio.clip = null;
 							sleepMultyPlayerQueue.Enqueue(i);
 						}
+					}
+					else
+					{
+						multyPlayerList[i].audio.Stop();
+						multyPlayerList[i].audio.clip = null;
+						sleepMultyPlayerQueue.Enqueue(i);
 					}
 				}
 			}
