@@ -233,7 +233,7 @@ public class StageNode : MonoBehaviour
                         }
                     }
                 }
-                else
+                else if (dropItemList.Count > 0)
                 {
                     dropItem.min = dropItemList[dropItemList.Count - 1].max + 1;
                 }
