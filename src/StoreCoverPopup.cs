@@ -417,7 +417,8 @@ public class StoreCoverPopup : BasePopup
 
         if (PopupType == POPUPTYPE.CHARACTER || PopupType == POPUPTYPE.MAINCHARACTER || PopupType == POPUPTYPE.SUBCHARACTER)
         {
-            characterInfoPopup.OnCancel();
+            if (characterInfoPopup != null)
+                characterInfoPopup.OnCancel();
         }
         else if (PopupType == POPUPTYPE.UPGRADE)
         {
@@ -441,6 +442,7 @@ public class StoreCoverPopup : BasePopup
             if (index == dataTable.st_character[i].Index)
             {
                 index = i;
+                break;
             }
         }
 
