@@ -107,7 +107,6 @@ public class SupportPopup : BasePopup
     
     private void OnAbout()
     {
-        PlayOneShot();
         Help.SetActive(false);
         guanyu.SetActive(true);
         mainPopup.SetActive(false);
@@ -138,7 +137,6 @@ public class SupportPopup : BasePopup
     
     private void OnCounsel()
     {
-        PlayOneShot();
         Help.SetActive(true);
         guanyu.SetActive(false);
         mainPopup.SetActive(false);
