@@ -61,7 +61,8 @@ public class TitleScene : MonoBehaviour {
 
     void OnDestroy()
     {
-        Instance = null;
+        if (Instance == this)
+            Instance = null;
     }
 
     void Start() {
