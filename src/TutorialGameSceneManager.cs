@@ -834,7 +834,7 @@ public class TutorialGameSceneManager : MonoBehaviour
 		if (unitControlManager.AddWeapon == null)				return;
 		if (unitControlManager.AddWeapon.attatchedToCharacter)	return;
 
-		float deltaPos = characterDirX * GameTimer.smoothDeltaTime * unitControlManager.AddWeapon.Speed;
+		float deltaPos = addWeaponDir * GameTimer.smoothDeltaTime * unitControlManager.AddWeapon.Speed;
 		addWeaponPos.x += (deltaPos * 2f);
 
 		if (addWeaponDir == -1)
@@ -1051,6 +1051,17 @@ public class TutorialGameSceneManager : MonoBehaviour
 				fxMaxPowerItemText[i].Release();
 			}
 			fxMaxPowerItemText = null;
+		}
+		if (fxOneLvUpItemText != null)
+		{
+			for (int i = 0; i < fxOneLvUpItemText.Count; i++)
+			{
+				if (fxOneLvUpItemText[i] == null)
+					continue;
+
+				fxOneLvUpItemText[i].Release();
+			}
+			fxOneLvUpItemText = null;
 		}
 
 		if (stageManager.CurrentGroup != null)
