@@ -130,6 +130,10 @@ public class UITouchSlide : MonoBehaviour
         {
             slideDirection = Direction.NONE;
         }
+        else
+        {
+            press = false;
+        }
 	}
     private void OnCharacterInfoPopup()
     {
