@@ -84,7 +84,7 @@ public class UITouchTutorialStep : BaseTutorialStep
         gameTutorial.blockBox.SetActive(true);
         gameTutorial.input.OnClick -= OnClick;
         targetObject.transform.parent = prevParent;
-        targetObject.transform.position = prevPos + mytargetObject;
+        targetObject.transform.position = prevPos;
         gameTutorial.input.gameObject.SetActive(false);
         gameTutorial.touchImg.SetActive(false);
         gameTutorial.yindaoshou.SetActive(false);
