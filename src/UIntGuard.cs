@@ -16,14 +16,14 @@ public struct UIntGuard
         get
         {
             if (!IsValid())
-                value1 = (value2 >> 2) - k;
+                value1 = ((value2 >> 2) | (value2 << 30)) - k;
 
             return value1;
         }
         set
         {
             value1 = value;
-            value2 = (value1 + k) << 2;
+            value2 = ((value1 + k) << 2) | ((value1 + k) >> 30);
         }
     }
 
@@ -34,6 +34,6 @@ public struct UIntGuard
             Value = 0;
         }
 
-        return value1 + k << 2 == value2;
+        return (((value1 + k) << 2) | ((value1 + k) >> 30)) == value2;
     }
 }
