@@ -54,6 +54,7 @@ public class UnitIndigator : MonoBehaviour
 		}
 		//Able
 		toggleGroup.ToggleBtns[index].onStateGO.SetActive(true);
+		toggleGroup.ToggleBtns[index].offStateGO.SetActive(false);
 	}
 
 	public IEnumerator EventSetActiveBtns(int index)
