@@ -703,7 +703,7 @@ public class UnitManager : MonoBehaviour {
 					createdProjectile = releaseProjectilePool[key].Dequeue();
 					if (createdProjectile == null)	return null;
 					createdProjectile.Create(createData, true);
-					UnitControlManager.Instance.AddToProjectileList(createdProjectile);
+					if (addToList) UnitControlManager.Instance.AddToProjectileList(createdProjectile);
 					return createdProjectile;
 				}
 			}
@@ -959,13 +959,14 @@ public class UnitManager : MonoBehaviour {
 	private void RemoveEnemy(Enemy enemy, bool useKillCount = true)
 	{
 		if (enemy == null || UnitControlManager.Instance.EnemyList == null) return;
-		if (!UnitControlManager.Instance.EnemyList.Contains(enemy))		return;
+		if (enemy.unitType != eUnitType.ENEMY_SUMMON && !UnitControlManager.Instance.EnemyList.Contains(enemy))		return;
 		if (dieEnemyPool.Contains(enemy))		return;
 
 		//재사용, 파괴할 유닛 리스트에 추가
 		int key = enemy.EnemyInfo.Index;
 		if (releaseEnemyPool == null)	releaseEnemyPool = new Dictionary<int, Queue<Enemy>>();
 		if (!releaseEnemyPool.ContainsKey(key)) releaseEnemyPool.Add(key, new Queue<Enemy>());
+		if (releaseEnemyPool[key].Contains(enemy))		return;
 		enemy.transform.parent = null;
 		releaseEnemyPool[key].Enqueue(enemy);
 
@@ -1141,7 +1142,15 @@ public class UnitManager : MonoBehaviour {
 		if (dieEnemyPool.Count > 0 && UnitControlManager.Instance != null)
 		{
 			if (UnitControlManager.Instance.EnemyList != null)
-				UnitControlManager.Instance.EnemyList.Remove(dieEnemyPool.Dequeue().listNode);
+			{
+				while (dieEnemyPool.Count > 0)
+				{
+					Enemy dieEnemy = dieEnemyPool.Dequeue();
+					if (releaseEnemyPool == null || !releaseEnemyPool.ContainsKey(dieEnemy.EnemyInfo.Index)
+						|| releaseEnemyPool[dieEnemy.EnemyInfo.Index].Contains(dieEnemy))
+						UnitControlManager.Instance.EnemyList.Remove(dieEnemy);
+				}
+			}
 		}
 	}
 	#endregion
