@@ -20,7 +20,10 @@ public class UpgradeLv3State : TSkillState<eSKILL>
         skill = (ST_SKILL)m_arg[0];
 
         if (skill == null)
+        {
             EndState();
+            return;
+        }
 
         upgradeLevel = 3;
         showEffect = true;
@@ -32,7 +35,10 @@ public class UpgradeLv3State : TSkillState<eSKILL>
         }
 
         if (UnitControlManager.Instance.MainCharacter == null)
+        {
             EndState();
+            return;
+        }
 
         UnitControlManager.Instance.MainCharacter.GetGameInfo.level = upgradeLevel;
         if (UnitControlManager.Instance.MainCharacter.UpgradeParts != null)
