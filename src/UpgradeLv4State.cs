@@ -33,7 +33,10 @@ public class UpgradeLv4State : TSkillState<eSKILL>
         }
 
         if (UnitControlManager.Instance.MainCharacter == null)
+        {
             EndState();
+            return;
+        }
 
         UnitControlManager.Instance.MainCharacter.GetGameInfo.level = upgradeLevel;
         if (UnitControlManager.Instance.MainCharacter.UpgradeParts != null)
