@@ -35,6 +35,7 @@ public class WWWPostSender
             if (request != null)
                 request(eType, www.text);
         }
+        www.Dispose();
     }
 
     public delegate void OnRequestCompleted(eGameProtocol eType, string pk);
