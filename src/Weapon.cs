@@ -292,7 +292,7 @@ public class Weapon : MonoBehaviour
             return;
         }
 
-        if(createData.level < 0)
+        if(createData.level <= 0)
         {
             return;
         }
@@ -1262,6 +1262,7 @@ public class Weapon : MonoBehaviour
     {
         weaponInfo = null;
         bEquiped = false;
+        slotInfoCount = 0;
     }
 
     private void Fire()
