@@ -317,7 +317,10 @@ public class WeaponParts : BaseUnit {
 			int iend = weapon.Length;
 			for(int i = 0; i < iend; i++)
 			{
-				weapon[i].Equiped = attack;
+				if(weapon[i] != null)
+				{
+					weapon[i].Equiped = attack;
+				}
 			}
 		}
 		
@@ -331,7 +334,6 @@ public class WeaponParts : BaseUnit {
 		int iend = weapon.Length;
 		for(int i = 0; i < iend; i++)
 		{
-			weapon[i].Release();
 
 			mainWeaponinfo.level = GetGameInfo.level;
 			mainWeaponinfo.fireSpeed = GetGameInfo.attackSpeed;
@@ -348,12 +350,17 @@ public class WeaponParts : BaseUnit {
 				mainWeaponinfo.shotCount = 0;
 				mainWeaponinfo.skipTime = 0.0f;
 			}
-			weapon[i] = unitManagerInstance.CreateWeapon(mainWeaponinfo);
+			Weapon newWeapon = unitManagerInstance.CreateWeapon(mainWeaponinfo);
 
-			if(weapon[i] == null)
+			if(newWeapon == null)
 			{
-				return;
+				continue;
 			}
+			if(weapon[i] != null)
+			{
+				weapon[i].Release();
+			}
+			weapon[i] = newWeapon;
 		
 			this.weapon[i].gameObject.transform.parent = this.weaponSlot[i];
 			this.weapon[i].gameObject.transform.localPosition = Vector3.zero;
@@ -390,7 +397,7 @@ public class WeaponParts : BaseUnit {
 				weapon[i].WeaponInfo.skipTime = 0.0f;
 			}
 			weapon[i].SlotInfoCount = weapon[i].actSlotCount[level - 1];
-			weapon[i].Equiped = true;
+			weapon[i].Equiped = isAttack;
 		}
 	}
 		 
@@ -587,7 +594,7 @@ public class WeaponParts : BaseUnit {
 		{
 			this.MovePosition(distance);
 			
-			translatePos = Vector3.zero;
+			translatePos = distance;
 			moveValue = 0;			
 		}
 		else
