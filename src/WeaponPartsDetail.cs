@@ -506,6 +506,7 @@ public class WeaponPartsDetail : MonoBehaviour{
 		MainMenuScene.Instance.upperViewManager.property.SetJewelCoinText();
 		MainMenuScene.Instance.upperViewManager.myPropertyStore.SetRatText();
 		dataManager.SaveToPlayerPrefabs();
+		UpdateUI();
 		
 		MainMenuScene.Instance.lowerViewManager.partsSelect.OnRightSetting();
 		
