@@ -123,7 +123,7 @@ public class WidleBeetle_03State : TSkillState<eSKILL>
         }
 
         damageEffectTerm -= GameTimer.smoothDeltaTime;
-        if (damageEffectTerm > 0f)
+        if (damageEffectTerm <= 0f)
         {
             for (int i = 0; i < 2; ++i)
             { 
