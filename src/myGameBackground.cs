@@ -22,10 +22,10 @@ public class myGameBackground : MonoBehaviour {
     {
         for (int i = 0; i < BgImage.Length; i++)
         {
-            BgImage[i].transform.localPosition = new Vector3(0, BgImage[i].transform.localPosition.y - mSpeed1 * 0.016f, 117);
+            BgImage[i].transform.localPosition = new Vector3(0, BgImage[i].transform.localPosition.y - mSpeed1 * Time.deltaTime, 117);
             if (BgImage[i].transform.localPosition.y < -960)
             {
-                BgImage[i].transform.localPosition = new Vector3(0, 1920 - mSpeed1 * 0.016f, 117);
+                BgImage[i].transform.localPosition = new Vector3(0, 1920 - mSpeed1 * Time.deltaTime, 117);
             }
         }
 
@@ -35,7 +35,7 @@ public class myGameBackground : MonoBehaviour {
     {
         for (int i = 0; i < map.Length; i++)
         {
-            map[i].transform.localPosition = new Vector3(0, map[i].transform.localPosition.y - mSpeed2 * 0.016f, 0);
+            map[i].transform.localPosition = new Vector3(0, map[i].transform.localPosition.y - mSpeed2 * Time.deltaTime, 0);
             if (map[i].transform.localPosition.y <= -1000)
             {
                 map[i].transform.localPosition = new Vector3(0, 2000, 0);
