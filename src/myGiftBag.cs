@@ -416,9 +416,12 @@ public class myGiftBag : BasePopup {
             case "Material03_Active":
             case "Material04_Active":
 
-                for (int i = 0; i < MaterialCount.Count; i++)
+                for (int i = 0; i < st_giftBag[index].MaterialIndex.Count; i++)
                 {
-                    Cnt = st_giftBag[index].MaterialCount[i];
+                    if (name == "Material0" + st_giftBag[index].MaterialIndex[i] + "_Active")
+                    {
+                        Cnt = st_giftBag[index].MaterialCount[i];
+                    }
                 }
                 return " x " + Cnt;
             //角色
