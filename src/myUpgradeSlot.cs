@@ -36,7 +36,7 @@ public class myUpgradeSlot : MonoBehaviour {
                 value1 = null;
                 value2 = null;
                 info = upgradePilot[currentIndex].Power;
-                if (upgradePilot[currentIndex].Fuel == null || charData == null)
+                if (info == null || charData == null)
                 {
                     bar.Value = 0f;
                     NullmyTextData(info);
@@ -49,7 +49,7 @@ public class myUpgradeSlot : MonoBehaviour {
                 value1 = null;
                 value2 = null;
                 info = upgradePilot[currentIndex].Property;
-                if (upgradePilot[currentIndex].Fuel == null || charData == null)
+                if (info == null || charData == null)
                 {
                     bar.Value = 0f;
                    NullmyTextData(info);
@@ -68,6 +68,11 @@ public class myUpgradeSlot : MonoBehaviour {
 
     void NullmyTextData(UpgradeInfo info)
     {
+        if (info == null)
+        {
+            ValueText.text = "";
+            return;
+        }
         value1 = info.UI[0].ToString();
         value2 = "^cff0f (" + info.UI[1].ToString() + ")";
         ValueText.text = value1 + value2;
