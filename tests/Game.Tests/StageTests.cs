@@ -96,12 +96,16 @@ public class StageTests
 	}
 
 	// The last stage's boss phase: the boss comes in with its warning and HP bar, the pilot's shots hit it through the
-	// triggers, it drops its items as it dies, and its kill clears the stage, which is saved.
+	// triggers (the bar empties on the killing hit), it drops its items as it dies, and its kill clears the stage, which
+	// is saved and ranked.
 	[Fact]
 	public void TheBossComesInWithItsHpBarIsShotDownAndItsKillClearsTheStage()
 	{
 		DataManager dataManager = GamePlay.Start(8);
-		dataManager.GetAccountData.clearStageIndex.Value = 7;
+		AccountData.AccountDataInfo account = dataManager.GetAccountData;
+		account.clearStageIndex.Value = 7;
+		DataTable.ST_STAGE_INFO info = dataManager.GetStageTable(8);
+		int material1 = account.GetMaterial(info.Material1);
 		UnitControlManager units = UnitControlManager.Instance;
 		Assert.True(GamePlay.Until(() => units.CurrentBoss != null && units.CurrentBoss.gameObject.activeSelf, 20f));
 		Boss boss = units.CurrentBoss;
@@ -116,11 +120,16 @@ public class StageTests
 
 		Assert.True(GamePlay.Until(() => boss.GetGameInfo.life <= 0, 120f));
 		Assert.Equal(3, units.ItemList.Count(item => item.gameObject.activeSelf && item.ItemInfo.Index == 1));
+		EngineHost.Step();
+		Assert.Equal(0f, units.bossUI.gauge.Value);
 		GamePlay.ToResult();
 		Assert.False(units.bossUI.gameObject.activeSelf);
 		Assert.True(GameSceneManager.Instance.isClear);
 		Assert.Equal(8u, dataManager.GetAccountData.clearStageIndex.Value);
 		Assert.Equal(dataManager.GetInGameData.gainScore, dataManager.GetAccountData.GetStageHighScore(8));
 		Assert.True(dataManager.GetInGameData.gainScore >= 10000);
+		// ranked by its phase grades (one excellent, one nice: two stars); the second star pays the first material
+		Assert.Equal(2u, account.stageDataList.Find(data => data.index.Value == 8u).rankStar.Value);
+		Assert.Equal(material1 + info.Material1Count, account.GetMaterial(info.Material1));
 	}
 }
