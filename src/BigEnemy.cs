@@ -87,7 +87,7 @@ public class BigEnemy : BaseUnit
 	
 	private int collideDamage = 0;
 	
-	private Effect boosterEffect = null;
+	private List<Effect> boosterEffects = new List<Effect>();
 	private Queue<Item> dropItems = new Queue<Item>();
 	
 	private string normalBooster = "EnemyBooster";
@@ -216,6 +216,8 @@ public class BigEnemy : BaseUnit
 
         SetSkill();
 
+        StopBooster();
+        MakeBooster(normalBooster);
         ShowBooster(false);
         Show(false);
 
@@ -433,10 +435,17 @@ public class BigEnemy : BaseUnit
 
         for (int i = 0; i < this.boosterSlot.Length; ++i)
         {
-            this.boosterEffect = hfEffectManagerInstance.PlayEffect(boosterName, false,
+            this.boosterEffects.Add(hfEffectManagerInstance.PlayEffect(boosterName, false,
                 this.boosterSlot[i],
-                this.boosterSlot[i].position, Vector3.zero, Vector3.one);
+                this.boosterSlot[i].position, Vector3.zero, Vector3.one));
         }
+	}
+
+	private void StopBooster()
+	{
+		for(int i=0;i<this.boosterEffects.Count;i++)
+			hfEffectManagerInstance.StopEffect(this.boosterEffects[i]);
+		this.boosterEffects.Clear();
 	}
 
     private void PreMakeDropItem()
@@ -669,7 +678,7 @@ public class BigEnemy : BaseUnit
 		StageNode phase = stageManagerInstance.CurrentGroup.CurrentNode;
 		phase.PhaseScore += this.enemyInfo.GainScore[GetGameInfo.level-1];
 
-		if(this.boosterEffect!=null)	hfEffectManagerInstance.StopEffect(this.boosterEffect);
+		StopBooster();
 
         hfEffectManagerInstance.PlayEffect("BigEnemy_Explosion02", true, null,
             this.transform.position, Vector3.zero, new Vector3(2.0f, 2.0f, 2.0f));
@@ -708,7 +717,7 @@ public class BigEnemy : BaseUnit
 		
 		this.dropItems=null;
 		
-		if(this.boosterEffect!=null)	hfEffectManagerInstance.StopEffect(this.boosterEffect);
+		StopBooster();
 	}
 
 	public override void Release()
