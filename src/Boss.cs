@@ -432,14 +432,15 @@ public class Boss : BaseUnit
 			Weapon.WeaponData weaponData = new Weapon.WeaponData();
 			weaponData.prefabName = bossWeaponInfo[i].weaponPrefabName;
 			
+			Weapon addedWeapon = null;
 			if (bossWeaponInfo[i].weapon == null)
 			{
-				bossWeaponInfo[i].weapon = gameObject.AddComponent<Weapon>();
+				bossWeaponInfo[i].weapon = addedWeapon = gameObject.AddComponent<Weapon>();
 			}
 			weaponData.level = GetGameInfo.level;
 			weaponData.shotType = bossWeaponInfo[i].shotType;
 			
-			if ( bossWeaponInfo[i].atkSpeed.Length <= 0)
+			if ( bossWeaponInfo[i].atkSpeed.Length <= GetGameInfo.level - 1)
 				weaponData.fireSpeed = bossInfo.AttackSpeed[GetGameInfo.level - 1];
 			else
 				weaponData.fireSpeed = bossWeaponInfo[i].atkSpeed[GetGameInfo.level - 1];
@@ -460,6 +461,7 @@ public class Boss : BaseUnit
 			}
 			
 			bossWeaponInfo[i].weapon = unitManagerInstance.CreateWeapon(weaponData);
+			if (addedWeapon != null) Destroy(addedWeapon);
 			
 			if (bossWeaponInfo[i].weapon == null)
 				continue;
@@ -527,7 +529,7 @@ public class Boss : BaseUnit
 			if (bossWeaponInfo[i].weapon == null)
 				continue;
 			
-			if ( bossWeaponInfo[i].atkSpeed.Length <= 0)
+			if ( bossWeaponInfo[i].atkSpeed.Length <= GetGameInfo.level - 1)
 				bossWeaponInfo[i].weapon.WeaponInfo.fireSpeed = bossInfo.AttackSpeed[GetGameInfo.level - 1];
 			else
 				bossWeaponInfo[i].weapon.WeaponInfo.fireSpeed = bossWeaponInfo[i].atkSpeed[GetGameInfo.level - 1];
