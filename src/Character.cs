@@ -331,8 +331,9 @@ public class Character : BaseUnit
         Weapon.WeaponData weaponData = new Weapon.WeaponData();
         weaponData.prefabName        = characterInfo.WeaponName;
 
+        Weapon addedWeapon = null;
         if (mainWeapon == null)
-            mainWeapon = gameObject.AddComponent<Weapon>();
+            mainWeapon = addedWeapon = gameObject.AddComponent<Weapon>();
 
         weaponData.level             = level;
         weaponData.fireSpeed         = GetGameInfo.attackSpeed;
@@ -351,6 +352,8 @@ public class Character : BaseUnit
         }
 
         mainWeapon                   = unitManagerInstance.CreateWeapon(weaponData);
+        if (addedWeapon != null)
+            Destroy(addedWeapon);
         if (mainWeapon != null)
         {
             mainWeapon.gameObject.transform.parent = mainWeaponSlot;
@@ -1197,7 +1200,6 @@ public class Character : BaseUnit
         {
             mainWeapon.Release();
             Destroy(mainWeapon.gameObject);
-            mainWeapon = gameObject.AddComponent<Weapon>();
         }
 
         mainWeapon                    = unitManagerInstance.CreateWeapon(weaponData);
