@@ -1238,7 +1238,7 @@ public class Character : BaseUnit
 
         mainWeapon.SlotInfoCount = mainWeapon.actSlotCount[level - 1];
         
-        mainWeapon.Equiped = true;
+        mainWeapon.Equiped = isAttack;
     }
 
     // 파워업
