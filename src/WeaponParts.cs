@@ -141,6 +141,10 @@ public class WeaponParts : BaseUnit {
 		}
 		for(int i = 0, iend = weapon.Length; i < iend; i++)
 		{
+			if(weapon[i] == null)
+			{
+				continue;
+			}
 			for(int j = 0, jend = weapon[i].projectileSlotData.Length; j < jend; j++)
 			{
 				for(int k = 0, kend = weapon[i].projectileSlotData[j].projectilePrefabName.Length; k < kend; k++)
@@ -384,6 +388,10 @@ public class WeaponParts : BaseUnit {
 		int iend = weapon.Length;
 		for(int i = 0; i < iend; i++)
 		{
+			if(weapon[i] == null)
+			{
+				continue;
+			}
 			weapon[i].Equiped = false;
 			weapon[i].WeaponInfo.level = level;
 			if(weapon[i].WeaponInfo.shotType == eWeaponShotType.SKIP)
@@ -614,6 +622,10 @@ public class WeaponParts : BaseUnit {
 		{
 			for(int i = 0, iend = this.weapon.Length; i < iend; i++)
 			{
+				if(weapon[i] == null)
+				{
+					continue;
+				}
 				weapon[i].Release();
 				Destroy(weapon[i].gameObject);
 			}
@@ -670,6 +682,10 @@ public class WeaponParts : BaseUnit {
 	{
 		for(int i = 0; i < weapon.Length; i++)
 		{
+			if(weapon[i] == null)
+			{
+				continue;
+			}
 			weapon[i].SetProjectileDepth(depth);
 		}	
 	}
