@@ -60,6 +60,11 @@ namespace FSM
             currentTime = 0f;
 
             path = GetObjectValue(enemyType, pathKey.hashKey) as Path;
+            if (path == null)
+            {
+                mover = null;
+                return;
+            }
 
             orignPos = mover.transform.localPosition;
 
@@ -86,6 +91,10 @@ namespace FSM
 
             // 경로의 마지막 도착
             if (time == 0f || currentTime > time) {
+                UnityEngine.Vector3 endPosOffset = pathPoint[pathPoint.Length - 1];
+                endPosOffset.z = 0f;
+                mover.SetTranslatePos (endPosOffset + orignPos);
+
                 SetFinish (true);
 
                 if (useScale)
