@@ -125,6 +125,11 @@ namespace FSM
 
                         currentTime = 0;
                         path = GetObjectValue(enemyType, pathKey.hashKey) as Path;
+                        if (path == null)
+                        {
+                            mover = null;
+                            return;
+                        }
 
                         pathPoint = path.transPos;
                         mover.SetTranslatePos(pathPoint[0] + parentState.parentGroup.transform.position);
@@ -168,6 +173,11 @@ namespace FSM
 						
 						currentTime = 0;
 						path = GetObjectValue(enemyType, pathKey.hashKey) as Path;
+						if (path == null)
+						{
+							mover = null;
+							return;
+						}
 
 						// Arrays are created only if missing, so later begins reuse and overwrite
 						// the earlier ones.
