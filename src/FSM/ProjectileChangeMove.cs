@@ -100,6 +100,11 @@ namespace FSM
                     return;
                 }
                 path = GetObjectValue(EnemyType.MACHINE, pathName.GetHashCode()) as Path;
+                if (path == null)
+                {
+                    mover = null;
+                    return;
+                }
                 pathPoint = path.transPos;
                 pathRot = path.transRot;
                 pathScale = path.transScale;
