@@ -100,4 +100,26 @@ public class ResultTests
 		Assert.Equal(0u, account.itemData.shopItem[2].Value);
 		Assert.Contains(eSKILL.BUY_FULL_LEVELUP, UnitControlManager.Instance.MainCharacter.BuffType);
 	}
+
+	// Two paid items that together cost more than the jewels held: the second is refused, nothing is charged.
+	[Fact]
+	public void TheInRunStoreRefusesPicksThatTogetherCostMoreThanTheJewelsHeld()
+	{
+		DataManager dataManager = GamePlay.Start(1);
+		GamePlay.FirstEnemy();
+		GamePlay.Until(() => false, 2f);
+		AccountData.AccountDataInfo account = dataManager.GetAccountData;
+		account.itemData.shopItem[0].Value = account.itemData.shopItem[1].Value = 0;
+		account.jewel.Value = 2000;
+		LobbyPlay.Click(GameSceneManager.Instance, "OnStoreBtn");
+		GameStoreUI store = GameSceneManager.Instance.gameStoreUI;
+		foreach (int item in new[] { 0, 1 })
+		{
+			LobbyPlay.Toggle(store.toggleGroup, item);
+			LobbyPlay.Click(store, "OnSkillButtonDown");
+			LobbyPlay.Click(store, "OnSkillButtonUp");
+		}
+		LobbyPlay.Click(store, "OnGameStart");
+		Assert.Equal(2000u, account.jewel.Value);
+	}
 }
