@@ -122,4 +122,25 @@ public class ResultTests
 		LobbyPlay.Click(store, "OnGameStart");
 		Assert.Equal(2000u, account.jewel.Value);
 	}
+
+	// An item held in stock is used even when the jewels would not pay its price.
+	[Fact]
+	public void TheInRunStoreUsesAHeldItemWhateverTheJewels()
+	{
+		DataManager dataManager = GamePlay.Start(1);
+		GamePlay.FirstEnemy();
+		GamePlay.Until(() => false, 2f);
+		AccountData.AccountDataInfo account = dataManager.GetAccountData;
+		account.itemData.shopItem[2].Value = 1;
+		account.jewel.Value = 500;
+		LobbyPlay.Click(GameSceneManager.Instance, "OnStoreBtn");
+		GameStoreUI store = GameSceneManager.Instance.gameStoreUI;
+		LobbyPlay.Toggle(store.toggleGroup, 2);
+		LobbyPlay.Click(store, "OnSkillButtonDown");
+		LobbyPlay.Click(store, "OnSkillButtonUp");
+		LobbyPlay.Click(store, "OnGameStart");
+		Assert.Equal(new[] { 45 }, dataManager.GetInGameData.buyItemList);
+		Assert.Equal(0u, account.itemData.shopItem[2].Value);
+		Assert.Equal(500u, account.jewel.Value);
+	}
 }
