@@ -38,6 +38,24 @@ public class RespawnTests
 		Assert.True(UnitControlManager.Instance.MainCharacter.gameObject.activeSelf);
 	}
 
+	// A free respawn gained after a revive paid with jewels is used on the next death, whatever the Ray held.
+	[Fact]
+	public void AFreeRespawnIsUsedOnTheSecondDeath()
+	{
+		DataManager dataManager = GamePlay.Start(1);
+		AccountData.AccountDataInfo account = dataManager.GetAccountData;
+		account.itemData.respawnCount.Value = 0;
+		LobbyPlay.Click(Die(dataManager), "OnRespawn");
+		account.itemData.respawnCount.Value = 1;
+		RespawnUI respawn = Die(dataManager);
+		Assert.True(respawn.gameObject.activeSelf);
+
+		LobbyPlay.Click(respawn, "OnRespawn");
+		Assert.False(respawn.gameObject.activeSelf);
+		Assert.Equal(0u, account.itemData.respawnCount.Value);
+		Assert.Equal(2, GameSceneManager.Instance.CurrentRespawnCount);
+	}
+
 	// No free respawn and too few jewels: the jewel shop opens instead; closing the panel ends the run unsaved, unrewarded.
 	[Fact]
 	public void WithTooFewJewelsTheShopOpensAndClosingIsGameOver()
