@@ -460,7 +460,7 @@ public class RespawnUI : MonoBehaviour
 		if (CurrentRespawnCount < 1) 
 		{
 			UnityEngine.Debug.Log("11111");
-			if((int)DataManager.Instance.GetAccountData.jewel.Value < respawnPrice)
+			if(DataManager.Instance.GetAccountData.itemData.respawnCount.Value == 0 && (int)DataManager.Instance.GetAccountData.jewel.Value < respawnPrice)
 			{
 				UnityEngine.Debug.Log(" 钻石购买。。。");
 				StopAllCoroutines();
@@ -479,7 +479,7 @@ public class RespawnUI : MonoBehaviour
 		}
 		else 
 		{
-			if((int)DataManager.Instance.GetAccountData.RatText.Value < respawnPrice)
+			if(DataManager.Instance.GetAccountData.itemData.respawnCount.Value == 0 && (int)DataManager.Instance.GetAccountData.RatText.Value < respawnPrice)
 			{
 				UnityEngine.Debug.Log(" 雷元素购买。。。");
 				StopAllCoroutines();
