@@ -365,7 +365,7 @@ public class ResultUI : MonoBehaviour {
         
         
 
-		if(dataManager.GetInGameData.missCount==0 && dataManager.GetInGameData.clearCount==0 && dataManager.GetInGameData.niceCount==0){
+		if(GameSceneManager.Instance.isClear && dataManager.GetInGameData.missCount==0 && dataManager.GetInGameData.clearCount==0 && dataManager.GetInGameData.niceCount==0){
             bonus = dataManager.GetInGameData.excellentCount * 100000;
 
 		}
