@@ -84,6 +84,26 @@ public class LobbyTests
 		Assert.Equal(0u, dataManager.GetAccountData.itemData.shopItem[0].Value);
 	}
 
+	// An item from the stock is used at no cost, so it is taken even with no jewels left.
+	[Fact]
+	public void AStockedItemIsTakenWithoutJewels()
+	{
+		Game.Install();
+		LobbyPlay.Enter(account => { account.SaveMainCharacterSlot(1); account.jewel.Value = 0; });
+		LobbyPlay.Toggle(LobbyPlay.StageMap().toggleButton, 0);
+		LobbyPlay.Click(MainMenuScene.Instance.stageStepManager, "OnStageStep");
+		LobbyPlay.Click(MainMenuScene.Instance.stageStepManager.lineEffect, "OnLineEffectEnd");
+		ItemControl shop = LobbyPlay.Popup<ItemControl>("ItemShop");
+		LobbyPlay.Toggle(shop.toggleGroup, 0);
+		LobbyPlay.Click(shop, "OnSkillButtonDown");
+		LobbyPlay.Click(shop, "OnSkillButtonUp");
+		LobbyPlay.GameStart(shop);
+		EngineHost.Step();
+		DataManager dataManager = DataManager.Instance;
+		Assert.Equal(new[] { 43 }, dataManager.GetInGameData.buyItemList);
+		Assert.Equal(0u, dataManager.GetAccountData.itemData.shopItem[0].Value);
+	}
+
 	[Fact]
 	public void AStageBeyondTheClearedOneIsNotEntered()
 	{
