@@ -454,7 +454,7 @@ public class ResultUI : MonoBehaviour {
 
                 for (int i = 0; i < expImgLength; i++)
                 {
-                    if (i <= expImgIndex)
+                    if (i < expImgIndex)
                     {
                         exp[i].SetActive(true);
 
@@ -708,7 +708,7 @@ public class ResultUI : MonoBehaviour {
 				
 				for (int i = 0; i < expImgLength; i++)
 				{
-					if (i <= expImgIndex)
+					if (i < expImgIndex)
 					{
 						exp[i].SetActive(true);
 						
