@@ -72,4 +72,13 @@ public class BossRaidTests
 		Assert.Equal(0u, DataManager.Instance.GetAccountData.bossRaidData.bossRaidCount.Value);
 		Assert.True(raid.continueBtn.activeSelf);
 	}
+
+	// A reward received on the last day of last year does not close today's raids.
+	[Fact]
+	public void ARewardFromAnEarlierMonthLeavesTheRaidOpen()
+	{
+		BossRaidPopup raid = OpenRaid(account => account.SetBossRaidReceiveReward(new DateTime(DateTime.Now.Year - 1, 12, 31)));
+		Assert.True(raid.continueBtn.activeSelf);
+		Assert.False(raid.reTryBtn.activeSelf);
+	}
 }
