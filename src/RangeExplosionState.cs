@@ -20,6 +20,7 @@ public class RangeExplosionState : TSkillState<eSKILL>
         if (skill == null || unit == null)
         {
             EndState();
+            return;
         }
 
         Enemy boss = null;
