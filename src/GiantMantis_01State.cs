@@ -44,7 +44,7 @@ public class GiantMantis_01State : TSkillState<eSKILL>
 	{
 		base.PostUpdateState();
 
-		if(UnitControlManager.Instance.CurrentBoss != null && UnitControlManager.Instance.CurrentBoss.GetGameInfo.life <= 0)
+		if(UnitControlManager.Instance.CurrentBoss == null || UnitControlManager.Instance.CurrentBoss.GetGameInfo.life <= 0)
 		{
 			EndState();
 			return;
