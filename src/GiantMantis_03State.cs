@@ -45,7 +45,7 @@ public class GiantMantis_03State : TSkillState<eSKILL>
 	{
 		base.PostUpdateState();
 		
-		if(UnitControlManager.Instance.CurrentBoss != null && UnitControlManager.Instance.CurrentBoss.GetGameInfo.life <= 0)
+		if(UnitControlManager.Instance.CurrentBoss == null || UnitControlManager.Instance.CurrentBoss.GetGameInfo.life <= 0)
 		{
 			EndState();
 			return;
