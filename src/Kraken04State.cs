@@ -124,7 +124,7 @@ public class Kraken04State : TSkillState<eSKILL> {
 	public override void PostUpdateState() {
 		base.PostUpdateState();
 
-		if (UnitControlManager.Instance.CurrentBoss != null && UnitControlManager.Instance.CurrentBoss.GetGameInfo.life <= 0) {
+		if (UnitControlManager.Instance.CurrentBoss == null || UnitControlManager.Instance.CurrentBoss.GetGameInfo.life <= 0) {
 			EndState();
 			return;
 		}
