@@ -187,7 +187,7 @@ public class Kraken03State : TSkillState<eSKILL> {
 	public override void PostUpdateState() {
 		base.PostUpdateState();
 
-		if ((UnitControlManager.Instance.CurrentBoss != null && UnitControlManager.Instance.CurrentBoss.GetGameInfo.life <= 0) || UnitControlManager.Instance.MainCharacter == null) {
+		if (UnitControlManager.Instance.CurrentBoss == null || UnitControlManager.Instance.CurrentBoss.GetGameInfo.life <= 0 || UnitControlManager.Instance.MainCharacter == null) {
 			EndState();
 			return;
 		}
