@@ -21,7 +21,10 @@ public class UpgradeLv4State : TSkillState<eSKILL>
         skill = (ST_SKILL)m_arg[0];
 
         if (skill == null)
+        {
             EndState();
+            return;
+        }
 
         upgradeLevel = 4;
         showEffect = true;
