@@ -236,6 +236,7 @@ public class GiantMantis_04State : TSkillState<eSKILL>
 		                        }
 
                                 HFEffectManager.Instance.StopEffect(rushEffect);
+                                rushEffect = null;
                                 showEffect = false;
                             }
 
@@ -289,6 +290,7 @@ public class GiantMantis_04State : TSkillState<eSKILL>
         }
 
         HFEffectManager.Instance.StopEffect(rushEffect);
+        rushEffect = null;
 
         base.EndState();
         m_caller.RemoveState(m_eState);
