@@ -3,7 +3,7 @@ using AccountData;
 using UnityEngine;
 using Xunit;
 
-// Job 36: saving and loading the account, the results save with its tamper check, and UIntGuard's repair.
+// Saving and loading the account, the results save with its tamper check, and UIntGuard's repair.
 public class AccountTests
 {
 	// What a memory editor does: the plain copy of a guarded value changes, its shifted copy does not.

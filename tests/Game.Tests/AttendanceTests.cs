@@ -3,7 +3,7 @@ using AccountData;
 using UnityEngine;
 using Xunit;
 
-// Jobs 7 and 8: the daily attendance scene and the cumulative-attendance viewer.
+// The daily attendance scene and the cumulative-attendance viewer.
 public class AttendanceTests
 {
 	// A saved account whose last attendance was daysAgo days ago, with claimed streak days and cumulative days.

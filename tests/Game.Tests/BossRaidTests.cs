@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// Job 33: the daily boss raid from the lobby's Boss mode (its count, the daily reset, the grade from the points, the
+// The daily boss raid from the lobby's Boss mode (its count, the daily reset, the grade from the points, the
 // reward once the day's raids are done).
 public class BossRaidTests
 {

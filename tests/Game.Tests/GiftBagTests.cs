@@ -2,7 +2,7 @@ using AccountData;
 using UnityEngine;
 using Xunit;
 
-// Job 9 (gift bags at their nodes) and job 41 (payments: billing answers unpaid; a test may switch it to paid).
+// Gift bags at their nodes, and their payments (billing answers unpaid; a test may switch it to paid).
 public class GiftBagTests
 {
 	static myGiftBag OpenBag(DataManager dataManager, int node)

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Lobby and stage map (jobs 12, 13, 14).
+// Lobby and stage map.
 public class LobbyTests
 {
 	[Theory]

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// The wingman (weapon-parts) shop of the lobby (job 18), opened from the parts button and browsed by dragging.
+// The wingman (weapon-parts) shop of the lobby, opened from the parts button and browsed by dragging.
 public class PartsTests
 {
 	static WeaponPartsDetail OpenShop(int dragX)

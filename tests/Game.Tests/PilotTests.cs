@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Pilots in the lobby (jobs 15, 16, 17): the slide, their information, buying and equipping.
+// Pilots in the lobby: the slide, their information, buying and equipping.
 public class PilotTests
 {
 	// A mouse drag across the pilot slide (screen pixels, across the middle of the screen): to the left for LEFT.

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Job 29: the revive offered when the pilot's life runs out, and job 28: pause, resume with its count and quitting.
+// The revive offered when the pilot's life runs out, and pause, resume with its count and quitting.
 public class RespawnTests
 {
 	// The pilot, nearly out of life and not firing, flies into the wave's enemy; the revive panel opens.

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Job 27's exits from the results panel and job 32, the item store that Retry and NextStage open in the game scene.
+// The exits from the results panel and the item store that Retry and NextStage open in the game scene.
 public class ResultTests
 {
 	static ResultUI Cleared(int stage)

@@ -2,7 +2,7 @@ using AccountData;
 using UnityEngine;
 using Xunit;
 
-// Job 10 (the card-flip bonus after a stage) and job 11 (the first-clear reward popup), in the game scene.
+// The card-flip bonus after a stage and the first-clear reward popup, in the game scene.
 public class RewardTests
 {
 	static DataManager StartTheGameScene()

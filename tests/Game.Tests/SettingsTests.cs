@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Job 23 (settings: FX and BGM switches, about and help texts) and job 40 (sound follows the saved switches).
+// Settings (FX and BGM switches, about and help texts) and sound following the saved switches.
 public class SettingsTests
 {
 	static SupportPopup OpenSettingsInTheLobby()

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// The lobby's real-money shops (jobs 21, 22): billing answers unpaid unless a test switches it to paid.
+// The lobby's real-money shops: billing answers unpaid unless a test switches it to paid.
 public class ShopTests
 {
 	// Jewel shop row 0 (20000) and row 3 (120000), Ray shop row 0 (2) and row 2 (8); the package store's jewel page

@@ -1,8 +1,8 @@
 using UnityEngine;
 using Xunit;
 
-// Job 30: the pilot's special skill fired from the chain gauge, the gauge refilled by buying the skill (free charges
-// first, then jewels; short of jewels: the cash payment, which billing refuses), and job 31: swapping the pilot in battle.
+// The pilot's special skill fired from the chain gauge, the gauge refilled by buying the skill (free charges
+// first, then jewels; short of jewels: the cash payment, which billing refuses), and swapping the pilot in battle.
 public class SkillTests
 {
 	static ChainUI Playing(DataManager dataManager)

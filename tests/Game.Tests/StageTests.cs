@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 25-27: a stage played from its prefab, its phase results, the stage result with its save and its exits.
+// A stage played from its prefab, its phase results, the stage result with its save and its exits.
 public class StageTests
 {
 	[Theory]

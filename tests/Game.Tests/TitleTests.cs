@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// Jobs 1-6: boot, the title's gates, Stage/Boss mode, the intro movie, exit and the title's support menu.
+// Boot, the title's gates, Stage/Boss mode, the intro movie, exit and the title's support menu.
 public class TitleTests
 {
 	[Fact]

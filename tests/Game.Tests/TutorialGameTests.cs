@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Job 34: the scripted first battle the title sends a new player to ("TutorialGameScene"), from its start to its end.
+// The scripted first battle the title sends a new player to ("TutorialGameScene"), from its start to its end.
 public class TutorialGameTests
 {
 	// Pilot 1 with wingman parts 1 shoots the tutorial stage's waves; at the end finishTutorialGame is saved and the
@@ -34,7 +34,7 @@ public class TutorialGameTests
 		Assert.True(Game.StartBehindTitle().GetAccountData.finishTutorialGame);
 	}
 
-	// Job 28 in the tutorial battle: Escape pauses it, closing the pause popup resumes after the 3-2-1 count.
+	// Pause in the tutorial battle: Escape pauses it, closing the pause popup resumes after the 3-2-1 count.
 	[Fact]
 	public void TheTutorialBattlePausesAndResumesAfterItsCount()
 	{

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// The lobby tutorial (job 24): the lobby opens the "Tutorial" popup at each TUTORIAL_STEP value of tutorialComplete;
+// The lobby tutorial: the lobby opens the "Tutorial" popup at each TUTORIAL_STEP value of tutorialComplete;
 // each step of its guide that ends raises and saves it (GameTutorial.NextStep).
 public class TutorialTests
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Pilot upgrade and upgrade materials (jobs 19, 20), from the lobby's upgrade button.
+// Pilot upgrade and upgrade materials, from the lobby's upgrade button.
 public class UpgradeTests
 {
 	static UpgradePopup OpenUpgrade(uint jewel)
