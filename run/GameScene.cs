@@ -331,12 +331,12 @@ public static partial class Scenes
 			Part(character.boosterSlot, "Booster");
 			character.mainPosition = new Vector3(240f, 150f, 0f);
 			character.subPosition = new Vector3(180f, 100f, 0f);
-			character.collisionCollider = Collider(character, 10, 20f);
-			character.itemCollisionCollider = Collider(Part(character, "ItemCollider"), 20, 40f);
-			WeaponPrefab("Weapon_Character" + i, 0f, 1000f, 21);
+			character.collisionCollider = Collider(character, (int)eUnitType.CHARACTER, 20f);
+			character.itemCollisionCollider = Collider(Part(character, "ItemCollider"), (int)eUnitType.MAP, 40f);
+			WeaponPrefab("Weapon_Character" + i, 0f, 1000f, (int)eLAYER.PLAYER_BULLET);
 		}
 		for (int i = 1; i <= 5; i++)
-			WeaponPrefab("Weapon_Parts" + i, 0f, 1000f, 21);
+			WeaponPrefab("Weapon_Parts" + i, 0f, 1000f, (int)eLAYER.PLAYER_BULLET);
 		for (int i = 1; i <= 3; i++)
 		{
 			Collider(Prefab<Enemy>("Prefabs/Enemy/Enemy" + i), (int)eLAYER.ENEMY, 30f);
@@ -350,7 +350,7 @@ public static partial class Scenes
 		{
 			Projectile projectile = Prefab<Projectile>("Prefabs/Projectile/" + shot);
 			projectile.aiName = shot == "Effect_EAGLE_EYES_2" ? "ProjectileTarget" : "ProjectileMove";
-			Collider(projectile, 21, 20f);
+			Collider(projectile, (int)eLAYER.PLAYER_BULLET, 20f);
 		}
 		foreach (UnityEngine.DataTable.ST_ITEM item in Resources.Load<DataTable>("DataTable").st_item)
 		{

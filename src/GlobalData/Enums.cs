@@ -286,13 +286,13 @@ public enum eSkillState
 /// </summary>
 public enum eLAYER
 {
-    ENEMY = 12,
-    ENEMY_PART = 13,
-    BOSS = 15,
-    BULLET = 16,        // PROJECTILE: a projectile that keeps its own layer
-    BIG_ENEMY = 19,
-    PLAYER_BULLET = 21, // CHARACTER_P
-    ENEMY_BULLET = 22,  // ENEMY_P
+    ENEMY = (int)eUnitType.ENEMY,
+    ENEMY_PART = (int)eUnitType.ENEMY_PART,
+    BOSS = (int)eUnitType.BOSS,
+    BULLET = (int)eUnitType.PROJECTILE,        // a projectile that keeps its own layer
+    BIG_ENEMY = (int)eUnitType.BIG_ENEMY,
+    PLAYER_BULLET = (int)eUnitType.CHARACTER_P,
+    ENEMY_BULLET = (int)eUnitType.ENEMY_P,
 }
 /// <summary>
 /// Slots of AccountData itemData.shopItem.
