@@ -70,8 +70,8 @@ public class HE280R_Cannon3State : TSkillState<eSKILL>
         if (currentTime >= 1.0f && cannonReady == false)
         {
             for (int i = 0; i < 4; i++)
-                ((UnityEngine.Component)UnitControlManager.Instance.CurrentBoss.enemyPart[i].enemy).gameObject.SetActive(false);
-            ((UnityEngine.Component)UnitControlManager.Instance.CurrentBoss.enemyPart[slotIndex02].enemy).gameObject.SetActive(true);
+                UnitControlManager.Instance.CurrentBoss.enemyPart[i].enemy.gameObject.SetActive(false);
+            UnitControlManager.Instance.CurrentBoss.enemyPart[slotIndex02].enemy.gameObject.SetActive(true);
             UnitControlManager.Instance.CurrentBoss.enemyPart[slotIndex02].enemy.SetFire(false);
 
             cannonReady = true;
@@ -100,7 +100,7 @@ public class HE280R_Cannon3State : TSkillState<eSKILL>
         if (UnitControlManager.Instance.CurrentBoss != null)
         {
             UnitControlManager.Instance.CurrentBoss.enemyPart[slotIndex02].enemy.Show(false);
-			((UnityEngine.Component)UnitControlManager.Instance.CurrentBoss.enemyPart[slotIndex01].enemy).gameObject.SetActive(true);
+			UnitControlManager.Instance.CurrentBoss.enemyPart[slotIndex01].enemy.gameObject.SetActive(true);
 			UnitControlManager.Instance.CurrentBoss.UseSkillend();
 		}
 

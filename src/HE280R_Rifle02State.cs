@@ -49,10 +49,10 @@ public class HE280R_Rifle02State : TSkillState<eSKILL>
         // 파트 활성화
         slotIndex = 1;
         for (int i = 0; i < 4; i++)
-            ((UnityEngine.Component)UnitControlManager.Instance.CurrentBoss.enemyPart[i].enemy).gameObject.SetActive(false);
+            UnitControlManager.Instance.CurrentBoss.enemyPart[i].enemy.gameObject.SetActive(false);
 
         UnitControlManager.Instance.CurrentBoss.unitObject.SetBool("Rifle", true);
-        ((UnityEngine.Component)UnitControlManager.Instance.CurrentBoss.enemyPart[slotIndex].enemy).gameObject.SetActive(true);
+        UnitControlManager.Instance.CurrentBoss.enemyPart[slotIndex].enemy.gameObject.SetActive(true);
     }
 
     public override void PostUpdateState()

@@ -47,12 +47,12 @@ public class HE280R_Rifle04State : TSkillState<eSKILL>
 
         slotIndex = 3;
         for (int i = 0; i < 4; i++)
-            ((UnityEngine.Component)UnitControlManager.Instance.CurrentBoss.enemyPart[i].enemy).gameObject.SetActive(false);
+            UnitControlManager.Instance.CurrentBoss.enemyPart[i].enemy.gameObject.SetActive(false);
 
         UnitControlManager.Instance.CurrentBoss.unitObject.SetBool("Rifle", true);
 
         // 파트 활성화
-        ((UnityEngine.Component)UnitControlManager.Instance.CurrentBoss.enemyPart[slotIndex].enemy).gameObject.SetActive(true);
+        UnitControlManager.Instance.CurrentBoss.enemyPart[slotIndex].enemy.gameObject.SetActive(true);
     }
 
     public override void PostUpdateState()

@@ -56,7 +56,7 @@ public class HE280R_TransformState : TSkillState<eSKILL>
     {
         if (UnitControlManager.Instance.CurrentBoss != null)
         {
-            ((UnityEngine.Component)UnitControlManager.Instance.CurrentBoss.enemyPart[0].enemy).gameObject.SetActive(true);
+            UnitControlManager.Instance.CurrentBoss.enemyPart[0].enemy.gameObject.SetActive(true);
 
 			UnitControlManager.Instance.CurrentBoss.UseSkillend();
 		}
