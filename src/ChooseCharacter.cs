@@ -449,7 +449,7 @@ public class ChooseCharacter : BasePopup
     {
         MainMenuScene.Instance.lobbySound.PlayOneShotAudio("Button_04", eSoundType.FX);
         //在选择键里面添加充值界面的打开和关闭
-        GameObject popup = PopupManager.Instance.OpenPopup("PropertyShop") as GameObject;
+        GameObject popup = PopupManager.Instance.OpenPopup("PropertyShop");
         PropertyStorePopup storePopup = popup.GetComponent<PropertyStorePopup>();
 
         Debug.Log("这李666");

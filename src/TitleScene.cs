@@ -210,7 +210,7 @@ public class TitleScene : MonoBehaviour {
 	public void OnStoreBtn()
 	{
 		GameObject go = PopupManager.Instance.OpenPopup("myPackageStore");
-        myPackageStorePopup mTempPopup = (myPackageStorePopup)go.GetComponent<myPackageStorePopup>();
+        myPackageStorePopup mTempPopup = go.GetComponent<myPackageStorePopup>();
 	}
 	
 	void NextScene()

@@ -145,7 +145,7 @@ public class UnitManager : MonoBehaviour {
 	{
 		if (UnitControlManager.Instance == null)		return null;
 
-		UnityEngine.DataTable.ST_WEAPON_PARTS info = DataManager.Instance.GetWeaponPartsTable(index) as UnityEngine.DataTable.ST_WEAPON_PARTS;
+		UnityEngine.DataTable.ST_WEAPON_PARTS info = DataManager.Instance.GetWeaponPartsTable(index);
 		if (info == null)		return null;
 		
 		//파츠 프리팹 로드
@@ -172,13 +172,13 @@ public class UnitManager : MonoBehaviour {
 	/// </summary>
 	public void CreateAllCharacter(int mainIndex, int subIndex, int mainStar = 1, int subStar = 1)
 	{
-		UnityEngine.DataTable.ST_CHARACTER mainInfo = DataManager.Instance.GetCharacterUnitData(mainIndex) as UnityEngine.DataTable.ST_CHARACTER;
+		UnityEngine.DataTable.ST_CHARACTER mainInfo = DataManager.Instance.GetCharacterUnitData(mainIndex);
 		if (mainInfo != null)
 		{
 			CreateCharacter(mainInfo, eUnitType.MAINCHARACTER, mainStar);
 		}
 
-		UnityEngine.DataTable.ST_CHARACTER subInfo = DataManager.Instance.GetCharacterUnitData(subIndex) as UnityEngine.DataTable.ST_CHARACTER;
+		UnityEngine.DataTable.ST_CHARACTER subInfo = DataManager.Instance.GetCharacterUnitData(subIndex);
 		if (subInfo != null)
 		{
 			CreateCharacter(subInfo, eUnitType.SUBCHARACTER, subStar);
