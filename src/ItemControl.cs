@@ -160,31 +160,30 @@ public class ItemControl : BasePopup
 		enemyPowerText.gameObject.SetActive(false);
 		if (!openByBossRaid)
 		{
-			int num = dataManager.GetInGameData.stageSelectIndex - 1;
-			if (num >= 0)
+			int stageIndex = dataManager.GetInGameData.stageSelectIndex - 1;
+			if (stageIndex >= 0)
 			{
 				List<DataTable.ST_STAGE_INFO> st_stage_info = DataManager.Instance.dataTable.st_stage_info;
-				BossSprite(st_stage_info[num].EnemyImgIndex);
-				BackSprite(st_stage_info[num].BackgroundImgIndex);
-				SetMaterialItem(num);
-				countText.text = st_stage_info[num].Index + dataManager.GetString("ST_STAGE_INFO_0001");
+				BossSprite(st_stage_info[stageIndex].EnemyImgIndex);
+				BackSprite(st_stage_info[stageIndex].BackgroundImgIndex);
+				SetMaterialItem(stageIndex);
+				countText.text = st_stage_info[stageIndex].Index + dataManager.GetString("ST_STAGE_INFO_0001");
 				countText.gameObject.SetActive(true);
-				curStageEnemyPower = st_stage_info[num].EnemyPower;
-				DataTable dataTable = dataManager.dataTable;
-				int num2 = (int)DataManager.Instance.GetAccountData.mainCharacterIndex.Value;
-				AccountData.AccountDataInfo.ChracterData chracterData = DataManager.Instance.GetAccountData.FindCharacter(num2);
-				DataTable.ST_UPGRADE_PILOT sT_UPGRADE_PILOT = null;
+				curStageEnemyPower = st_stage_info[stageIndex].EnemyPower;
+				int mainCharacterIndex = (int)DataManager.Instance.GetAccountData.mainCharacterIndex.Value;
+				AccountData.AccountDataInfo.ChracterData chracterData = DataManager.Instance.GetAccountData.FindCharacter(mainCharacterIndex);
+				DataTable.ST_UPGRADE_PILOT upgradePilot = null;
 				for (int i = 0; i < DataManager.Instance.dataTable.st_upgrade_pilot.Count; i++)
 				{
-					if (num2 == DataManager.Instance.dataTable.st_upgrade_pilot[i].Index)
+					if (mainCharacterIndex == DataManager.Instance.dataTable.st_upgrade_pilot[i].Index)
 					{
-						sT_UPGRADE_PILOT = DataManager.Instance.dataTable.st_upgrade_pilot[i];
+						upgradePilot = DataManager.Instance.dataTable.st_upgrade_pilot[i];
 						break;
 					}
 				}
-				if (sT_UPGRADE_PILOT != null && chracterData != null)
+				if (upgradePilot != null && chracterData != null)
 				{
-					mainPower = sT_UPGRADE_PILOT.Power.UI[(int)chracterData.power.Value];
+					mainPower = upgradePilot.Power.UI[(int)chracterData.power.Value];
 				}
 				enemyPowerText.gameObject.SetActive(true);
 				if (curStageEnemyPower <= mainPower)
@@ -196,8 +195,8 @@ public class ItemControl : BasePopup
 				{
 					enemyPowerText.text = "^CFFC000FF" + dataManager.GetString("ST_STAGE_SCENE_000007") + " : ^CFF0000FF" + curStageEnemyPower.ToString();
 					dataManager.GetInGameData.underPower = true;
-					DataTable.ST_CONSTANT_VALUE sT_CONSTANT_VALUE = dataManager.dataTable.st_constant_value[0];
-					dataManager.GetInGameData.underPowerDmgRate = sT_CONSTANT_VALUE.UnderPowerDmg;
+					DataTable.ST_CONSTANT_VALUE constantValue = dataManager.dataTable.st_constant_value[0];
+					dataManager.GetInGameData.underPowerDmgRate = constantValue.UnderPowerDmg;
 				}
 			}
 		}
@@ -607,9 +606,9 @@ public class ItemControl : BasePopup
 
 	private void SetMaterialItem(int stageIndex)
 	{
-		DataTable.ST_STAGE_INFO sT_STAGE_INFO = DataManager.Instance.dataTable.st_stage_info[stageIndex];
-		int material = sT_STAGE_INFO.Material1;
-		int material1Count = sT_STAGE_INFO.Material1Count;
+		DataTable.ST_STAGE_INFO stageInfo = DataManager.Instance.dataTable.st_stage_info[stageIndex];
+		int material = stageInfo.Material1;
+		int material1Count = stageInfo.Material1Count;
 		if (material <= 0)
 		{
 			for (int i = 0; i < materialItemList.Count; i++)
@@ -636,8 +635,8 @@ public class ItemControl : BasePopup
 			materialItemList[0].cntText.gameObject.SetActive(false);
 			materialItemList[0].cntText.text = string.Empty;
 		}
-		material = sT_STAGE_INFO.Material2;
-		material1Count = sT_STAGE_INFO.Material2Count;
+		material = stageInfo.Material2;
+		material1Count = stageInfo.Material2Count;
 		if (material <= 0)
 		{
 			materialItemList[1].sprite.SetActive(true);

@@ -101,16 +101,16 @@ public class PopupManager : MonoBehaviour
 		popup.SetActive(true);
 		if (key == "Default")
 		{
-			DefaultPopup component = popup.GetComponent<DefaultPopup>();
-			if (component != null)
+			DefaultPopup defaultPopup = popup.GetComponent<DefaultPopup>();
+			if (defaultPopup != null)
 			{
-				component.Init(btnType, onOk, onClose, arg);
+				defaultPopup.Init(btnType, onOk, onClose, arg);
 			}
 		}
 		else
 		{
-			BasePopup component2 = popup.GetComponent<BasePopup>();
-			component2.Init(onOk, onClose, arg);
+			BasePopup basePopup = popup.GetComponent<BasePopup>();
+			basePopup.Init(onOk, onClose, arg);
 		}
 		return popup;
 	}
@@ -145,10 +145,10 @@ public class PopupManager : MonoBehaviour
 		GameObject gameObject = FindPrefab(key);
 		if (gameObject != null)
 		{
-			GameObject gameObject2 = FindSavePrefab(key);
-			if (gameObject2 != null)
+			GameObject savedPopup = FindSavePrefab(key);
+			if (savedPopup != null)
 			{
-				return gameObject2;
+				return savedPopup;
 			}
 			return CreatePopup(gameObject, key);
 		}
