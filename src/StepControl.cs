@@ -100,34 +100,34 @@ public class StepControl : MonoBehaviour
         MiddleBossStep(false, false);
     }
 
-    void BossStep(bool b1, bool b2)
+    void BossStep(bool openMark, bool showAnim)
     {
         normalStep.step.SetActive(false);
         boss.SetActive(true);
         middleStep.step.SetActive(false);
 
-        bossStep.openMark.SetActive(b1);
-        AnimShow(b2, STEPTYPE.BOSS);
+        bossStep.openMark.SetActive(openMark);
+        AnimShow(showAnim, STEPTYPE.BOSS);
     }
 
-    void MiddleBossStep(bool b1, bool b2)
+    void MiddleBossStep(bool openMark, bool showAnim)
     {
         normalStep.step.SetActive(false);
         boss.SetActive(false);
         middleStep.step.SetActive(true);
 
-        middleStep.openMark.SetActive(b1);
-        AnimShow(b2, STEPTYPE.MIDDLE);
+        middleStep.openMark.SetActive(openMark);
+        AnimShow(showAnim, STEPTYPE.MIDDLE);
     }
 
-    void NormalStep(bool b1, bool b2, STEPTYPE type = STEPTYPE.NONE)
+    void NormalStep(bool openMark, bool showAnim, STEPTYPE type = STEPTYPE.NONE)
     {
         normalStep.step.SetActive(true);
         boss.SetActive(false);
         middleStep.step.SetActive(false);
 
-        normalStep.openMark.SetActive(b1);
-        AnimShow(b2, type);
+        normalStep.openMark.SetActive(openMark);
+        AnimShow(showAnim, type);
     }
 
     public void AnimShow(bool show, STEPTYPE type)

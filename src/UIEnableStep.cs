@@ -17,8 +17,8 @@ public class UIEnableStep : BaseTutorialStep
         }
         else
         {
-            GameObject obj1 = GameObject.Find(rootName);
-            Transform[] lstTrans = obj1 != null ? obj1.GetComponentsInChildren<Transform>(true) : new Transform[0];
+            GameObject root = GameObject.Find(rootName);
+            Transform[] lstTrans = root != null ? root.GetComponentsInChildren<Transform>(true) : new Transform[0];
             GameObject targetObject = null;
             for (int i = 0; i < lstTrans.Length; ++i)
             {
