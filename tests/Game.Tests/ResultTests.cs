@@ -64,15 +64,32 @@ public class ResultTests
 		Assert.Null(GameSceneManager.Instance);
 	}
 
+	static DataManager InTheRun()
+	{
+		DataManager dataManager = GamePlay.Start(1);
+		GamePlay.FirstEnemy();
+		GamePlay.Until(() => false, 2f);
+		return dataManager;
+	}
+
+	// Each item is chosen in the store's toggle group and its skill button pressed and released.
+	static void Pick(GameStoreUI store, params int[] items)
+	{
+		foreach (int item in items)
+		{
+			LobbyPlay.Toggle(store.toggleGroup, item);
+			LobbyPlay.Click(store, "OnSkillButtonDown");
+			LobbyPlay.Click(store, "OnSkillButtonUp");
+		}
+	}
+
 	// The in-run store (the store button on the life gauge) stops the game and shows its title and material title;
 	// its start buys what was chosen (item 0 for jewels, item 2 with a prepaid unit; item 1 chosen and dropped is
 	// neither bought nor charged), and play resumes after its 3-2-1 count with the bought skills on the pilot.
 	[Fact]
 	public void TheInRunStoreStopsPlayAndItsStartBuysThePaidItemsAndResumesAfterItsCount()
 	{
-		DataManager dataManager = GamePlay.Start(1);
-		GamePlay.FirstEnemy();
-		GamePlay.Until(() => false, 2f);
+		DataManager dataManager = InTheRun();
 		AccountData.AccountDataInfo account = dataManager.GetAccountData;
 		account.itemData.shopItem[0].Value = account.itemData.shopItem[1].Value = 0;
 		account.itemData.shopItem[2].Value = 1;
@@ -85,12 +102,7 @@ public class ResultTests
 		Assert.Contains("ST_LAUNCH_READY_SCENE_000001", store.titleText.text);
 		Assert.Contains("ST_PIOLOT_UPGRADE_000009", store.materialTitleText.text);
 
-		foreach (int item in new[] { 0, 1, 1, 2 })
-		{
-			LobbyPlay.Toggle(store.toggleGroup, item);
-			LobbyPlay.Click(store, "OnSkillButtonDown");
-			LobbyPlay.Click(store, "OnSkillButtonUp");
-		}
+		Pick(store, 0, 1, 1, 2);
 		LobbyPlay.Click(store, "OnGameStart");
 		Assert.True(EngineHost.RunUntil(() => !GameTimer.Pause, 600f));
 		Assert.False(store.gameObject.activeSelf);
@@ -105,20 +117,13 @@ public class ResultTests
 	[Fact]
 	public void TheInRunStoreRefusesPicksThatTogetherCostMoreThanTheJewelsHeld()
 	{
-		DataManager dataManager = GamePlay.Start(1);
-		GamePlay.FirstEnemy();
-		GamePlay.Until(() => false, 2f);
+		DataManager dataManager = InTheRun();
 		AccountData.AccountDataInfo account = dataManager.GetAccountData;
 		account.itemData.shopItem[0].Value = account.itemData.shopItem[1].Value = 0;
 		account.jewel.Value = 2000;
 		LobbyPlay.Click(GameSceneManager.Instance, "OnStoreBtn");
 		GameStoreUI store = GameSceneManager.Instance.gameStoreUI;
-		foreach (int item in new[] { 0, 1 })
-		{
-			LobbyPlay.Toggle(store.toggleGroup, item);
-			LobbyPlay.Click(store, "OnSkillButtonDown");
-			LobbyPlay.Click(store, "OnSkillButtonUp");
-		}
+		Pick(store, 0, 1);
 		LobbyPlay.Click(store, "OnGameStart");
 		Assert.Equal(2000u, account.jewel.Value);
 	}
@@ -127,17 +132,13 @@ public class ResultTests
 	[Fact]
 	public void TheInRunStoreUsesAHeldItemWhateverTheJewels()
 	{
-		DataManager dataManager = GamePlay.Start(1);
-		GamePlay.FirstEnemy();
-		GamePlay.Until(() => false, 2f);
+		DataManager dataManager = InTheRun();
 		AccountData.AccountDataInfo account = dataManager.GetAccountData;
 		account.itemData.shopItem[2].Value = 1;
 		account.jewel.Value = 500;
 		LobbyPlay.Click(GameSceneManager.Instance, "OnStoreBtn");
 		GameStoreUI store = GameSceneManager.Instance.gameStoreUI;
-		LobbyPlay.Toggle(store.toggleGroup, 2);
-		LobbyPlay.Click(store, "OnSkillButtonDown");
-		LobbyPlay.Click(store, "OnSkillButtonUp");
+		Pick(store, 2);
 		LobbyPlay.Click(store, "OnGameStart");
 		Assert.Equal(new[] { 45 }, dataManager.GetInGameData.buyItemList);
 		Assert.Equal(0u, account.itemData.shopItem[2].Value);
