@@ -98,7 +98,7 @@ public class AttendanceItem : MonoBehaviour {
 				ItemBg[0].SetActive(true);
 				itemCnt = st_attendance_info[typeIndex].scoreup;
 				if(add == true){
-					accountData.itemData.skillChargeCount.Value += (uint)itemCnt;
+					accountData.itemData.shopItem[2].Value += (uint)itemCnt;
 					
 					ContentsQueue(name, description, itemCnt);
 				}

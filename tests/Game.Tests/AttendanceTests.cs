@@ -65,6 +65,16 @@ public class AttendanceTests
 		Assert.DoesNotContain(EngineHost.LogLines, line => line.Contains("Exception"));
 	}
 
+	// The sixth day in a row adds two score-up items (the third shop item) to the one held; the three skill charges stay.
+	[Fact]
+	public void TheSixthDayInARowGrantsTwoScoreUpItems()
+	{
+		SaveAttendance(1, 5, 5);
+		AccountDataInfo account = Attend();
+		Assert.Equal(3u, account.itemData.shopItem[2].Value);
+		Assert.Equal(3u, account.itemData.skillChargeCount.Value);
+	}
+
 	[Fact]
 	public void AMissedDayRestartsTheStreakButNotTheCumulativeCount()
 	{
