@@ -19,7 +19,7 @@ public class PartsSelect : MonoBehaviour
     {
         DicInsert("WeaponEquip");
 
-        for (int i = DataManager.Instance.dataTable.st_weapon_parts.Count - 1, index = 0; index < i; index++)
+        for (int i = DataManager.Instance.dataTable.st_weapon_parts.Count, index = 0; index < i; index++)
         {
             SetPartsViewPosition(weaponPartsDic["WeaponEquip"][index], rightParts.transform);
             // 더미데이터때문에 += i 였는데, Index + 1 이라 인덱스를 리스트의 길이를 생각해서 조정해줌

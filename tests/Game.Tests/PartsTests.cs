@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -65,5 +66,18 @@ public class PartsTests
 		Assert.True(PopupManager.Instance.IsOpenPopup("PropertyShop"));
 		Assert.False(DataManager.Instance.GetAccountData.FindWeaponPartsList(4));
 		Assert.Equal(2u, DataManager.Instance.GetAccountData.mainWeaponParts.Value);
+	}
+
+	// The lobby shows the equipped part in the parts slot on the right, the table's last part too.
+	[Fact]
+	public void TheLobbyShowsTheEquippedLastPartInThePartsSlot()
+	{
+		Game.Install();
+		LobbyPlay.Enter(account => { account.AddWeaponPartsList(6); account.mainWeaponParts.Value = 6; });
+		Transform slot = MainMenuScene.Instance.lowerViewManager.partsSelect.rightParts.transform;
+		Assert.Equal(6, slot.childCount);
+		Transform shown = Assert.Single(slot.Cast<Transform>(), part => part.gameObject.activeSelf);
+		Assert.Equal(6, shown.GetComponent<WeaponParts>().CharacterPartsInfo.Index);
+		Assert.Equal(slot.position, shown.position);
 	}
 }
