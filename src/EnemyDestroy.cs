@@ -17,7 +17,7 @@ public class EnemyDestroy : CustomAction
             return;
         }
 
-        Enemy enemy = enemyMover.GetComponent<Enemy>();
+        BaseUnit enemy = enemyMover.GetComponent<BaseUnit>();
         enemy.CallDisAppear();
 	}
 }
