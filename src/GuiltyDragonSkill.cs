@@ -248,6 +248,8 @@ public class GuiltyDragonSkill : TSkillState<eSKILL>
 		
 		if (enemyList.Count == 0)
 			enemyList.AddRange(UnitControlManager.Instance.EnemyList);
+		if (bigEnemyList.Count == 0)
+			bigEnemyList.AddRange(UnitControlManager.Instance.BigEnemyList);
 		
 		damageInterval -= GameTimer.smoothDeltaTime;
 		

@@ -249,6 +249,8 @@ public class LionVoiceState : TSkillState<eSKILL>
 
 		if (enemyList.Count == 0)
 			enemyList.AddRange(UnitControlManager.Instance.EnemyList);
+		if (bigEnemyList.Count == 0)
+			bigEnemyList.AddRange(UnitControlManager.Instance.BigEnemyList);
 
 		damageInterval -= GameTimer.smoothDeltaTime;
 		

@@ -60,9 +60,10 @@ public class SkillTests
 	}
 
 	// The chain panel's skill button fires the main pilot's own special skill (pilot 6's dragon): the gauge drops by
-	// one and is saved, the pilot holds fire while the enemy on screen takes the skill's damage, then fires again and
-	// the enemies move. The press that empties the gauge turns the button's collider off; the buy button shows when
-	// the count ends (2 s of real time) and opens the skill purchase.
+	// one and is saved, the pilot holds fire while the enemies on screen (a big one too) take the skill's damage, then
+	// fires again and the enemies move. The press that empties the gauge turns the button's collider off; the buy
+	// button shows when the count ends (2 s of real time) and opens the skill purchase. The enemy is given a long life,
+	// as its death would clear the phase and the big enemy with it.
 	[Fact]
 	public void TheSkillButtonFiresThePilotsSkillAndAnEmptiedGaugeShowsTheBuyButton()
 	{
@@ -71,14 +72,19 @@ public class SkillTests
 		ChainUI chain = Playing(dataManager);
 		UnitControlManager units = UnitControlManager.Instance;
 		Enemy enemy = GamePlay.FirstEnemy();
+		enemy.GetGameInfo.life = 1000;
+		BigEnemy big = UnitManager.Instance.CreateBigEnemy(dataManager.GetBigEnemyTable(1));
+		big.transform.position = new Vector3(60f, 700f, 0f);
+		big.Show(true);
 		Assert.Equal((int)eSKILL.GUILTYDRAGON, units.MainCharacter.MainSkill.SkillState);
 		chain.skillBtn.GetComponent<tk2dUIItem>().SimulateClick();
 		EngineHost.Step();
 		Assert.True(units.MainCharacter.ActSkill);
 		Assert.False(units.MainCharacter.IsAttack);
-		Assert.Equal(10, enemy.GetGameInfo.life);
+		Assert.Equal(1000, enemy.GetGameInfo.life);
 		Assert.True(GamePlay.Until(() => !units.MainCharacter.ActSkill, 3f));
-		Assert.True(enemy.GetGameInfo.life < 10);
+		Assert.True(enemy.GetGameInfo.life < 1000);
+		Assert.True(big.GetGameInfo.life < 300);
 		Assert.True(units.MainCharacter.IsAttack);
 		Assert.All(units.EnemyList, e => Assert.True(e.stateMachine.enabled));
 		Assert.True(chain.skillBtn.collider2D.enabled);
